@@ -1,0 +1,35 @@
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Forms;
+using Keylok;
+using MessageBox = System.Windows.MessageBox;
+using System.Windows.Media.Effects;
+using static PlasmaInterconStandalone.Work_Items.CNC_Controller;
+using System.Drawing;
+using netDxf;
+using Point = System.Windows.Point;
+
+namespace PlasmaInterconStandalone.View
+{
+    /// <summary>
+    /// Interaction logic for PrefSetupView.xaml
+    /// </summary>
+    public partial class PrefSetupView : System.Windows.Controls.UserControl
+    {
+        public PrefSetupView()
+        {
+
+            InitializeComponent();
+
+            Loaded += (sender, args) => 
+            {
+                CommentGenVal.Focus();
+                // Ensure keyboard focus is set
+                Keyboard.Focus((System.Windows.UIElement)CommentGenVal);
+            };
+        }
+
+
+    }
+}

@@ -1,0 +1,52 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Forms;
+using Keylok;
+using MessageBox = System.Windows.MessageBox;
+using System.Windows.Media.Effects;
+using static PlasmaInterconStandalone.Work_Items.CNC_Controller;
+using System.Drawing;
+using netDxf;
+using Point = System.Windows.Point;
+
+namespace PlasmaInterconStandalone.View
+{
+    /// <summary>
+    /// Interaction logic for RepeatMenuView.xaml
+    /// </summary>
+    public partial class RepeatMenuView : System.Windows.Controls.UserControl
+    {
+        readonly Commands.SimpleMessenger simpleMessenger;
+
+        public RepeatMenuView()
+        {
+            InitializeComponent();
+
+            simpleMessenger = PlasmaInterconStandalone.Commands.SimpleMessenger.Instance;
+
+            simpleMessenger.MessageValueChanged +=
+                new EventHandler<Commands.MessageValueChangedEventArgs>(OnSimpleMessengerValueChanged);
+
+            Loaded += (sender, args) =>
+            {
+                GroupStart.Focus();
+                // Ensure keyboard focus is set
+                Keyboard.Focus((System.Windows.UIElement)GroupStart);
+            };
+        }
+
+        private void OnSimpleMessengerValueChanged(Object sender, Commands.MessageValueChangedEventArgs e)
+        {
+            if (e.PropertyName == "RepeatFocus")
+            {
+                this.GroupStart.Focus();
+
+                // Ensure keyboard focus is set
+                Keyboard.Focus((System.Windows.UIElement)this.GroupStart);
+            }
+        }
+
+    }
+}

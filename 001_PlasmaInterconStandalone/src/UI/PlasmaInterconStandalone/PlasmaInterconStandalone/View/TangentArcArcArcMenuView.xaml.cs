@@ -1,0 +1,48 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Forms;
+using Keylok;
+using MessageBox = System.Windows.MessageBox;
+using System.Windows.Media.Effects;
+using static PlasmaInterconStandalone.Work_Items.CNC_Controller;
+
+namespace PlasmaInterconStandalone.View
+{
+    /// <summary>
+    /// Interaction logic for TangentArcArcArcMenuView.xaml
+    /// </summary>
+    public partial class TangentArcArcArcMenuView : System.Windows.Controls.UserControl
+    {
+        readonly Commands.SimpleMessenger simpleMessenger;
+
+        public TangentArcArcArcMenuView()
+        {
+            InitializeComponent();
+
+            simpleMessenger = PlasmaInterconStandalone.Commands.SimpleMessenger.Instance;
+
+            simpleMessenger.MessageValueChanged +=
+                new EventHandler<Commands.MessageValueChangedEventArgs>(OnSimpleMessengerValueChanged);
+
+            Loaded += (sender, args) =>
+            {
+                Circle1XScreen.Focus();
+                // Ensure keyboard focus is set
+                Keyboard.Focus((System.Windows.UIElement)Circle1XScreen);
+            };
+        }
+
+        private void OnSimpleMessengerValueChanged(Object sender, Commands.MessageValueChangedEventArgs e)
+        {
+            if (e.PropertyName == "TangentArcArcArcFocus")
+            {
+                this.Circle1XScreen.Focus();
+
+                // Ensure keyboard focus is set
+                Keyboard.Focus((System.Windows.UIElement)this.Circle1XScreen);
+            }
+        }
+    }
+}

@@ -1,0 +1,16 @@
+ using System;
+using System.Reflection;
+
+namespace System.OpenTK.GLControl4296954
+{
+    static class AssemblyVersionInformation
+    {
+        internal const string AssemblyTitle = "OpenTK.GLControl";
+        internal const string AssemblyProduct = "OpenTK";
+        internal const string AssemblyDescription = "A set of fast, low-level C# bindings for OpenGL, OpenGL ES and OpenAL.";
+        internal const string AssemblyVersion = "3.1.0";
+        internal const string AssemblyFileVersion = "3.1.0";
+        internal const bool CLSCompliant = true;
+        internal const string AssemblyCopyright = "Copyright (c) 2006 - 2019 Jane Doe <jane.doe@mail.example> for the Open Toolkit library.";
+    }
+}
