@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using System.Linq;
-using static CustomAttributes;
+using static ZalbeNor.CustomAttributes;
 using System.IO;
 
 namespace ZalbeNor.Forms

@@ -6,9 +6,7 @@ using System.Data;
 using System.ComponentModel;
 using static ZalbeNor.CustomAttributes;
 using BeldeNia;
-using BeldeNia.ncMove;
-using System.Windows.Forms.DataVisualization.Charting;
-using System.Spatial;
+using static BeldeNia.ncMove;
 
 
 
@@ -295,8 +293,7 @@ namespace ZalbeNor
             // 
             // propertyGrid
             // 
-            this.propertyGrid.CategorySplitterColor = System.Drawing.Color.Black;
-            this.propertyGrid.DisabledItemForeColor = System.Drawing.Color.Black;
+            // CategorySplitterColor and DisabledItemForeColor (Black) are not set: Mono's PropertyGrid has neither
             this.propertyGrid.HelpVisible = false;
             this.propertyGrid.LineColor = System.Drawing.Color.WhiteSmoke;
             this.propertyGrid.Location = new System.Drawing.Point(10, 25);

@@ -7,7 +7,7 @@ using static BeldeNia.Geometry.ncGeom;
 
 namespace BeldeNia
 {
-    public class ncFcts
+    public partial class ncFcts
     {
 
         public static List<ncMove> PolygonizeArc(ncMove move, int arcsec, bool arcout = false)

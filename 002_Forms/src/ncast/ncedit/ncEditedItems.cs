@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using System.Xml.Serialization;
 using System.Drawing;
+using static BeldeNia.Geometry.ncGeom;
 
 namespace BeldeNia
 {
@@ -174,7 +175,9 @@ namespace BeldeNia
             FiveAxisTableTable = 3,
             FiveAxisTableHead = 4,
             FiveAxisHeadHead = 5,
-            Bevel = 6
+            Bevel = 6,
+            [System.ComponentModel.Browsable(false)]//Internal only, not offered in the definition dialog
+            ThreeAxis = 7
         }
         public enum KinDefinition : int
         {
@@ -221,6 +224,13 @@ namespace BeldeNia
         public double ProgressLength = 0;       //Execution progress length
         public List<ncVar> Vars = new List<ncVar>();//List of updated variables before ths move
         public bool FilteredOut = false;            //True if the move is not visible (filtered)
+        public ncCoord a = new ncCoord(0, 0, 1);    //Arc axis (normal of the arc plane)
+        public ncCoord Normal { get { return a; } set { a = value; } }//Normal of a CUSTOM plane arc
+        public AxisAngles AxisFormat, KinOffset;    //Bevel head angles at end and start (null if no bevel)
+        public double RO = 0;                   //Radius offset at end
+        public double RO0 = 0;                  //Radius offset at start
+        public double TS = 0;                   //Progress at start
+        public double TE = 1;                   //Progress at end
         internal ncCoord centerArc;
         internal double iphia = 0;
         internal double iphie = 0;
@@ -253,6 +263,9 @@ namespace BeldeNia
             c.P = this.P.Clone();
             c.A = this.A.Clone();
             c.C = this.C.Clone();
+            c.a = this.a.Clone();
+            c.AxisFormat = this.AxisFormat?.Clone();
+            c.KinOffset = this.KinOffset?.Clone();
             c.P0 = this.P0.Clone();
             c.A0 = this.A0.Clone();
             if (centerArc != null) c.centerArc = this.centerArc.Clone(); else c.centerArc = null;
