@@ -67,19 +67,10 @@ namespace ZalbeNor
     }
 
     /// <summary>
-    /// Color as "R, G, B" or a name, whatever the culture
+    /// Color as a name or "R, G, B" (the framework's converter)
     /// </summary>
     public class ColorTypeConverter : ColorConverter
     {
-        public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
-        {
-            return base.ConvertFrom(context, CultureInfo.InvariantCulture, value);
-        }
-
-        public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
-        {
-            return base.ConvertTo(context, CultureInfo.InvariantCulture, value, destinationType);
-        }
     }
 
     /// <summary>
