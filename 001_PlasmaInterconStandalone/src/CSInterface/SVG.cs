@@ -1,15 +1,15 @@
-using PlasmaTalrolorStandalone;
-using PlasmaTalrolorStandalone.MessageBox;
-using PlasmaTalrolorStandalone.ViewModel;
+using PlasmaInterconStandalone;
+using PlasmaInterconStandalone.MessageBox;
+using PlasmaInterconStandalone.ViewModel;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Resources;
 using System.Windows;
 using System.Xml.Linq;
-using static Geometry;
+using static PlasmaInterconStandalone.Geometry;
 
-namespace PlasmaTalrolorStandalone
+namespace PlasmaInterconStandalone
 {
     public class SVG
     {
@@ -58,12 +58,12 @@ namespace PlasmaTalrolorStandalone
                         break;
                 }
 
-                if (event2Mirror.LeadInType != Constants.LeadType.NoLead && event2Mirror.LeadInDistance > 0)
+                if (event2Mirror.LeadInType != Constants.LeadType.None && event2Mirror.LeadInDistance > 0)
                 {
                     event2Mirror = MirrorMenuViewModel.MirrorLeadIn(event2Mirror, mirrorLine);
                 }
 
-                if (event2Mirror.LeadOutType != Constants.LeadType.NoLead && event2Mirror.LeadOutDistance > 0)
+                if (event2Mirror.LeadOutType != Constants.LeadType.None && event2Mirror.LeadOutDistance > 0)
                 {
                     event2Mirror = MirrorMenuViewModel.MirrorLeadOut(event2Mirror, mirrorLine);
                 }

@@ -1937,8 +1937,8 @@ namespace PlasmaInterconStandalone
                                         leadInAmount -= offsetAmt;
                                     }
                                     break;
-                                case Constants.LeadType.Line:
-                                case Constants.LeadType.Acute:
+                                case Constants.LeadType.TangentLine:
+                                case Constants.LeadType.PerpLine:
                                     break;
                                 default:
                                     break;
@@ -1959,8 +1959,8 @@ namespace PlasmaInterconStandalone
                                         leadOutAmount -= offsetAmt;
                                     }
                                     break;
-                                case Constants.LeadType.Line:
-                                case Constants.LeadType.Acute:
+                                case Constants.LeadType.TangentLine:
+                                case Constants.LeadType.PerpLine:
                                     break;
                                 default:
                                     break;

@@ -5,7 +5,7 @@ using System.Globalization;
 
 
 
-namespace PlasmaTalrolorStandalone
+namespace PlasmaInterconStandalone
 {
     /// <summary>
 /// Provides a class that allows for the creation of text glyphs from a given

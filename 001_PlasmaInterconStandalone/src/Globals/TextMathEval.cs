@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 
 
-namespace PlasmaTalrolorStandalone
+namespace PlasmaInterconStandalone
 {
     internal class TextMathEval
     {

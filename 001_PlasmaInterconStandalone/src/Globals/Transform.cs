@@ -2,9 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using PlasmaTalrolorStandalone.ViewModel;
+using PlasmaInterconStandalone.ViewModel;
 
-namespace PlasmaTalrolorStandalone
+namespace PlasmaInterconStandalone
 {
     public class Transform
     {

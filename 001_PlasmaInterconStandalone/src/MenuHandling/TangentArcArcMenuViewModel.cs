@@ -1,6 +1,5 @@
 using System;
 using System.Windows;
-using PlasmaInterconStandalone.History;
 using PlasmaInterconStandalone.ViewModel;
 
 namespace PlasmaInterconStandalone.ViewModel

@@ -1258,7 +1258,7 @@ namespace PlasmaInterconStandalone
             }
 
             // Check to see if the point lies on the arc segment
-            if (arcDir == Constants.Direction.N)
+            if (arcDir == Constants.Direction.CW)
             {
                 double rotateAmount = 360 - endAngle;
                 startAngle = startAngle + rotateAmount;
@@ -2537,7 +2537,7 @@ namespace PlasmaInterconStandalone
 
             for (int i = 0; i < data.Count; i++)
             {
-                if (data[i].Type != Data.Shape.ConnectVoid && data[i].Type != Data.Shape.EndProg)
+                if (data[i].Type != Data.Shape.Header && data[i].Type != Data.Shape.EndProg)
                 {
                     Geometry.Line2D line = new Geometry.Line2D();
 
@@ -2603,11 +2603,11 @@ namespace PlasmaInterconStandalone
             Point currEventStartPoint; // First point of the line
 
             // Assigns which end point
-            if (prevEvent.OverCutDistance > 0 && prevEvent.OverCutEvent.LeadOutType != Constants.LeadType.NoLead && prevEvent.OverCutEvent.LeadOutDistance > 0)
+            if (prevEvent.OverCutDistance > 0 && prevEvent.OverCutEvent.LeadOutType != Constants.LeadType.None && prevEvent.OverCutEvent.LeadOutDistance > 0)
             {
                 prevEventEndPoint = prevEvent.OverCutEvent.LeadOutEnd;
             }
-            else if (prevEvent.LeadOutType != Constants.LeadType.NoLead && prevEvent.LeadOutDistance > 0)
+            else if (prevEvent.LeadOutType != Constants.LeadType.None && prevEvent.LeadOutDistance > 0)
             {
                 prevEventEndPoint = prevEvent.LeadOutEnd;
             }
@@ -2621,7 +2621,7 @@ namespace PlasmaInterconStandalone
             }
 
             // Assigns which start point
-            if (currEvent.LeadInType != Constants.LeadType.NoLead && currEvent.LeadInDistance > 0)
+            if (currEvent.LeadInType != Constants.LeadType.None && currEvent.LeadInDistance > 0)
             {
                 currEventStartPoint = currEvent.LeadInStart;
             }
@@ -2637,7 +2637,7 @@ namespace PlasmaInterconStandalone
                 {
                     Point currEventShadowStartPoint;
 
-                    if (currEvent.LeadInType != Constants.LeadType.NoLead && currEvent.LeadInDistance > 0)
+                    if (currEvent.LeadInType != Constants.LeadType.None && currEvent.LeadInDistance > 0)
                     {
                         currEventShadowStartPoint = currEvent.LeadInStart;
                     }
@@ -2651,7 +2651,7 @@ namespace PlasmaInterconStandalone
             }
 
             // Calculate intersections for leadIn
-            if (currEvent.LeadInType != Constants.LeadType.NoLead && currEvent.LeadInDistance > 0)
+            if (currEvent.LeadInType != Constants.LeadType.None && currEvent.LeadInDistance > 0)
             {
                 switch (currEvent.LeadInType)
                 {
@@ -2696,8 +2696,8 @@ namespace PlasmaInterconStandalone
                             }
                         }
                         break;
-                    case Constants.LeadType.Line:
-                    case Constants.LeadType.Curve:
+                    case Constants.LeadType.TangentLine:
+                    case Constants.LeadType.PerpLine:
                         intersections.AddRange(CalculateIntersectionsBetweenLineAndEvent(line, HelperFunctions.LineBetweenTwoPoints(currEvent.LeadInStart, new Point(currEvent.ShadowStartX, currEvent.ShadowStartY)), index));
                         break;
                 }
@@ -2733,7 +2733,7 @@ namespace PlasmaInterconStandalone
             }
 
             // Calculate intersections between overcut and leadOuts
-            if (dataEvent.OverCutDistance > 0 && dataEvent.OverCutEvent.LeadOutType != Constants.LeadType.NoLead && dataEvent.OverCutEvent.LeadOutDistance > 0)
+            if (dataEvent.OverCutDistance > 0 && dataEvent.OverCutEvent.LeadOutType != Constants.LeadType.None && dataEvent.OverCutEvent.LeadOutDistance > 0)
             {
                 Point overCutStart = new Point(dataEvent.OverCutEvent.ShadowStartX, dataEvent.OverCutEvent.ShadowStartY);
                 Point overCutEnd = new Point(dataEvent.OverCutEvent.ShadowEndX, dataEvent.OverCutEvent.ShadowEndY);
@@ -2845,8 +2845,8 @@ namespace PlasmaInterconStandalone
                             }
                         }
                         break;
-                    case Constants.LeadType.Line:
-                    case Constants.LeadType.Curve:
+                    case Constants.LeadType.TangentLine:
+                    case Constants.LeadType.PerpLine:
                         Geometry.Line2D leadOutLine = new Geometry.Line2D();
 
                         leadOutLine.p1 = endPoint;
@@ -2866,7 +2866,7 @@ namespace PlasmaInterconStandalone
                 }
             }
             // Compute intersections between line and normal lead out
-            else if (dataEvent.LeadOutType != Constants.LeadType.NoLead && dataEvent.LeadOutDistance > 0)
+            else if (dataEvent.LeadOutType != Constants.LeadType.None && dataEvent.LeadOutDistance > 0)
             {
                 switch (dataEvent.LeadOutType)
                 {
@@ -2911,8 +2911,8 @@ namespace PlasmaInterconStandalone
                             }
                         }
                         break;
-                    case Constants.LeadType.Line:
-                    case Constants.LeadType.Curve:
+                    case Constants.LeadType.TangentLine:
+                    case Constants.LeadType.PerpLine:
                         Geometry.Line2D leadOutLine = new Geometry.Line2D();
 
                         leadOutLine.p1 = endPoint;

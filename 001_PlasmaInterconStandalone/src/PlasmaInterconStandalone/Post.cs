@@ -369,7 +369,7 @@ namespace PlasmaInterconStandalone {
                 else //ccw
                     toWrite.Add("G3 X" + data[index].ShadowStartX.ToString("0.#########") + " Y" + data[index].ShadowStartY.ToString("0.#########") + " I" + xDif.ToString("0.#########") + " J" + yDif.ToString("0.#########")+toAdd);
             }
-            else if (data[index].LeadInType == Constants.LeadType.ITL || data[index].LeadInType == Constants.LeadType.Normal)//intertangent and normal type straight leads
+            else if (data[index].LeadInType == Constants.LeadType.TangentLine || data[index].LeadInType == Constants.LeadType.PerpLine)//intertangent and normal type straight leads
             {
                 toWrite.Add("G1 X" + data[index].ShadowStartX.ToString("0.#########") + " Y" + data[index].ShadowStartY.ToString("0.#########")+toAdd);
             }
@@ -395,7 +395,7 @@ namespace PlasmaInterconStandalone {
                 else
                     toWrite.Add("G3 X" + data[index].LeadOutEnd.X.ToString("0.#########") + " Y" + data[index].LeadOutEnd.Y.ToString("0.#########") + " I" + xDif.ToString("0.#########") + " J" + yDif.ToString("0.#########") + toAdd);
             }
-            else if (data[index].LeadOutType == Constants.LeadType.ITL || data[index].LeadOutType == Constants.LeadType.Normal) //normal type and intertangent type for straight code
+            else if (data[index].LeadOutType == Constants.LeadType.TangentLine || data[index].LeadOutType == Constants.LeadType.PerpLine) //normal type and intertangent type for straight code
             {
                 toWrite.Add("G1 X" + data[index].LeadOutEnd.X.ToString("0.#########") + " Y" + data[index].LeadOutEnd.Y.ToString("0.#########") + toAdd);
             }
@@ -430,14 +430,14 @@ namespace PlasmaInterconStandalone {
             try
             {
                 File.WriteAllLines(path, toWrite);
-                RYOMessageBox infoBox = new RYOMessageBox("File saved to " + di.FullName + "\\" + data[0].FileName.Substring(0, data[0].FileName.Length - 4) + ".cnc", Constants.ButtonType.OK);
+                RYOMessageBox infoBox = new RYOMessageBox("File saved to " + di.FullName + "\\" + data[0].FileName.Substring(0, data[0].FileName.Length - 4) + ".cnc", RYOMessageBox.MessageType.Ok);
                 infoBox.ShowDialog();
-                RYOMessageBox boxDone = new RYOMessageBox("G-Code Generated Successfully", Constants.ButtonType.OK);
+                RYOMessageBox boxDone = new RYOMessageBox("G-Code Generated Successfully", RYOMessageBox.MessageType.Ok);
                 boxDone.ShowDialog();
             }
             catch
             {
-                RYOMessageBox infoBox = new RYOMessageBox("An Error Occured", Constants.ButtonType.OK);
+                RYOMessageBox infoBox = new RYOMessageBox("An Error Occured", RYOMessageBox.MessageType.Ok);
                 infoBox.ShowDialog();
             }
         }

@@ -1,4 +1,3 @@
-using Svg2Xaml;
 using System;
 using System.Collections.Generic;
 using System.Text;

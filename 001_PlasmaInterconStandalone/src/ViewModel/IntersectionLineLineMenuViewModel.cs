@@ -1,6 +1,5 @@
 using System;
 using System.Windows;
-using InterconCommon;
 using PlasmaInterconStandalone.MessageBox;
 
 namespace PlasmaInterconStandalone.ViewModel

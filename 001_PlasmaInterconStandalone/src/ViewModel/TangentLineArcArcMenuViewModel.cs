@@ -1,7 +1,7 @@
 using System;
 using System.Windows;
 using PlasmaInterconStandalone.MessageBox;
-using static Geometry;
+using static PlasmaInterconStandalone.Geometry;
 
 namespace PlasmaInterconStandalone.ViewModel
 {
@@ -129,7 +129,7 @@ namespace PlasmaInterconStandalone.ViewModel
                     double[] valueCell = TextMathEval.Evaluate(value.Substring(1, chars.Length - 1));
                     if (valueCell[0] == 1)
                     {
-                        RYOMessageBox RMB = new RYOMessageBox("Invalid data entered", MessageBoxType.Ok);
+                        RYOMessageBox RMB = new RYOMessageBox("Invalid data entered", RYOMessageBox.MessageType.Ok);
                         RMB.ShowDialog();
                         MainWindow.isNumberIssue = true;
                         return;
@@ -152,7 +152,7 @@ namespace PlasmaInterconStandalone.ViewModel
                     bool result = double.TryParse(value, out double _blank);
                     if (!result)
                     {
-                        RYOMessageBox RMB = new RYOMessageBox("The X value for End-point must be a number", MessageBoxType.Ok);
+                        RYOMessageBox RMB = new RYOMessageBox("The X value for End-point must be a number", RYOMessageBox.MessageType.Ok);
                         RMB.ShowDialog();
                         MainWindow.isNumberIssue = true;
                     }
@@ -198,7 +198,7 @@ namespace PlasmaInterconStandalone.ViewModel
                     double[] valueCell = TextMathEval.Evaluate(value.Substring(1, chars.Length - 1));
                     if (valueCell[0] == 1)
                     {
-                        RYOMessageBox RMB = new RYOMessageBox("Invalid data entered", MessageBoxType.Ok);
+                        RYOMessageBox RMB = new RYOMessageBox("Invalid data entered", RYOMessageBox.MessageType.Ok);
                         RMB.ShowDialog();
                         MainWindow.isNumberIssue = true;
                         return;
@@ -221,7 +221,7 @@ namespace PlasmaInterconStandalone.ViewModel
                     bool result = double.TryParse(value, out double _blank);
                     if (!result)
                     {
-                        RYOMessageBox RMB = new RYOMessageBox("The X value for End-point must be a number", MessageBoxType.Ok);
+                        RYOMessageBox RMB = new RYOMessageBox("The X value for End-point must be a number", RYOMessageBox.MessageType.Ok);
                         RMB.ShowDialog();
                         MainWindow.isNumberIssue = true;
                     }
@@ -267,7 +267,7 @@ namespace PlasmaInterconStandalone.ViewModel
                     double[] valueCell = TextMathEval.Evaluate(value.Substring(1, chars.Length - 1));
                     if (valueCell[0] == 1)
                     {
-                        RYOMessageBox RMB = new RYOMessageBox("Invalid data entered", MessageBoxType.Ok);
+                        RYOMessageBox RMB = new RYOMessageBox("Invalid data entered", RYOMessageBox.MessageType.Ok);
                         RMB.ShowDialog();
                         MainWindow.isNumberIssue = true;
                         return;
@@ -290,7 +290,7 @@ namespace PlasmaInterconStandalone.ViewModel
                     bool result = double.TryParse(value, out double _blank);
                     if (!result)
                     {
-                        RYOMessageBox RMB = new RYOMessageBox("The X value for End-point must be a number", MessageBoxType.Ok);
+                        RYOMessageBox RMB = new RYOMessageBox("The X value for End-point must be a number", RYOMessageBox.MessageType.Ok);
                         RMB.ShowDialog();
                         MainWindow.isNumberIssue = true;
                     }
@@ -336,7 +336,7 @@ namespace PlasmaInterconStandalone.ViewModel
                     double[] valueCell = TextMathEval.Evaluate(value.Substring(1, chars.Length - 1));
                     if (valueCell[0] == 1)
                     {
-                        RYOMessageBox RMB = new RYOMessageBox("Invalid data entered", MessageBoxType.Ok);
+                        RYOMessageBox RMB = new RYOMessageBox("Invalid data entered", RYOMessageBox.MessageType.Ok);
                         RMB.ShowDialog();
                         MainWindow.isNumberIssue = true;
                         return;
@@ -359,7 +359,7 @@ namespace PlasmaInterconStandalone.ViewModel
                     bool result = double.TryParse(value, out double _blank);
                     if (!result)
                     {
-                        RYOMessageBox RMB = new RYOMessageBox("The X value for End-point must be a number", MessageBoxType.Ok);
+                        RYOMessageBox RMB = new RYOMessageBox("The X value for End-point must be a number", RYOMessageBox.MessageType.Ok);
                         RMB.ShowDialog();
                         MainWindow.isNumberIssue = true;
                     }
@@ -405,7 +405,7 @@ namespace PlasmaInterconStandalone.ViewModel
                     double[] valueCell = TextMathEval.Evaluate(value.Substring(1, chars.Length - 1));
                     if (valueCell[0] == 1)
                     {
-                        RYOMessageBox RMB = new RYOMessageBox("Invalid data entered", MessageBoxType.Ok);
+                        RYOMessageBox RMB = new RYOMessageBox("Invalid data entered", RYOMessageBox.MessageType.Ok);
                         RMB.ShowDialog();
                         MainWindow.isNumberIssue = true;
                         return;
@@ -428,7 +428,7 @@ namespace PlasmaInterconStandalone.ViewModel
                     bool result = double.TryParse(value, out double _blank);
                     if (!result)
                     {
-                        RYOMessageBox RMB = new RYOMessageBox("The X value for End-point must be a number", MessageBoxType.Ok);
+                        RYOMessageBox RMB = new RYOMessageBox("The X value for End-point must be a number", RYOMessageBox.MessageType.Ok);
                         RMB.ShowDialog();
                         MainWindow.isNumberIssue = true;
                     }
@@ -474,7 +474,7 @@ namespace PlasmaInterconStandalone.ViewModel
                     double[] valueCell = TextMathEval.Evaluate(value.Substring(1, chars.Length - 1));
                     if (valueCell[0] == 1)
                     {
-                        RYOMessageBox RMB = new RYOMessageBox("Invalid data entered", MessageBoxType.Ok);
+                        RYOMessageBox RMB = new RYOMessageBox("Invalid data entered", RYOMessageBox.MessageType.Ok);
                         RMB.ShowDialog();
                         MainWindow.isNumberIssue = true;
                         return;
@@ -497,7 +497,7 @@ namespace PlasmaInterconStandalone.ViewModel
                     bool result = double.TryParse(value, out double _blank);
                     if (!result)
                     {
-                        RYOMessageBox RMB = new RYOMessageBox("The X value for End-point must be a number", MessageBoxType.Ok);
+                        RYOMessageBox RMB = new RYOMessageBox("The X value for End-point must be a number", RYOMessageBox.MessageType.Ok);
                         RMB.ShowDialog();
                         MainWindow.isNumberIssue = true;
                     }

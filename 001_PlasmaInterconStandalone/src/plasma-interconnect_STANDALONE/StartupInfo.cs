@@ -1,5 +1,3 @@
-using PlasmaInterconStandalone.Models;
-using default_solution;
 using PlasmaInterconStandalone.ViewModel;
 using System;
 using System.Linq;

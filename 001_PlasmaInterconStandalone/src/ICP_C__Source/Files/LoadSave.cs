@@ -4,7 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Windows;
 
-namespace PlasmaTalrolorStandalone
+namespace PlasmaInterconStandalone
 {
     static class LoadSave
     {
@@ -394,7 +394,7 @@ namespace PlasmaTalrolorStandalone
                 writer.Write((Double)p.Y);
             }
             // Bezier control points (LR->UR->UL->LL, rotated)
-            for (int i = 0; i < (int)currData.RecCornersBezierPoints.Count; i++)
+            for (int i = 0; i < (int)currData.RecCornersBezierPoints.Length; i++)
             {
                 writer.Write((byte)currData.RecCornersBezierPoints[i].Count);
                 foreach (Point p in currData.RecCornersBezierPoints[i])

@@ -1,4 +1,3 @@
-using OpenTK.Graphics.ES20;
 using System.Collections.Generic;
 using System.Windows.Media;
 using System.Windows;
@@ -11,7 +10,6 @@ using System.Xml.Linq;
 using System.Linq;
 using static PlasmaInterconStandalone.SVG;
 using System.Data;
-using static netDxf.DimensionStyleOverrideType;
 using Point = System.Windows.Point;
 
 namespace PlasmaInterconStandalone
@@ -49,7 +47,7 @@ namespace PlasmaInterconStandalone
                     return;
                 }
                 MakeContinuousCuts();
-                dxfEvents = Geometry.HelperFunctions.RemoveSinglePointsFrom(dxfEvents, this.gapToleranceLowerBound);
+                dxfEvents = HelperFunctions.RemoveSinglePointsFrom(dxfEvents, this.gapToleranceLowerBound);
                 dxfEvents = FillGaps(dxfEvents);
                 dxfEvents = CombineContours(dxfEvents, gapToleranceLowerBound, "DXF");
                 dxfEvents = CalculateInsideOutsideCuts(dxfEvents);
@@ -342,7 +340,7 @@ namespace PlasmaInterconStandalone
         /// <param name="endY"></param>
         private void AddLine(double startX, double startY, double endX, double endY)
         {
-            Data e = Geometry.HelperFunctions.LineBetweenTwoPoints(new Point(startX, startY), new Point(endX, endY));
+            Data e = HelperFunctions.LineBetweenTwoPoints(new Point(startX, startY), new Point(endX, endY));
 
             dxfEvents.Add(e);
         }
@@ -384,7 +382,7 @@ namespace PlasmaInterconStandalone
             e.ArcMidX = midPoint.X;
             e.ArcMidY = midPoint.Y;
 
-            e.EventBezierPoints = Geometry.ArcCalc.CalculateBezierPoints(new Point(e.ArcCentX, e.ArcCentY), new Point(e.ShadowStartX, e.ShadowStartY), new Point(e.ShadowEndX, e.ShadowEndY), e.ArcRad, e.ArcAngle, false);
+            e.EventBezierPoints = ArcCalc.CalculateBezierPoints(new Point(e.ArcCentX, e.ArcCentY), new Point(e.ShadowStartX, e.ShadowStartY), new Point(e.ShadowEndX, e.ShadowEndY), e.ArcRad, e.ArcAngle, false);
 
             dxfEvents.Add(e);
         }
@@ -412,7 +410,7 @@ namespace PlasmaInterconStandalone
             e.EndX = e.ShadowEndX = e.ShadowStartX = e.StartX = e.CircFrameCentX;
             e.EndY = e.ShadowEndY = e.ShadowStartY = e.StartY = e.CircFrameCentY + .5 * e.CircFrameDia;
 
-            e.EventBezierPoints = Geometry.ArcCalc.CalculateBezierPoints(new Point(e.CircFrameCentX, e.CircFrameCentY), new Point(e.ShadowStartX, e.ShadowStartY), new Point(e.ShadowEndX, e.ShadowEndY), radius, 360, true);
+            e.EventBezierPoints = ArcCalc.CalculateBezierPoints(new Point(e.CircFrameCentX, e.CircFrameCentY), new Point(e.ShadowStartX, e.ShadowStartY), new Point(e.ShadowEndX, e.ShadowEndY), radius, 360, true);
 
             dxfEvents.Add(e);
         }
@@ -434,18 +432,12 @@ namespace PlasmaInterconStandalone
                 }
                 if (previousPoint != null)
                 {
-                    netDxf.Entities.Line dxfLine = new netDxf.Entities.Line();
-                    dxfLine.StartPoint = new netDxf.Vector3(previousPoint.Value.X, previousPoint.Value.Y, 0);
-                    dxfLine.EndPoint = new netDxf.Vector3(currentPoint.X, currentPoint.Y, 0);
                     AddLine(previousPoint.Value.X, previousPoint.Value.Y, currentPoint.X, currentPoint.Y);
                 }
                 previousPoint = currentPoint;
             }
             if (previousPoint != null && closed)
             {
-                netDxf.Entities.Line dxfLine = new netDxf.Entities.Line();
-                dxfLine.StartPoint = new netDxf.Vector3(previousPoint.Value.X, previousPoint.Value.Y, 0);
-                dxfLine.EndPoint = new netDxf.Vector3(firstPoint.Value.X, firstPoint.Value.Y, 0);
                 AddLine(previousPoint.Value.X, previousPoint.Value.Y, firstPoint.Value.X, firstPoint.Value.Y);
             }
         }
@@ -606,7 +598,7 @@ namespace PlasmaInterconStandalone
                 dxfEvents[indexOfArc].CutDir = Constants.Direction.CCW;
             else
                 dxfEvents[indexOfArc].CutDir = Constants.Direction.CW;
-            dxfEvents[indexOfArc].EventBezierPoints = Geometry.ArcCalc.CalculateBezierPoints(new Point(dxfEvents[indexOfArc].ArcCentX, dxfEvents[indexOfArc].ArcCentY), new Point(dxfEvents[indexOfArc].ShadowStartX, dxfEvents[indexOfArc].ShadowStartY), new Point(dxfEvents[indexOfArc].ShadowEndX, dxfEvents[indexOfArc].ShadowEndY), dxfEvents[indexOfArc].ArcRad, dxfEvents[indexOfArc].ArcAngle, dxfEvents[indexOfArc].CutDir == Constants.Direction.CW);
+            dxfEvents[indexOfArc].EventBezierPoints = ArcCalc.CalculateBezierPoints(new Point(dxfEvents[indexOfArc].ArcCentX, dxfEvents[indexOfArc].ArcCentY), new Point(dxfEvents[indexOfArc].ShadowStartX, dxfEvents[indexOfArc].ShadowStartY), new Point(dxfEvents[indexOfArc].ShadowEndX, dxfEvents[indexOfArc].ShadowEndY), dxfEvents[indexOfArc].ArcRad, dxfEvents[indexOfArc].ArcAngle, dxfEvents[indexOfArc].CutDir == Constants.Direction.CW);
         }
         /// <summary>
         /// Fills gaps by adding a line between
@@ -622,7 +614,7 @@ namespace PlasmaInterconStandalone
                     new Point(data[j].ShadowStartX, data[j].ShadowStartY));
                 if (gap <= gapTolerance && gap > gapToleranceLowerBound)
                 {
-                    Data line = Geometry.HelperFunctions.LineBetweenTwoPoints(new Point(data[i].ShadowEndX, data[i].ShadowEndY),
+                    Data line = HelperFunctions.LineBetweenTwoPoints(new Point(data[i].ShadowEndX, data[i].ShadowEndY),
                         new Point(data[j].ShadowStartX, data[j].ShadowStartY));
                     data.Insert(i + 1, line);
                 }
@@ -893,7 +885,7 @@ namespace PlasmaInterconStandalone
                 // Support infinite layers of depth
                 if (curr.SubEvents.Count > 0)
                 {
-                    List<Data> subEventsForSubIndex = SplitEvents(Geometry.HelperFunctions.InlineSubEvents(new List<Data>() { curr }));
+                    List<Data> subEventsForSubIndex = SplitEvents(HelperFunctions.InlineSubEvents(new List<Data>() { curr }));
                     curr.SubEvents = subEventsForSubIndex;
                 }
                 switch (curr.Type)
@@ -913,16 +905,16 @@ namespace PlasmaInterconStandalone
                         }
                     case Data.Shape.Arc:
                         {
-                            var epAndRA = Geometry.ArcCalc.CPandEPValues(new Point(curr.ShadowStartX, curr.ShadowStartY), new Point(curr.ArcCentX, curr.ArcCentY), new Point(curr.ArcMidX, curr.ArcMidY), curr.CutDir);
-                            var epAndRB = Geometry.ArcCalc.CPandEPValues(new Point(curr.ArcMidX, curr.ArcMidY), new Point(curr.ArcCentX, curr.ArcCentY), new Point(curr.ShadowEndX, curr.ShadowEndY), curr.CutDir);
-                            if (epAndRA.Error != 0 || epAndRB.Error != 0)
+                            var epAndRA = ArcCalc.CPandEPValues(new Point(curr.ShadowStartX, curr.ShadowStartY), new Point(curr.ArcCentX, curr.ArcCentY), new Point(curr.ArcMidX, curr.ArcMidY), curr.CutDir);
+                            var epAndRB = ArcCalc.CPandEPValues(new Point(curr.ArcMidX, curr.ArcMidY), new Point(curr.ArcCentX, curr.ArcCentY), new Point(curr.ShadowEndX, curr.ShadowEndY), curr.CutDir);
+                            if (epAndRA.status != 0 || epAndRB.status != 0)
                             {
                                 splitList.Add(data[i]);
                                 break;
                             }
 
-                            Data aPart = SVG.BuildArc(new Point(curr.ShadowStartX, curr.ShadowStartY), epAndRA.endPoint, new Point(curr.ArcMidX, curr.ArcMidY));
-                            Data bPart = SVG.BuildArc(new Point(curr.ArcMidX, curr.ArcMidY), epAndRB.endPoint, new Point(curr.ShadowEndX, curr.ShadowEndY));
+                            Data aPart = SVG.BuildArc(new Point(curr.ShadowStartX, curr.ShadowStartY), epAndRA.arc3PtMidPoint, new Point(curr.ArcMidX, curr.ArcMidY));
+                            Data bPart = SVG.BuildArc(new Point(curr.ArcMidX, curr.ArcMidY), epAndRB.arc3PtMidPoint, new Point(curr.ShadowEndX, curr.ShadowEndY));
 
                             aPart.StackLevel = curr.StackLevel;
                             bPart.StackLevel = curr.StackLevel;
@@ -941,8 +933,8 @@ namespace PlasmaInterconStandalone
                                 Point fifthMidPoint = new Point((firstMidPoint.X + thirdMidPoint.X) / 2, (firstMidPoint.Y + thirdMidPoint.Y) / 2);
                                 Point sixthMidPoint = new Point((fourthMidPoint.X + fifthMidPoint.X) / 2, (fourthMidPoint.Y + fifthMidPoint.Y) / 2);
 
-                                Data LeftCut = Geometry.HelperFunctions.CreateBezierEvent(new List<Point>() { new Point(curr.ShadowStartX, curr.ShadowStartY), secondMidPoint, fourthMidPoint, sixthMidPoint });
-                                Data RightCut = Geometry.HelperFunctions.CreateBezierEvent(new List<Point>() { sixthMidPoint, fifthMidPoint, thirdMidPoint, new Point(curr.ShadowEndX, curr.ShadowEndY) });
+                                Data LeftCut = HelperFunctions.CreateBezierEvent(new List<Point>() { new Point(curr.ShadowStartX, curr.ShadowStartY), secondMidPoint, fourthMidPoint, sixthMidPoint });
+                                Data RightCut = HelperFunctions.CreateBezierEvent(new List<Point>() { sixthMidPoint, fifthMidPoint, thirdMidPoint, new Point(curr.ShadowEndX, curr.ShadowEndY) });
 
                                 LeftCut.StackLevel = curr.StackLevel;
                                 RightCut.StackLevel = curr.StackLevel;
@@ -956,8 +948,8 @@ namespace PlasmaInterconStandalone
 
                                 Point middlePoint = new Point((middlept1.X + middlept2.X) / 2, (middlept1.Y + middlept2.Y) / 2);
 
-                                Data A = Geometry.HelperFunctions.CreateBezierEvent(new List<Point>() { new Point(curr.ShadowStartX, curr.ShadowStartY), middlept1, middlePoint });
-                                Data B = Geometry.HelperFunctions.CreateBezierEvent(new List<Point>() { middlePoint, middlept2, new Point(curr.ShadowEndX, curr.ShadowEndY) });
+                                Data A = HelperFunctions.CreateBezierEvent(new List<Point>() { new Point(curr.ShadowStartX, curr.ShadowStartY), middlept1, middlePoint });
+                                Data B = HelperFunctions.CreateBezierEvent(new List<Point>() { middlePoint, middlept2, new Point(curr.ShadowEndX, curr.ShadowEndY) });
 
                                 A.StackLevel = curr.StackLevel;
                                 B.StackLevel = curr.StackLevel;

@@ -548,12 +548,12 @@ namespace PlasmaInterconStandalone
                                 {
                                     if (ev.Type == Data.Shape.Circ)
                                     {
-                                        if (ev.LeadInDir == Constants.Direction.None)
+                                        if (ev.LeadInDir == Constants.Direction.CW)
                                             ev.LeadInDir = Constants.Direction.CCW;
                                         else if (ev.LeadInDir == Constants.Direction.CCW)
                                             ev.LeadInDir = Constants.Direction.CW;
 
-                                        if (ev.LeadOutDir == Constants.Direction.None)
+                                        if (ev.LeadOutDir == Constants.Direction.CW)
                                             ev.LeadOutDir = Constants.Direction.CCW;
                                         else if (ev.LeadOutDir == Constants.Direction.CCW)
                                             ev.LeadOutDir = Constants.Direction.CW;
@@ -942,7 +942,7 @@ namespace PlasmaInterconStandalone
                         data.SubEvents[i].Angle = Geometry.Angle(1, new Point(data.SubEvents[i].ShadowStartX, data.SubEvents[i].ShadowStartY), new Point(data.SubEvents[i].ShadowEndX, data.SubEvents[i].ShadowEndY));
                         break;
                     case Data.Shape.Arc:
-                        if (data.SubEvents[i].CutDir == Constants.Direction.None)
+                        if (data.SubEvents[i].CutDir == Constants.Direction.CW)
                             data.SubEvents[i].CutDir = Constants.Direction.CCW;
                         else
                             data.SubEvents[i].CutDir = Constants.Direction.CW;
@@ -968,7 +968,7 @@ namespace PlasmaInterconStandalone
         
         public static Data ReverseCircle(Data circle)
         {
-            if (circle.CutDir == Constants.Direction.None)
+            if (circle.CutDir == Constants.Direction.CW)
                 circle.CutDir = Constants.Direction.CCW;
             else
                 circle.CutDir = Constants.Direction.CW;
@@ -978,7 +978,7 @@ namespace PlasmaInterconStandalone
 
         public static Data ReverseRectangle(Data rec)
         {
-            if (rec.CutDir == Constants.Direction.None)
+            if (rec.CutDir == Constants.Direction.CW)
                 rec.CutDir = Constants.Direction.CCW;
             else
                 rec.CutDir = Constants.Direction.CW;
@@ -1011,7 +1011,7 @@ namespace PlasmaInterconStandalone
                     List<Data> subData = TranslateEvents(HelperFunctions.InlineSubEvents(new List<Data>() { currData }), incrementX, incrementY);
                     currData.SubEvents = subData;
                 }
-                if ((currData.Type != Data.Shape.Empty) && (currData.Type != Data.Shape.Group))
+                if ((currData.Type != Data.Shape.Header) && (currData.Type != Data.Shape.Group))
                 {
                     currData = RepeatMenuViewModel.TranslateStartAndEnd(currData, incrementX, incrementY);
                 }
@@ -1067,14 +1067,14 @@ namespace PlasmaInterconStandalone
 
             if (frameType == Constants.FrameTypes.Outside)
             {
-                if (cutDirection == Constants.Direction.None)
+                if (cutDirection == Constants.Direction.CW)
                     leadInDirection = Constants.Direction.CCW;
                 else
                     leadInDirection = Constants.Direction.CW;
             }
             else if (frameType == Constants.FrameTypes.Inside)
             {
-                if (cutDirection == Constants.Direction.None)
+                if (cutDirection == Constants.Direction.CW)
                     leadInDirection = Constants.Direction.CW;
                 else
                     leadInDirection = Constants.Direction.CCW;
@@ -1086,7 +1086,7 @@ namespace PlasmaInterconStandalone
             }
             else if (frameType == Constants.FrameTypes.Inside)
             {
-                if (cutDirection == Constants.Direction.None)
+                if (cutDirection == Constants.Direction.CW)
                 {
                     kerfOffset = "Right";
                 }
@@ -1097,7 +1097,7 @@ namespace PlasmaInterconStandalone
             }
             else
             {
-                if (cutDirection == Constants.Direction.None)
+                if (cutDirection == Constants.Direction.CW)
                 {
                     kerfOffset = "Left";
                 }
@@ -1172,8 +1172,8 @@ namespace PlasmaInterconStandalone
                         }
                         break;
                     }
-                    case Constants.LeadType.Linear:
-                    case Constants.LeadType.Custom:
+                    case Constants.LeadType.TangentLine:
+                    case Constants.LeadType.PerpLine:
                     {
                         Geometry.Line2D leadLine = new Geometry.Line2D()
                         {
@@ -1233,8 +1233,8 @@ namespace PlasmaInterconStandalone
 
                             break;
                         }
-                        case Constants.LeadType.Linear:
-                        case Constants.LeadType.Custom:
+                        case Constants.LeadType.TangentLine:
+                        case Constants.LeadType.PerpLine:
                         {
                             Geometry.Line2D leadLine = new Geometry.Line2D()
                             {

@@ -34,9 +34,9 @@ namespace PlasmaInterconStandalone.ViewModel
 
     public GroupMenuViewModel(MainViewModel context, List<Data> data, int i)
     {
-      quatelioBlueColor = context.quatelioBlueColor;
-      quatelioWhiteColor = context.quatelioWhiteColor;
-      quatelioYellowColor = context.quatelioYellowColor;
+      centroidBlueColor = context.centroidBlueColor;
+      centroidWhiteColor = context.centroidWhiteColor;
+      centroidYellowColor = context.centroidYellowColor;
       DecimalAccuracy = context.DecimalAccuracy;
       DivLines = context.DivLines;
       NumOfUnmodifeableEvents = 0;

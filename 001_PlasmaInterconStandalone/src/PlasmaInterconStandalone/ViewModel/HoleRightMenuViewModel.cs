@@ -1,11 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Media;
-using NestingLibPort;
-using PlasmaInterconStandalone.GCodeColorPickerUI;
 using PlasmaInterconStandalone.MessageBox;
-using PlasmaInterconStandalone.Properties;
-using LibPathFinder;
 
 namespace PlasmaInterconStandalone.ViewModel
 {

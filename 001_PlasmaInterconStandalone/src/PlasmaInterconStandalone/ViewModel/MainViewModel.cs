@@ -2,7 +2,6 @@ using System;
 using System.Windows;
 using System.Windows.Input;
 using System.ComponentModel;
-using Svg;
 using PlasmaInterconStandalone;
 using PlasmaInterconStandalone.Commands;
 using System.Collections.ObjectModel;
@@ -10,17 +9,8 @@ using Microsoft.Win32;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Linq;
-using WpfOpentkLibrary;
-using netDxf;
-using OpenTK.Graphics.OpenGL4;
-using netDxf.Entities;
-using netDxf.Tables;
-using netDxf.Header;
-using Centroid;
 using Point = System.Drawing.Point;
 using System.Runtime.InteropServices;
-using static PlasmaInterconStandalone.EventNameConstants;
-using netDxf.Units;
 
 namespace PlasmaInterconStandalone.ViewModel
 {

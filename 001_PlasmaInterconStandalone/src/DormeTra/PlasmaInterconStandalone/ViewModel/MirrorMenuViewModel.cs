@@ -46,6 +46,7 @@ namespace PlasmaInterconStandalone.ViewModel
         private string _angleScreen = "0.0000";
         private string _mirrorLineScreen = "Horizontal";
         private string _sameCutDirScreen = "NO";
+        private char[] charsToTrim = { ' ' };
         #endregion
 
         #region Commands

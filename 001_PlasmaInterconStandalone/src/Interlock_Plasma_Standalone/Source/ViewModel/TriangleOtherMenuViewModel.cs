@@ -126,7 +126,7 @@ namespace PlasmaInterconStandalone.ViewModel
 					double[] evaluated = TextMathEval.Evaluate(value.Substring(1, chars.Length - 1));
 					if (evaluated[0] == 1.0)
 					{
-						new PlasmaInterconStandalone.MessageBox.RYOMessageBox("Invalid data entered", RYOMessageBoxButton.OK).ShowDialog();
+						new PlasmaInterconStandalone.MessageBox.RYOMessageBox("Invalid data entered", RYOMessageBox.MessageType.Ok).ShowDialog();
 						MainWindow.isNumberIssue = true;
 						return;
 					}
@@ -146,7 +146,7 @@ namespace PlasmaInterconStandalone.ViewModel
 				double parsed;
 				if (!double.TryParse(value, out parsed))
 				{
-					new PlasmaInterconStandalone.MessageBox.RYOMessageBox("The X value for End-point must be a number", RYOMessageBoxButton.OK).ShowDialog();
+					new PlasmaInterconStandalone.MessageBox.RYOMessageBox("The X value for End-point must be a number", RYOMessageBox.MessageType.Ok).ShowDialog();
 					MainWindow.isNumberIssue = true;
 					return;
 				}
@@ -204,7 +204,7 @@ namespace PlasmaInterconStandalone.ViewModel
 					double[] evaluated = TextMathEval.Evaluate(value.Substring(1, chars.Length - 1));
 					if (evaluated[0] == 1.0)
 					{
-						new PlasmaInterconStandalone.MessageBox.RYOMessageBox("Invalid data entered", RYOMessageBoxButton.OK).ShowDialog();
+						new PlasmaInterconStandalone.MessageBox.RYOMessageBox("Invalid data entered", RYOMessageBox.MessageType.Ok).ShowDialog();
 						MainWindow.isNumberIssue = true;
 						return;
 					}
@@ -224,7 +224,7 @@ namespace PlasmaInterconStandalone.ViewModel
 				double parsed;
 				if (!double.TryParse(value, out parsed))
 				{
-					new PlasmaInterconStandalone.MessageBox.RYOMessageBox("The X value for End-point must be a number", RYOMessageBoxButton.OK).ShowDialog();
+					new PlasmaInterconStandalone.MessageBox.RYOMessageBox("The X value for End-point must be a number", RYOMessageBox.MessageType.Ok).ShowDialog();
 					MainWindow.isNumberIssue = true;
 					return;
 				}
@@ -282,7 +282,7 @@ namespace PlasmaInterconStandalone.ViewModel
 					double[] evaluated = TextMathEval.Evaluate(value.Substring(1, chars.Length - 1));
 					if (evaluated[0] == 1.0)
 					{
-						new PlasmaInterconStandalone.MessageBox.RYOMessageBox("Invalid data entered", RYOMessageBoxButton.OK).ShowDialog();
+						new PlasmaInterconStandalone.MessageBox.RYOMessageBox("Invalid data entered", RYOMessageBox.MessageType.Ok).ShowDialog();
 						MainWindow.isNumberIssue = true;
 						return;
 					}
@@ -302,7 +302,7 @@ namespace PlasmaInterconStandalone.ViewModel
 				double parsed;
 				if (!double.TryParse(value, out parsed))
 				{
-					new PlasmaInterconStandalone.MessageBox.RYOMessageBox("The X value for End-point must be a number", RYOMessageBoxButton.OK).ShowDialog();
+					new PlasmaInterconStandalone.MessageBox.RYOMessageBox("The X value for End-point must be a number", RYOMessageBox.MessageType.Ok).ShowDialog();
 					MainWindow.isNumberIssue = true;
 					return;
 				}
@@ -360,7 +360,7 @@ namespace PlasmaInterconStandalone.ViewModel
 					double[] evaluated = TextMathEval.Evaluate(value.Substring(1, chars.Length - 1));
 					if (evaluated[0] == 1.0)
 					{
-						new PlasmaInterconStandalone.MessageBox.RYOMessageBox("Invalid data entered", RYOMessageBoxButton.OK).ShowDialog();
+						new PlasmaInterconStandalone.MessageBox.RYOMessageBox("Invalid data entered", RYOMessageBox.MessageType.Ok).ShowDialog();
 						MainWindow.isNumberIssue = true;
 						return;
 					}
@@ -380,7 +380,7 @@ namespace PlasmaInterconStandalone.ViewModel
 				double parsed;
 				if (!double.TryParse(value, out parsed))
 				{
-					new PlasmaInterconStandalone.MessageBox.RYOMessageBox("The X value for End-point must be a number", RYOMessageBoxButton.OK).ShowDialog();
+					new PlasmaInterconStandalone.MessageBox.RYOMessageBox("The X value for End-point must be a number", RYOMessageBox.MessageType.Ok).ShowDialog();
 					MainWindow.isNumberIssue = true;
 					return;
 				}
@@ -438,7 +438,7 @@ namespace PlasmaInterconStandalone.ViewModel
 					double[] evaluated = TextMathEval.Evaluate(value.Substring(1, chars.Length - 1));
 					if (evaluated[0] == 1.0)
 					{
-						new PlasmaInterconStandalone.MessageBox.RYOMessageBox("Invalid data entered", RYOMessageBoxButton.OK).ShowDialog();
+						new PlasmaInterconStandalone.MessageBox.RYOMessageBox("Invalid data entered", RYOMessageBox.MessageType.Ok).ShowDialog();
 						MainWindow.isNumberIssue = true;
 						return;
 					}
@@ -458,7 +458,7 @@ namespace PlasmaInterconStandalone.ViewModel
 				double parsed;
 				if (!double.TryParse(value, out parsed))
 				{
-					new PlasmaInterconStandalone.MessageBox.RYOMessageBox("The X value for End-point must be a number", RYOMessageBoxButton.OK).ShowDialog();
+					new PlasmaInterconStandalone.MessageBox.RYOMessageBox("The X value for End-point must be a number", RYOMessageBox.MessageType.Ok).ShowDialog();
 					MainWindow.isNumberIssue = true;
 					return;
 				}
@@ -516,7 +516,7 @@ namespace PlasmaInterconStandalone.ViewModel
 					double[] evaluated = TextMathEval.Evaluate(value.Substring(1, chars.Length - 1));
 					if (evaluated[0] == 1.0)
 					{
-						new PlasmaInterconStandalone.MessageBox.RYOMessageBox("Invalid data entered", RYOMessageBoxButton.OK).ShowDialog();
+						new PlasmaInterconStandalone.MessageBox.RYOMessageBox("Invalid data entered", RYOMessageBox.MessageType.Ok).ShowDialog();
 						MainWindow.isNumberIssue = true;
 						return;
 					}
@@ -536,7 +536,7 @@ namespace PlasmaInterconStandalone.ViewModel
 				double parsed;
 				if (!double.TryParse(value, out parsed))
 				{
-					new PlasmaInterconStandalone.MessageBox.RYOMessageBox("The X value for End-point must be a number", RYOMessageBoxButton.OK).ShowDialog();
+					new PlasmaInterconStandalone.MessageBox.RYOMessageBox("The X value for End-point must be a number", RYOMessageBox.MessageType.Ok).ShowDialog();
 					MainWindow.isNumberIssue = true;
 					return;
 				}
@@ -594,7 +594,7 @@ namespace PlasmaInterconStandalone.ViewModel
 					double[] evaluated = TextMathEval.Evaluate(value.Substring(1, chars.Length - 1));
 					if (evaluated[0] == 1.0)
 					{
-						new PlasmaInterconStandalone.MessageBox.RYOMessageBox("Invalid data entered", RYOMessageBoxButton.OK).ShowDialog();
+						new PlasmaInterconStandalone.MessageBox.RYOMessageBox("Invalid data entered", RYOMessageBox.MessageType.Ok).ShowDialog();
 						MainWindow.isNumberIssue = true;
 						return;
 					}
@@ -614,7 +614,7 @@ namespace PlasmaInterconStandalone.ViewModel
 				double parsed;
 				if (!double.TryParse(value, out parsed))
 				{
-					new PlasmaInterconStandalone.MessageBox.RYOMessageBox("The X value for End-point must be a number", RYOMessageBoxButton.OK).ShowDialog();
+					new PlasmaInterconStandalone.MessageBox.RYOMessageBox("The X value for End-point must be a number", RYOMessageBox.MessageType.Ok).ShowDialog();
 					MainWindow.isNumberIssue = true;
 					return;
 				}
@@ -672,7 +672,7 @@ namespace PlasmaInterconStandalone.ViewModel
 					double[] evaluated = TextMathEval.Evaluate(value.Substring(1, chars.Length - 1));
 					if (evaluated[0] == 1.0)
 					{
-						new PlasmaInterconStandalone.MessageBox.RYOMessageBox("Invalid data entered", RYOMessageBoxButton.OK).ShowDialog();
+						new PlasmaInterconStandalone.MessageBox.RYOMessageBox("Invalid data entered", RYOMessageBox.MessageType.Ok).ShowDialog();
 						MainWindow.isNumberIssue = true;
 						return;
 					}
@@ -692,7 +692,7 @@ namespace PlasmaInterconStandalone.ViewModel
 				double parsed;
 				if (!double.TryParse(value, out parsed))
 				{
-					new PlasmaInterconStandalone.MessageBox.RYOMessageBox("The X value for End-point must be a number", RYOMessageBoxButton.OK).ShowDialog();
+					new PlasmaInterconStandalone.MessageBox.RYOMessageBox("The X value for End-point must be a number", RYOMessageBox.MessageType.Ok).ShowDialog();
 					MainWindow.isNumberIssue = true;
 					return;
 				}
@@ -750,7 +750,7 @@ namespace PlasmaInterconStandalone.ViewModel
 					double[] evaluated = TextMathEval.Evaluate(value.Substring(1, chars.Length - 1));
 					if (evaluated[0] == 1.0)
 					{
-						new PlasmaInterconStandalone.MessageBox.RYOMessageBox("Invalid data entered", RYOMessageBoxButton.OK).ShowDialog();
+						new PlasmaInterconStandalone.MessageBox.RYOMessageBox("Invalid data entered", RYOMessageBox.MessageType.Ok).ShowDialog();
 						MainWindow.isNumberIssue = true;
 						return;
 					}
@@ -770,7 +770,7 @@ namespace PlasmaInterconStandalone.ViewModel
 				double parsed;
 				if (!double.TryParse(value, out parsed))
 				{
-					new PlasmaInterconStandalone.MessageBox.RYOMessageBox("The X value for End-point must be a number", RYOMessageBoxButton.OK).ShowDialog();
+					new PlasmaInterconStandalone.MessageBox.RYOMessageBox("The X value for End-point must be a number", RYOMessageBox.MessageType.Ok).ShowDialog();
 					MainWindow.isNumberIssue = true;
 					return;
 				}
@@ -828,7 +828,7 @@ namespace PlasmaInterconStandalone.ViewModel
 					double[] evaluated = TextMathEval.Evaluate(value.Substring(1, chars.Length - 1));
 					if (evaluated[0] == 1.0)
 					{
-						new PlasmaInterconStandalone.MessageBox.RYOMessageBox("Invalid data entered", RYOMessageBoxButton.OK).ShowDialog();
+						new PlasmaInterconStandalone.MessageBox.RYOMessageBox("Invalid data entered", RYOMessageBox.MessageType.Ok).ShowDialog();
 						MainWindow.isNumberIssue = true;
 						return;
 					}
@@ -848,7 +848,7 @@ namespace PlasmaInterconStandalone.ViewModel
 				double parsed;
 				if (!double.TryParse(value, out parsed))
 				{
-					new PlasmaInterconStandalone.MessageBox.RYOMessageBox("The X value for End-point must be a number", RYOMessageBoxButton.OK).ShowDialog();
+					new PlasmaInterconStandalone.MessageBox.RYOMessageBox("The X value for End-point must be a number", RYOMessageBox.MessageType.Ok).ShowDialog();
 					MainWindow.isNumberIssue = true;
 					return;
 				}
@@ -906,7 +906,7 @@ namespace PlasmaInterconStandalone.ViewModel
 					double[] evaluated = TextMathEval.Evaluate(value.Substring(1, chars.Length - 1));
 					if (evaluated[0] == 1.0)
 					{
-						new PlasmaInterconStandalone.MessageBox.RYOMessageBox("Invalid data entered", RYOMessageBoxButton.OK).ShowDialog();
+						new PlasmaInterconStandalone.MessageBox.RYOMessageBox("Invalid data entered", RYOMessageBox.MessageType.Ok).ShowDialog();
 						MainWindow.isNumberIssue = true;
 						return;
 					}
@@ -926,7 +926,7 @@ namespace PlasmaInterconStandalone.ViewModel
 				double parsed;
 				if (!double.TryParse(value, out parsed))
 				{
-					new PlasmaInterconStandalone.MessageBox.RYOMessageBox("The X value for End-point must be a number", RYOMessageBoxButton.OK).ShowDialog();
+					new PlasmaInterconStandalone.MessageBox.RYOMessageBox("The X value for End-point must be a number", RYOMessageBox.MessageType.Ok).ShowDialog();
 					MainWindow.isNumberIssue = true;
 					return;
 				}
@@ -984,7 +984,7 @@ namespace PlasmaInterconStandalone.ViewModel
 					double[] evaluated = TextMathEval.Evaluate(value.Substring(1, chars.Length - 1));
 					if (evaluated[0] == 1.0)
 					{
-						new PlasmaInterconStandalone.MessageBox.RYOMessageBox("Invalid data entered", RYOMessageBoxButton.OK).ShowDialog();
+						new PlasmaInterconStandalone.MessageBox.RYOMessageBox("Invalid data entered", RYOMessageBox.MessageType.Ok).ShowDialog();
 						MainWindow.isNumberIssue = true;
 						return;
 					}
@@ -1004,7 +1004,7 @@ namespace PlasmaInterconStandalone.ViewModel
 				double parsed;
 				if (!double.TryParse(value, out parsed))
 				{
-					new PlasmaInterconStandalone.MessageBox.RYOMessageBox("The X value for End-point must be a number", RYOMessageBoxButton.OK).ShowDialog();
+					new PlasmaInterconStandalone.MessageBox.RYOMessageBox("The X value for End-point must be a number", RYOMessageBox.MessageType.Ok).ShowDialog();
 					MainWindow.isNumberIssue = true;
 					return;
 				}

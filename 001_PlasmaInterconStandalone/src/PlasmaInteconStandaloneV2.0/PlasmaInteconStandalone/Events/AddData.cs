@@ -4,7 +4,6 @@ using Windows = System.Windows;
 using System;
 
 using PlasmaInterconStandalone.ViewModel;
-using PlasmaInterconStandalone.Properties;
 using static PlasmaInterconStandalone.Constants;
 using PlasmaInterconStandalone.View;
 using Shape = PlasmaInterconStandalone.Data.Shape;
@@ -210,7 +209,7 @@ namespace PlasmaInterconStandalone
             {
                 for (int i = currEvent; i >= 0; i--) // go backwards and find nearest boundary or start of program
                 {
-                    if (data[i].Type == Shape.Rapid || data[i].Type == Shape.Last || 
+                    if (data[i].Type == Shape.Rapid || data[i].Type == Shape.Header || 
                         data[i].Type == Shape.Circ || data[i].Type == Shape.Rect)
                     {
                         currData.OverCutEvent = LeadInOut.CreateOverCutEvent(data[i + 1], currData.OverCutDistance);
@@ -383,7 +382,7 @@ namespace PlasmaInterconStandalone
             {
                 for (int i = currEvent; i >= 0; i--) // go backwards and find nearest boundary or start of program
                 {
-                    if (data[i].Type == Shape.Rapid || data[i].Type == Shape.Last ||
+                    if (data[i].Type == Shape.Rapid || data[i].Type == Shape.Header ||
                         data[i].Type == Shape.Circ || data[i].Type == Shape.Rect)
                     {
                         currData.OverCutEvent = LeadInOut.CreateOverCutEvent(data[i + 1], currData.OverCutDistance);

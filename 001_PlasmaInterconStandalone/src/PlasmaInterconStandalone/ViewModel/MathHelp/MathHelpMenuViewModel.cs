@@ -1,10 +1,7 @@
-using PlasmaInterconStandalone.ViewModel.MathHelp;
 using System;
 using System.Windows.Controls;
 using System.Windows.Shapes;
 using PlasmaInterconStandalone.Commands;
-using OpenTK;
-using PlasmaInterconStandalone.Model;
 using System.Windows.Input;
 
 namespace PlasmaInterconStandalone.ViewModel

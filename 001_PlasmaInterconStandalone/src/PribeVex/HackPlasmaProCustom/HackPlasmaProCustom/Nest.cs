@@ -359,11 +359,11 @@ namespace PlasmaInterconStandalone
                         translatedData.SubEvents = TranslateFull(translatedData.SubEvents);
                         break;
                 }
-                if (fullData[i].LeadInType != Data.LeadType.NONE && fullData[i].LeadInDistance > 0)
+                if (fullData[i].LeadInType != Constants.LeadType.None && fullData[i].LeadInDistance > 0)
                 {
                     translatedData = RepeatMenuViewModel.TranslateLeadIn(translatedData, translatedData.Translate.X, translatedData.Translate.Y);
                 }
-                if (fullData[i].LeadOutType != Data.LeadType.NONE && fullData[i].LeadOutDistance > 0)
+                if (fullData[i].LeadOutType != Constants.LeadType.None && fullData[i].LeadOutDistance > 0)
                 {
                     translatedData = RepeatMenuViewModel.TranslateLeadOut(translatedData, translatedData.Translate.X, translatedData.Translate.Y);
                 }
@@ -425,11 +425,11 @@ namespace PlasmaInterconStandalone
                         rotatedData.SubEvents = Rotate(rotatedData.SubEvents, placement);
                         break;
                 }
-                if (rotatedData.LeadInType != Data.LeadType.NONE && rotatedData.LeadInDistance > 0)
+                if (rotatedData.LeadInType != Constants.LeadType.None && rotatedData.LeadInDistance > 0)
                 {
                     rotatedData = RotateMenuViewModel.RotateLeadIn(rotatedData, rotation, 0);
                 }
-                if (rotatedData.LeadOutType != Data.LeadType.NONE && rotatedData.LeadOutDistance > 0)
+                if (rotatedData.LeadOutType != Constants.LeadType.None && rotatedData.LeadOutDistance > 0)
                 {
                     rotatedData = RotateMenuViewModel.RotateLeadOut(rotatedData, rotation, 0);
                 }
@@ -546,7 +546,7 @@ namespace PlasmaInterconStandalone
         public static List<Segment> GetSegmentsForSmallArc(Data arcData, Rect bounding)
         {
             List<Segment> currSegments = new List<Segment>();
-            if (arcData.CutDir == Data.CutDirection.LAG)
+            if (arcData.CutDir == Constants.Direction.CW)
             {
                 if ((arcData.ShadowStartX < arcData.ShadowEndX) && (arcData.ShadowStartY > arcData.ShadowEndY))
                 {
@@ -630,7 +630,7 @@ namespace PlasmaInterconStandalone
         public static List<Segment> GetSegmentsForLargeArc(Data arcData, Rect bounding)
         {
             List<Segment> currSegments = new List<Segment>();
-            if (arcData.CutDir == Data.CutDirection.LAG)
+            if (arcData.CutDir == Constants.Direction.CW)
             {
                 if ((arcData.ShadowStartX < arcData.ShadowEndX) && (arcData.ShadowStartY > arcData.ShadowEndY))
                 {

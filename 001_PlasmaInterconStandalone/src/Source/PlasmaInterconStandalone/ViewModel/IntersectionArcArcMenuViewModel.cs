@@ -2,8 +2,7 @@ using System.Windows;
 using System;
 using System.Drawing;
 using PlasmaInterconStandalone.MessageBox;
-using Geometry;
-using static Geometry.Geometry;
+using static PlasmaInterconStandalone.Geometry;
 
 namespace PlasmaInterconStandalone.ViewModel
 {

@@ -3,12 +3,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Forms;
-using Keylok;
 using MessageBox = System.Windows.MessageBox;
 using System.Windows.Media.Effects;
-using static PlasmaInterconStandalone.Work_Items.CNC_Controller;
 using System.Drawing;
-using netDxf;
 using Point = System.Windows.Point;
 
 namespace PlasmaInterconStandalone.View

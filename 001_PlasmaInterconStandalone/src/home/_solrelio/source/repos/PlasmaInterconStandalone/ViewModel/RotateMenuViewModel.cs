@@ -140,7 +140,7 @@ namespace PlasmaInterconStandalone.ViewModel
 
                 if (!Int32.TryParse(value, out int valueInt) || (valueInt != 0 && data[HelperFunctions.GetIndexFromEventNumber(data, valueInt)].Type != Data.Shape.Group && !sentByOther))
                 {
-                    var messageBox = new PlasmaInterconStandalone.MessageBox.PELVETORMessageBox("Must Enter a Valid Event Number", PlasmaInterconStandalone.MessageBox.PELVETORMessageBox.MessageType.Ok);
+                    var messageBox = new PlasmaInterconStandalone.MessageBox.RYOMessageBox("Must Enter a Valid Event Number", PlasmaInterconStandalone.MessageBox.RYOMessageBox.MessageType.Ok);
                     _ = messageBox.ShowDialog();
                     MainWindow.isNumberIssue = true;
                     return;
@@ -225,14 +225,14 @@ namespace PlasmaInterconStandalone.ViewModel
                 value = HelperFunctions.CheckValueEmpty(value, "0.0000");
                 if (!Int32.TryParse(value, out int valueInt) || valueInt > data[data.Count - 1].EventNumber)
                 {
-                    var messageBox = new PlasmaInterconStandalone.MessageBox.PELVETORMessageBox("Must Enter a Valid Event Number", PlasmaInterconStandalone.MessageBox.PELVETORMessageBox.MessageType.Ok);
+                    var messageBox = new PlasmaInterconStandalone.MessageBox.RYOMessageBox("Must Enter a Valid Event Number", PlasmaInterconStandalone.MessageBox.RYOMessageBox.MessageType.Ok);
                     _ = messageBox.ShowDialog();
                     MainWindow.isNumberIssue = true;
                     return;
                 }
                 if (EventRangeCheck(0, Convert.ToInt32(value), EndEvent))
                 {
-                    var messageBox = new PlasmaInterconStandalone.MessageBox.PELVETORMessageBox("Cannot include event in Rotate range", PlasmaInterconStandalone.MessageBox.PELVETORMessageBox.MessageType.Ok);
+                    var messageBox = new PlasmaInterconStandalone.MessageBox.RYOMessageBox("Cannot include event in Rotate range", PlasmaInterconStandalone.MessageBox.RYOMessageBox.MessageType.Ok);
                     _ = messageBox.ShowDialog();
                     MainWindow.isNumberIssue = true;
                     return;
@@ -287,14 +287,14 @@ namespace PlasmaInterconStandalone.ViewModel
                 value = HelperFunctions.CheckValueEmpty(value, "0.0000");
                 if (!Int32.TryParse(value, out int valueInt) || valueInt > data[data.Count - 1].EventNumber)
                 {
-                    var messageBox = new PlasmaInterconStandalone.MessageBox.PELVETORMessageBox("Must Enter a Valid Event Number", PlasmaInterconStandalone.MessageBox.PELVETORMessageBox.MessageType.Ok);
+                    var messageBox = new PlasmaInterconStandalone.MessageBox.RYOMessageBox("Must Enter a Valid Event Number", PlasmaInterconStandalone.MessageBox.RYOMessageBox.MessageType.Ok);
                     _ = messageBox.ShowDialog();
                     MainWindow.isNumberIssue = true;
                     return;
                 }
                 if (EventRangeCheck(1, Convert.ToInt32(value), StartEvent))
                 {
-                    var messageBox = new PlasmaInterconStandalone.MessageBox.PELVETORMessageBox("Cannot include event in Rotate range", PlasmaInterconStandalone.MessageBox.PELVETORMessageBox.MessageType.Ok);
+                    var messageBox = new PlasmaInterconStandalone.MessageBox.RYOMessageBox("Cannot include event in Rotate range", PlasmaInterconStandalone.MessageBox.RYOMessageBox.MessageType.Ok);
                     _ = messageBox.ShowDialog();
                     MainWindow.isNumberIssue = true;
                     return;
@@ -354,7 +354,7 @@ namespace PlasmaInterconStandalone.ViewModel
                     double[] result = TextMathEval.Evaluate(value.Substring(1, val.Length - 1));
                     if (result[0] == 1)
                     {
-                        var messageBox = new PlasmaInterconStandalone.MessageBox.PELVETORMessageBox("Invalid data entered", PlasmaInterconStandalone.MessageBox.PELVETORMessageBox.MessageType.Ok);
+                        var messageBox = new PlasmaInterconStandalone.MessageBox.RYOMessageBox("Invalid data entered", PlasmaInterconStandalone.MessageBox.RYOMessageBox.MessageType.Ok);
                         _ = messageBox.ShowDialog();
                         MainWindow.isNumberIssue = true;
                         return;
@@ -375,7 +375,7 @@ namespace PlasmaInterconStandalone.ViewModel
 
                 if (!Double.TryParse(value, out double valueDouble))
                 {
-					var messageBox = new PlasmaInterconStandalone.MessageBox.PELVETORMessageBox("The X value for center-point must be a number.", PlasmaInterconStandalone.MessageBox.PELVETORMessageBox.MessageType.Ok);
+					var messageBox = new PlasmaInterconStandalone.MessageBox.RYOMessageBox("The X value for center-point must be a number.", PlasmaInterconStandalone.MessageBox.RYOMessageBox.MessageType.Ok);
 					_ = messageBox.ShowDialog();
 					MainWindow.isNumberIssue = true;
 					return;
@@ -427,7 +427,7 @@ namespace PlasmaInterconStandalone.ViewModel
                     double[] result = TextMathEval.Evaluate(value.Substring(1, val.Length - 1));
                     if (result[0] == 1)
                     {
-                        var messageBox = new PlasmaInterconStandalone.MessageBox.PELVETORMessageBox("Invalid data entered", PlasmaInterconStandalone.MessageBox.PELVETORMessageBox.MessageType.Ok);
+                        var messageBox = new PlasmaInterconStandalone.MessageBox.RYOMessageBox("Invalid data entered", PlasmaInterconStandalone.MessageBox.RYOMessageBox.MessageType.Ok);
                         _ = messageBox.ShowDialog();
                         MainWindow.isNumberIssue = true;
                         return;
@@ -448,7 +448,7 @@ namespace PlasmaInterconStandalone.ViewModel
 
                 if (!Double.TryParse(value, out double valueDouble))
                 {
-					var messageBox = new PlasmaInterconStandalone.MessageBox.PELVETORMessageBox("The Y value for center-point must be a number.", PlasmaInterconStandalone.MessageBox.PELVETORMessageBox.MessageType.Ok);
+					var messageBox = new PlasmaInterconStandalone.MessageBox.RYOMessageBox("The Y value for center-point must be a number.", PlasmaInterconStandalone.MessageBox.RYOMessageBox.MessageType.Ok);
 					_ = messageBox.ShowDialog();
 					MainWindow.isNumberIssue = true;
 					return;
@@ -495,7 +495,7 @@ namespace PlasmaInterconStandalone.ViewModel
                 value = HelperFunctions.CheckValueEmpty(value, "0.0000");
                 if (!Int32.TryParse(value, out int valueInt))
                 {
-					var messageBox = new PlasmaInterconStandalone.MessageBox.PELVETORMessageBox("Must Enter a Valid Number", PlasmaInterconStandalone.MessageBox.PELVETORMessageBox.MessageType.Ok);
+					var messageBox = new PlasmaInterconStandalone.MessageBox.RYOMessageBox("Must Enter a Valid Number", PlasmaInterconStandalone.MessageBox.RYOMessageBox.MessageType.Ok);
 					_ = messageBox.ShowDialog();
 					MainWindow.isNumberIssue = true;
 					return;
@@ -583,7 +583,7 @@ namespace PlasmaInterconStandalone.ViewModel
                     double[] result = TextMathEval.Evaluate(value.Substring(1, val.Length - 1));
                     if (result[0] == 1)
                     {
-                        var messageBox = new PlasmaInterconStandalone.MessageBox.PELVETORMessageBox("Invalid data entered", PlasmaInterconStandalone.MessageBox.PELVETORMessageBox.MessageType.Ok);
+                        var messageBox = new PlasmaInterconStandalone.MessageBox.RYOMessageBox("Invalid data entered", PlasmaInterconStandalone.MessageBox.RYOMessageBox.MessageType.Ok);
                         _ = messageBox.ShowDialog();
                         MainWindow.isNumberIssue = true;
                         return;
@@ -613,7 +613,7 @@ namespace PlasmaInterconStandalone.ViewModel
 
                 if (!Double.TryParse(value, out double valueDouble))
                 {
-					var messageBox = new PlasmaInterconStandalone.MessageBox.PELVETORMessageBox("The value for start angle must be a number.", PlasmaInterconStandalone.MessageBox.PELVETORMessageBox.MessageType.Ok);
+					var messageBox = new PlasmaInterconStandalone.MessageBox.RYOMessageBox("The value for start angle must be a number.", PlasmaInterconStandalone.MessageBox.RYOMessageBox.MessageType.Ok);
 					_ = messageBox.ShowDialog();
 					MainWindow.isNumberIssue = true;
 					return;
@@ -674,7 +674,7 @@ namespace PlasmaInterconStandalone.ViewModel
                     double[] result = TextMathEval.Evaluate(value.Substring(1, val.Length - 1));
                     if (result[0] == 1)
                     {
-                        var messageBox = new PlasmaInterconStandalone.MessageBox.PELVETORMessageBox("Invalid data entered", PlasmaInterconStandalone.MessageBox.PELVETORMessageBox.MessageType.Ok);
+                        var messageBox = new PlasmaInterconStandalone.MessageBox.RYOMessageBox("Invalid data entered", PlasmaInterconStandalone.MessageBox.RYOMessageBox.MessageType.Ok);
                         _ = messageBox.ShowDialog();
                         MainWindow.isNumberIssue = true;
                         return;
@@ -704,7 +704,7 @@ namespace PlasmaInterconStandalone.ViewModel
 
                 if (!Double.TryParse(value, out double valueDouble))
                 {
-					var messageBox = new PlasmaInterconStandalone.MessageBox.PELVETORMessageBox("The value for angle increment must be a number.", PlasmaInterconStandalone.MessageBox.PELVETORMessageBox.MessageType.Ok);
+					var messageBox = new PlasmaInterconStandalone.MessageBox.RYOMessageBox("The value for angle increment must be a number.", PlasmaInterconStandalone.MessageBox.RYOMessageBox.MessageType.Ok);
 					_ = messageBox.ShowDialog();
 					MainWindow.isNumberIssue = true;
 					return;
@@ -765,7 +765,7 @@ namespace PlasmaInterconStandalone.ViewModel
                     double[] result = TextMathEval.Evaluate(value.Substring(1, val.Length - 1));
                     if (result[0] == 1)
                     {
-                        var messageBox = new PlasmaInterconStandalone.MessageBox.PELVETORMessageBox("Invalid data entered", PlasmaInterconStandalone.MessageBox.PELVETORMessageBox.MessageType.Ok);
+                        var messageBox = new PlasmaInterconStandalone.MessageBox.RYOMessageBox("Invalid data entered", PlasmaInterconStandalone.MessageBox.RYOMessageBox.MessageType.Ok);
                         _ = messageBox.ShowDialog();
                         MainWindow.isNumberIssue = true;
                         return;
@@ -798,7 +798,7 @@ namespace PlasmaInterconStandalone.ViewModel
                 }
                 if (!Double.TryParse(value, out double valueDouble))
                 {
-					var messageBox = new PlasmaInterconStandalone.MessageBox.PELVETORMessageBox("The value for end angle must be a number.", PlasmaInterconStandalone.MessageBox.PELVETORMessageBox.MessageType.Ok);
+					var messageBox = new PlasmaInterconStandalone.MessageBox.RYOMessageBox("The value for end angle must be a number.", PlasmaInterconStandalone.MessageBox.RYOMessageBox.MessageType.Ok);
 					_ = messageBox.ShowDialog();
 					MainWindow.isNumberIssue = true;
 					return;
@@ -879,7 +879,7 @@ namespace PlasmaInterconStandalone.ViewModel
                     item = HelperFunctions.CheckValueEmpty(item, "---");
                     if (!Int32.TryParse(item, out int itemInt) && !item.Equals("---"))
                     {
-						var messageBox = new PlasmaInterconStandalone.MessageBox.PELVETORMessageBox("Must Enter a Valid Number", PlasmaInterconStandalone.MessageBox.PELVETORMessageBox.MessageType.Ok);
+						var messageBox = new PlasmaInterconStandalone.MessageBox.RYOMessageBox("Must Enter a Valid Number", PlasmaInterconStandalone.MessageBox.RYOMessageBox.MessageType.Ok);
 						_ = messageBox.ShowDialog();
 						MainWindow.isNumberIssue = true;
 						changed = true;

@@ -1,0 +1,27 @@
+using System.Windows;
+using System.Windows.Input;
+
+namespace PlasmaInterconStandalone
+{
+    public partial class App : Application
+    {
+        // the main window's element that had the keyboard focus last: the menus read its Name,
+        // help, Math Help and teach mode give the focus back to it
+        public static IInputElement LastFocusedElement { get; set; }
+
+        protected override void OnStartup(StartupEventArgs e)
+        {
+            EventManager.RegisterClassHandler(typeof(UIElement), UIElement.GotKeyboardFocusEvent,
+                new KeyboardFocusChangedEventHandler(OnGotKeyboardFocus));
+            base.OnStartup(e);
+        }
+
+        private static void OnGotKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
+        {
+            if (e.NewFocus is DependencyObject focused && Window.GetWindow(focused) is MainWindow)
+            {
+                LastFocusedElement = e.NewFocus;
+            }
+        }
+    }
+}
