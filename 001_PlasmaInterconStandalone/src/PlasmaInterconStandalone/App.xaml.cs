@@ -14,6 +14,7 @@ namespace PlasmaInterconStandalone
             EventManager.RegisterClassHandler(typeof(UIElement), UIElement.GotKeyboardFocusEvent,
                 new KeyboardFocusChangedEventHandler(OnGotKeyboardFocus));
             base.OnStartup(e);
+            new MainWindow().Show();
         }
 
         private static void OnGotKeyboardFocus(object sender, KeyboardFocusChangedEventArgs e)
