@@ -14,7 +14,7 @@ namespace PlasmaInterconStandalone.Tests
         private static readonly Point Center = new Point(0, 0);
         private static readonly double Half = 10 / Math.Sqrt(2);
 
-        private static void Near(Point expected, Point actual)
+        internal static void Near(Point expected, Point actual)
         {
             Assert.Equal(expected.X, actual.X, 6);
             Assert.Equal(expected.Y, actual.Y, 6);
