@@ -185,26 +185,17 @@ namespace PlasmaInterconStandalone
             return box;
         }
 
-        #region Jobs of later issues
-        // The view models call these; the jobs behind them are joined in the issues named.
-
-        // issue 12: draw the program on the graph
-        public void PreviewGraph() => throw new NotImplementedException("PreviewGraph: issue 12");
-
-        // issue 11: open a program from the recent files
+        #region File jobs (issue 11)
+        // open a program from the recent files
         public void LoadICP(string path) => throw new NotImplementedException("LoadICP: issue 11");
         public void AddRecent(string path) => throw new NotImplementedException("AddRecent: issue 11");
+        #endregion
 
-        // issue 13: Math Help's function keys, teach mode
-        public void SetButtonsForMathHelp() => throw new NotImplementedException("SetButtonsForMathHelp: issue 13");
-        public void XFunction() => throw new NotImplementedException("XFunction: issue 13");
-        public void YFunction() => throw new NotImplementedException("YFunction: issue 13");
-        public void ZFunction() => throw new NotImplementedException("ZFunction: issue 13");
-        public void AFunction() => throw new NotImplementedException("AFunction: issue 13");
-        public void XYFunction() => throw new NotImplementedException("XYFunction: issue 13");
-        public void CloseTeachMode() => throw new NotImplementedException("CloseTeachMode: issue 13");
+        #region Editing jobs (issue 12)
+        // draw the program on the graph
+        public void PreviewGraph() => throw new NotImplementedException("PreviewGraph: issue 12");
 
-        // issue 12: the event list
+        // the event list
         public void Event_Click(object sender, RoutedEventArgs e) => throw new NotImplementedException("Event_Click: issue 12");
         public void Event_DoubleClick(object sender, MouseButtonEventArgs e) => throw new NotImplementedException("Event_DoubleClick: issue 12");
         public void Collapse_Group_Click(object sender, RoutedEventArgs e) => throw new NotImplementedException("Collapse_Group_Click: issue 12");
@@ -213,6 +204,17 @@ namespace PlasmaInterconStandalone
         public void Cut_Click(object sender, RoutedEventArgs e) => throw new NotImplementedException("Cut_Click: issue 12");
         public void Paste_Click(object sender, RoutedEventArgs e) => throw new NotImplementedException("Paste_Click: issue 12");
         public void Group_Click(object sender, RoutedEventArgs e) => throw new NotImplementedException("Group_Click: issue 12");
+        #endregion
+
+        #region Tool jobs (issue 13)
+        // Math Help's function keys, teach mode
+        public void SetButtonsForMathHelp() => throw new NotImplementedException("SetButtonsForMathHelp: issue 13");
+        public void XFunction() => throw new NotImplementedException("XFunction: issue 13");
+        public void YFunction() => throw new NotImplementedException("YFunction: issue 13");
+        public void ZFunction() => throw new NotImplementedException("ZFunction: issue 13");
+        public void AFunction() => throw new NotImplementedException("AFunction: issue 13");
+        public void XYFunction() => throw new NotImplementedException("XYFunction: issue 13");
+        public void CloseTeachMode() => throw new NotImplementedException("CloseTeachMode: issue 13");
         #endregion
     }
 }
