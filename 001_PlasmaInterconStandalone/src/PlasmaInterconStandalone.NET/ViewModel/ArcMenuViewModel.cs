@@ -26,7 +26,7 @@ namespace PlasmaInterconStandalone.ViewModel
         private ICommand _lessCommand;
 
         //set visibility defaults
-        private Visibility _endVis = Visibility.Hidden, _radVis = Visibility.Hidden, _lessVis = Visibility.Hidden, _dirVis = Visibility.Hidden;
+        private Visibility _endVis = Visibility.Visible, _radVis = Visibility.Visible, _lessVis = Visibility.Visible, _dirVis = Visibility.Visible;
 
         private readonly double currX, currY;
         private bool changed;
