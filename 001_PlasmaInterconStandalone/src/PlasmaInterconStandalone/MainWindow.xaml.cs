@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using PlasmaInterconStandalone.ViewModel;
@@ -103,6 +106,7 @@ namespace PlasmaInterconStandalone
             Context = main;
             navigator = new Navigator(ref main, ref setupMenu, ref prefSetupMenu, ref dxfSvgSetupMenu);
             DataContext = Context;
+            LoadSetup();
         }
 
         #region Menus
@@ -186,9 +190,341 @@ namespace PlasmaInterconStandalone
         }
 
         #region File jobs (issue 11)
+        // the menu's own commands; New, Open, Save, Save As, Print and Close are WPF's ApplicationCommands
+        public static readonly RoutedUICommand CreateProgramCommand = new RoutedUICommand("Create", "CreateProgram", typeof(MainWindow));
+        public static readonly RoutedUICommand ImportDXFCommand = new RoutedUICommand("Import DXF...", "ImportDXF", typeof(MainWindow));
+        public static readonly RoutedUICommand ImportSVGCommand = new RoutedUICommand("Import SVG...", "ImportSVG", typeof(MainWindow));
+        public static readonly RoutedUICommand ExportDXFCommand = new RoutedUICommand("Export DXF...", "ExportDXF", typeof(MainWindow));
+        public static readonly RoutedUICommand PostCommand = new RoutedUICommand("Post G-code", "Post", typeof(MainWindow));
+
+        // setup.xml beside the program (StartupInfo.Save adds the name to the current directory)
+        private const string setupFile = "\\setup.xml";
+        // the folder the DXF import copies the file to, and runs reader_dxf.exe in
+        private const string dxfFolder = @"C:\Plasma Intercon\";
+        // the settings; LastFile is the .ICP file of the program shown, null until a new program is saved
+        private readonly StartupInfo startupInfo = new StartupInfo();
+        // the program as last saved or opened, to tell whether it has unsaved changes
+        private byte[] savedProgram = new byte[0];
+
+        // at start: the settings screens hand each change on to Context, then setup.xml is read into them
+        private void LoadSetup()
+        {
+            foreach (MainViewModel settings in new MainViewModel[] { setupMenu, prefSetupMenu, dxfSvgSetupMenu })
+            {
+                settings.PropertyChanged += Settings_PropertyChanged;
+            }
+            if (!startupInfo.Load(Environment.CurrentDirectory + setupFile))
+            {
+                return;
+            }
+            Context.Last20 = startupInfo.Last20Files;
+            prefSetupMenu.CommentGen = startupInfo.Comments;
+            prefSetupMenu.DetailedPrintout = startupInfo.DetailedPrintout;
+            prefSetupMenu.KerfWidthScreen = startupInfo.KerfWidth;
+            prefSetupMenu.ModalLinear = startupInfo.ModalLinear;
+            prefSetupMenu.ModalArc = startupInfo.ModalArc;
+            prefSetupMenu.RotaryAxis = startupInfo.RotaryAxis;
+            prefSetupMenu.RotaryAxisLetter = startupInfo.RotaryAxisLetter;
+            prefSetupMenu.DecimalAccuracy = int.Parse(startupInfo.DecimalAccuracy);
+            prefSetupMenu.DecPlaceAcc = "." + new string('0', prefSetupMenu.DecimalAccuracy);
+            prefSetupMenu.DroUnits = startupInfo.UnitsDRO;
+            prefSetupMenu.MachineUnits = startupInfo.UnitsMachine;
+            prefSetupMenu.LeadInOutFromCenterDiaScreen = startupInfo.LeadInOutFromCenterDia;
+            prefSetupMenu.DXFGapToleranceScreen = startupInfo.DXFGapTolerance;
+            prefSetupMenu.DXFGapToleranceLowerBoundScreen = startupInfo.DXFGapToleranceLowerBound;
+            prefSetupMenu.SVGBezierCurveToleranceScreen = startupInfo.SVGBezierCurveTolerance;
+            prefSetupMenu.NestRotationScreen = startupInfo.NestRotation;
+            prefSetupMenu.NestIterationsScreen = startupInfo.NestIterations;
+            prefSetupMenu.CutterCompLookAheadScreen = startupInfo.CutterCompLookAhead;
+            prefSetupMenu.CutterCompGapToleranceScreen = startupInfo.CutterCompGapTolerance;
+            prefSetupMenu.InvertYAxis = startupInfo.InvertYAxis;
+            prefSetupMenu.InvertXAxis = startupInfo.InvertXAxis;
+            // the colours are kept as #aarrggbb; the setup screen takes rrggbb
+            setupMenu.BackColor = startupInfo.BackgroundCol.Substring(3);
+            setupMenu.HeadlineColor = startupInfo.HeadlineCol.Substring(3);
+            setupMenu.BodyColor = startupInfo.BodyTextCol.Substring(3);
+            setupMenu.FuncBackColor = startupInfo.FunctionKeyBackground.Substring(3);
+            setupMenu.FuncBordColor = startupInfo.FunctionKeyOutline.Substring(3);
+            setupMenu.GraphBackColor = startupInfo.GraphBackgroundCol.Substring(3);
+            setupMenu.GraphScalesColor = startupInfo.GraphScalesCol.Substring(3);
+            setupMenu.GraphTHCOnColor = startupInfo.GraphTHCOnCol.Substring(3);
+            setupMenu.GraphTHCOffColor = startupInfo.GraphTHCOffCol.Substring(3);
+            setupMenu.GraphCrossHairColor = startupInfo.GraphCrossHairCol.Substring(3);
+            setupMenu.GraphRapidColor = startupInfo.GraphRapidCol.Substring(3);
+            setupMenu.GraphHighlightColor = startupInfo.GraphHighlightCol.Substring(3);
+            setupMenu.GraphHoverColor = startupInfo.GraphHoverCol.Substring(3);
+            setupMenu.DivLinesColor = startupInfo.DivLinesCol.Substring(3);
+            setupMenu.HighlightColor = startupInfo.HighlightCol.Substring(3);
+            setupMenu.InfoWarningFontColor = startupInfo.InfoWarningFontCol.Substring(3);
+            dxfSvgSetupMenu.DXFLeadInType = LeadTypeFromString(startupInfo.DXFLeadInType);
+            dxfSvgSetupMenu.DXFLeadInDir = Constants.StringToDirection(startupInfo.DXFLeadInDir);
+            dxfSvgSetupMenu.DXFLeadInLengthScreen = startupInfo.DXFLeadInLength;
+            dxfSvgSetupMenu.DXFLeadOutType = LeadTypeFromString(startupInfo.DXFLeadOutType);
+            dxfSvgSetupMenu.DXFLeadOutDir = Constants.StringToDirection(startupInfo.DXFLeadOutDir);
+            dxfSvgSetupMenu.DXFLeadOutLengthScreen = startupInfo.DXFLeadOutLength;
+            // StartupInfo.Save writes Yes/No
+            dxfSvgSetupMenu.DXFAutoAssignKerf = startupInfo.DXFAutoAssignKerf == "Yes";
+            dxfSvgSetupMenu.DXFSheetIncluded = startupInfo.DXFSheetIncluded == "Yes";
+            dxfSvgSetupMenu.DXFApplyOnImport = startupInfo.DXFApplyOnImport == "Yes";
+        }
+
+        // the reverse of Constants.ToFriendlyString, as setup.xml keeps the DXF lead types
+        private static Constants.LeadType LeadTypeFromString(string text) =>
+            Enum.GetValues(typeof(Constants.LeadType)).Cast<Constants.LeadType>().FirstOrDefault(type => type.ToFriendlyString() == text);
+
+        // a setting changed on a settings screen: the same value on Context, which the rest of the program reads;
+        // the screens' "...Screen" texts are left out, their number is handed on under its own name
+        private void Settings_PropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            var setting = typeof(MainViewModel).GetProperty(e.PropertyName);
+            if (setting == null || !setting.CanWrite || e.PropertyName.EndsWith("Screen"))
+            {
+                return;
+            }
+            setting.SetValue(Context, setting.GetValue(sender));
+            if (IsLoaded)
+            {
+                SaveSetup();
+            }
+        }
+
+        private void SaveSetup() => startupInfo.Save(setupFile, Context);
+
+        // the program as BuildICP writes it
+        private byte[] ProgramBytes()
+        {
+            MemoryStream stream = new MemoryStream();
+            if (Context.DataSet.Count > 0)
+            {
+                LoadSave.BuildICP(new BinaryWriter(stream), Context.DataSet.ToList());
+            }
+            return stream.ToArray();
+        }
+
+        // false when the user cancels; mode is the save dialog's: 0 closing, 1 loading, 2 creating
+        private bool ConfirmDiscard(int mode)
+        {
+            if (ProgramBytes().SequenceEqual(savedProgram))
+            {
+                return true;
+            }
+            MainViewModel main = Context;
+            SaveDialog.SaveDialogWindow dialog = new SaveDialog.SaveDialogWindow(ref main, mode) { Owner = this };
+            dialog.ShowDialog();
+            return dialog.Selection == Constants.SaveDiaButtonSelection.DontSave
+                || dialog.Selection == Constants.SaveDiaButtonSelection.Save && SaveICP(startupInfo.LastFile);
+        }
+
+        // the program shown is replaced (opened, new, or with an import added)
+        private void SetProgram(List<Data> data)
+        {
+            Context.DataSet.Clear();
+            data.ForEach(Context.DataSet.Add);
+            Context.FileName = data[0].FileName;
+            currEvent = data.Count - 1;
+            navigator.CloseSelectedViewModel();
+            navigator.CloseRightView();
+        }
+
         // open a program from the recent files
-        public void LoadICP(string path) => throw new NotImplementedException("LoadICP: issue 11");
-        public void AddRecent(string path) => throw new NotImplementedException("AddRecent: issue 11");
+        public void LoadICP(string path)
+        {
+            if (!ConfirmDiscard(1))
+            {
+                return;
+            }
+            List<Data> data;
+            try
+            {
+                using (FileStream file = File.OpenRead(path))
+                {
+                    data = LoadSave.LoadICP(file, out _, out _);
+                }
+            }
+            catch (Exception ex)
+            {
+                new MessageBox.RYOMessageBox(ex.Message).ShowDialog();
+                return;
+            }
+            if (data.Count > 0)
+            {
+                SetProgram(data);
+                savedProgram = ProgramBytes();
+                startupInfo.LastFile = path;
+            }
+        }
+
+        public void AddRecent(string path)
+        {
+            List<string> recent = Context.Last20.Where(file => !string.IsNullOrEmpty(file) && file != path).ToList();
+            recent.Insert(0, path);
+            // StartupInfo reads back all twenty
+            Context.Last20 = recent.Concat(Enumerable.Repeat("", 20)).Take(20).ToArray();
+            SaveSetup();
+        }
+
+        // path null: ask where (Save As)
+        private bool SaveICP(string path)
+        {
+            if (path == null)
+            {
+                Microsoft.Win32.SaveFileDialog dialog = new Microsoft.Win32.SaveFileDialog { Filter = "ICP files (.icp)|*.icp", DefaultExt = ".icp", FileName = Context.FileName };
+                if (dialog.ShowDialog() != true)
+                {
+                    return false;
+                }
+                path = dialog.FileName;
+                Context.DataSet[0].FileName = Context.FileName = Path.GetFileName(path);
+            }
+            File.WriteAllBytes(path, savedProgram = ProgramBytes());
+            startupInfo.LastFile = path;
+            AddRecent(path);
+            return true;
+        }
+
+        private void HasProgram(object sender, CanExecuteRoutedEventArgs e) => e.CanExecute = Context.DataSet.Count > 0;
+
+        private void New_Executed(object sender, ExecutedRoutedEventArgs e) => navigator.LoadNewMenuViewModel();
+
+        // the new menu's Create: a program of its header, made from the name, and the end of program
+        private void CreateProgram_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            if (!(Context.SelectedViewModel is NewMenuViewModel newMenu) || string.IsNullOrEmpty(newMenu.JobName) || !ConfirmDiscard(2))
+            {
+                return;
+            }
+            headerMenu = new HeaderMenuViewModel(Context) { JobName = newMenu.JobName };
+            List<Data> data = new List<Data> { new Data { Type = Data.Shape.EndProg, EventNumber = 2, PostComment = "--- End of Program ---" } };
+            data.Insert(0, AddData.AddHeaderData(data));
+            editor.Clear();
+            SetProgram(data);
+            savedProgram = ProgramBytes();
+            startupInfo.LastFile = null;
+        }
+
+        private void Open_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            Microsoft.Win32.OpenFileDialog dialog = new Microsoft.Win32.OpenFileDialog { Filter = "ICP files (.icp)|*.icp", DefaultExt = ".icp" };
+            if (dialog.ShowDialog() == true)
+            {
+                Context.LoadClick(dialog.FileName);
+            }
+        }
+
+        private void Save_Executed(object sender, ExecutedRoutedEventArgs e) => SaveICP(startupInfo.LastFile);
+
+        private void SaveAs_Executed(object sender, ExecutedRoutedEventArgs e) => SaveICP(null);
+
+        private void Close_Executed(object sender, ExecutedRoutedEventArgs e) => Close();
+
+        protected override void OnClosing(CancelEventArgs e)
+        {
+            e.Cancel = !ConfirmDiscard(0);
+            base.OnClosing(e);
+        }
+
+        private void Setup_Click(object sender, RoutedEventArgs e) => navigator.LoadSetupViewModel();
+
+        private void Preferences_Click(object sender, RoutedEventArgs e) => navigator.LoadPrefSetupViewModel();
+
+        private void DXFSVGPreferences_Click(object sender, RoutedEventArgs e) => navigator.LoadDXFSVGPreferencesViewModel();
+
+        private void CloseScreen_Click(object sender, RoutedEventArgs e) => navigator.CloseSelectedViewModel();
+
+        // kerf compensation with the settings' kerf and tolerances, then the G-code to ncfiles\<job>.cnc
+        private void Post_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            CutterComp cutterComp = new CutterComp(Context.DataSet.ToList(), Context.KerfWidth, Context.SVGBezierCurveTolerance, Context.CutterCompLookAhead, Context.CutterCompGapTolerance);
+            new Post(cutterComp.OffsetData, Context, startupInfo.LastFile).WriteToFile();
+        }
+
+        private void ImportDXF_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            // the file dialog; the file is copied into the DXF folder under a temporary name
+            string name = new DXF().GetDXFName();
+            if (name == null)
+            {
+                return;
+            }
+            DXF dxf = new DXF(dxfFolder + name, Context.SVGBezierCurveTolerance, Context.DXFGapTolerance, Context.DXFGapToleranceLowerBound);
+            if (dxf.GetError() != Constants.Errors.NoError)
+            {
+                new MessageBox.RYOMessageBox("The DXF file could not be imported: " + dxf.GetError()).ShowDialog();
+                return;
+            }
+            AddImport(dxf.GetEventList(), "DXF Import");
+        }
+
+        private void ImportSVG_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            SVG svg = new SVG();
+            svg.SelectSVGFile();
+            if (svg.IsDocValid())
+            {
+                AddImport(svg.ParseFile(Context.MachineUnits, Context.DXFGapTolerance), svg.GetDocName());
+            }
+        }
+
+        // the imported contours (rapids and DXF/SVG groups) go before the end of the program in a collapsed group,
+        // which the group menu gives the DXF/SVG presets when the setting says so
+        private void AddImport(List<Data> imported, string name)
+        {
+            if (imported.Count == 0)
+            {
+                return;
+            }
+            List<Data> data = Context.DataSet.ToList();
+            int end = data.Count - 1;
+            imported.Add(new Data { Type = Data.Shape.GroupEnd, GroupName = name });
+            Data group = new Data
+            {
+                Type = Data.Shape.Group,
+                GroupName = name,
+                PostComment = "--- Group " + name + " ---",
+                GroupNumber = ++data[0].MaxGroupNumber,
+                GroupApplication = Constants.GroupApplications.DXFSVGImport,
+                Collapsed = true,
+                SubEvents = imported,
+                UID = UndoRedo.ValidateUID(data, 0),
+                EventNumber = data[end].EventNumber++
+            };
+            foreach (Data imports in imported)
+            {
+                imports.GroupNumber = group.GroupNumber;
+                imports.UID = UndoRedo.ValidateUID(data, 0);
+            }
+            HelperFunctions.UpdateSubEventEventNumber(group);
+            data.Insert(end, group);
+            if (Context.DXFApplyOnImport)
+            {
+                data = new GroupMenuViewModel(Context, data, end) { ApplyDXFSVGPresets = true }.AddToGraph(data, end);
+            }
+            SetProgram(data);
+        }
+
+        private void ExportDXF_Executed(object sender, ExecutedRoutedEventArgs e) => new ExportDXF(Context.DataSet.ToList(), Context.FileNameNoICP);
+
+        // the listing, simple or detailed as the preferences say, printed on the printer chosen
+        private void Print_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            Print print = new Print(Context.DataSet.ToList(), Context.RotaryAxis == "Yes", Context.DecimalAccuracy);
+            if (Context.DetailedPrintout == "Enabled")
+            {
+                print.ParseDataDetailed();
+            }
+            else
+            {
+                print.ParseDataSimple();
+                print.AddDataToFlowDocument();
+            }
+            System.Windows.Controls.PrintDialog dialog = new System.Windows.Controls.PrintDialog();
+            if (dialog.ShowDialog() == true)
+            {
+                System.Windows.Documents.FlowDocument document = print.GetFlowDocument();
+                document.ColumnWidth = dialog.PrintableAreaWidth;
+                dialog.PrintDocument(((System.Windows.Documents.IDocumentPaginatorSource)document).DocumentPaginator, Context.FileName);
+            }
+        }
         #endregion
 
         #region Editing jobs (issue 12)
