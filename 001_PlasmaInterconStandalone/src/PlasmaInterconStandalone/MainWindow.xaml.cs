@@ -475,11 +475,13 @@ namespace PlasmaInterconStandalone
             }
             List<Data> data = Context.DataSet.ToList();
             int end = data.Count - 1;
-            imported.Add(new Data { Type = Data.Shape.GroupEnd, GroupName = name });
+            // LoadSave writes a group's kerf side and name
+            imported.Add(new Data { Type = Data.Shape.GroupEnd, GroupName = name, KerfOff = "Center" });
             Data group = new Data
             {
                 Type = Data.Shape.Group,
                 GroupName = name,
+                KerfOff = "Center",
                 PostComment = "--- Group " + name + " ---",
                 GroupNumber = ++data[0].MaxGroupNumber,
                 GroupApplication = Constants.GroupApplications.DXFSVGImport,

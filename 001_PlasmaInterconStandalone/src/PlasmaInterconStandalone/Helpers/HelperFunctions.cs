@@ -654,6 +654,7 @@ namespace PlasmaInterconStandalone
 
             Data bezier = new Data();
             bezier.Type = Data.Shape.Bezier;
+            bezier.KerfOff = "Center";
 
             /* Degree of the curve will be the number of bezier points */
             bezier.Degree = points.Count - 1;
