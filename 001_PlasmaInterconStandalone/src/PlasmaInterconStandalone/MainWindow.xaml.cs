@@ -207,14 +207,314 @@ namespace PlasmaInterconStandalone
         #endregion
 
         #region Tool jobs (issue 13)
-        // Math Help's function keys, teach mode
-        public void SetButtonsForMathHelp() => throw new NotImplementedException("SetButtonsForMathHelp: issue 13");
-        public void XFunction() => throw new NotImplementedException("XFunction: issue 13");
-        public void YFunction() => throw new NotImplementedException("YFunction: issue 13");
-        public void ZFunction() => throw new NotImplementedException("ZFunction: issue 13");
-        public void AFunction() => throw new NotImplementedException("AFunction: issue 13");
-        public void XYFunction() => throw new NotImplementedException("XYFunction: issue 13");
-        public void CloseTeachMode() => throw new NotImplementedException("CloseTeachMode: issue 13");
+        // Math Help's menu of solvers while it is open; the teach-mode window and its view model while it is open
+        internal MathHelpMenuViewModel mathHelpMenu;
+        private TeachWindow.TeachMode teachMode;
+        private TeachWindow.TeachModeViewModel teachModeViewModel;
+
+        /// <summary>
+        /// The tool keys, called from the window's key handler: with Math Help open F1 shows or hides its
+        /// pictures, F2/F3 the previous/next solver, F4/F5 the previous/next solution, F6 clears the solver
+        /// and F10 closes Math Help; else F1 turns help mode on or off. True when the key was one of them.
+        /// </summary>
+        internal bool ToolKeyDown(KeyEventArgs e) => ToolKey(e.RealKey());
+
+        private bool ToolKey(Key key)
+        {
+            if (subMenu == Menu.Main)
+            {
+                if (key != Key.F1)
+                {
+                    return false;
+                }
+                ToggleHelpMode();
+                return true;
+            }
+            if (!AcceptField())
+            {
+                return true;
+            }
+            switch (key)
+            {
+                case Key.F1:
+                    mathHelpGraphicsOn = !mathHelpGraphicsOn;
+                    if (mathHelpGraphicsOn)
+                    {
+                        MathHelp.MathHelpGraphics();
+                    }
+                    else
+                    {
+                        Help.CloseHelp();
+                    }
+                    break;
+                case Key.F2:
+                    mathHelpMenu.PreviousSolver();
+                    break;
+                case Key.F3:
+                    mathHelpMenu.NextSolver();
+                    break;
+                case Key.F4:
+                    mathHelpMenu.PrevSolution();
+                    break;
+                case Key.F5:
+                    mathHelpMenu.NextSolution();
+                    break;
+                case Key.F6:
+                    mathHelpMenu.MathHelpClearAll();
+                    break;
+                case Key.F10:
+                    navigator.CloseLeftView();
+                    mathHelpMenu = null;
+                    if (mathHelpGraphicsOn)
+                    {
+                        Help.CloseHelp();
+                    }
+                    break;
+                default:
+                    return false;
+            }
+            return true;
+        }
+
+        // Math Help's buttons carry their key in their Tag
+        private void ToolKey_Click(object sender, RoutedEventArgs e) => ToolKey((Key)Enum.Parse(typeof(Key), (string)((FrameworkElement)sender).Tag));
+
+        // the buttons of the solver shown: solvers step from one to the next, three tangent solvers have several solutions
+        public void SetButtonsForMathHelp()
+        {
+            bool solver = subMenu != Menu.Main && subMenu != Menu.MathHelp;
+            bool solutions = subMenu == Menu.TangentLineArc || subMenu == Menu.TangentLineArcArc || subMenu == Menu.TangentArcArcArc;
+            PreviousSolverButton.IsEnabled = NextSolverButton.IsEnabled = MathHelpClearAllButton.IsEnabled = solver;
+            PreviousSolutionButton.IsEnabled = NextSolutionButton.IsEnabled = solutions;
+        }
+
+        private void MathHelp_Click(object sender, RoutedEventArgs e)
+        {
+            if (subMenu != Menu.Main)
+            {
+                // open already: its view takes the focus back
+                Commands.SimpleMessenger.Instance.RaiseMessageValueChanged(subMenu + "Focus");
+                return;
+            }
+            subMenu = Menu.MathHelp;
+            mathHelpMenu = navigator.LoadMathHelpMenuViewModel();
+            SetButtonsForMathHelp();
+        }
+
+        private void Help_Click(object sender, RoutedEventArgs e) => ToggleHelpMode();
+
+        private void ToggleHelpMode()
+        {
+            helpMode = !helpMode;
+            if (helpMode)
+            {
+                Help.HelpFunction();
+            }
+            else
+            {
+                Help.CloseHelp();
+            }
+        }
+
+        // the pictures follow the focus: help mode's picture of the menu open with the focused field's label lit,
+        // and Math Help's picture of the solver whose button has the focus
+        protected override void OnGotKeyboardFocus(KeyboardFocusChangedEventArgs e)
+        {
+            base.OnGotKeyboardFocus(e);
+            if (helpMode)
+            {
+                Help.HelpFunction();
+            }
+            else if (mathHelpGraphicsOn && subMenu == Menu.MathHelp)
+            {
+                MathHelp.MathHelpGraphics();
+            }
+        }
+
+        private void Nest_Click(object sender, RoutedEventArgs e)
+        {
+            if (Context.RightSelectedViewModel is NestingMenuViewModel)
+            {
+                Commands.SimpleMessenger.Instance.RaiseMessageValueChanged("NestFocus");
+                return;
+            }
+            currMenu = Menu.Nest;
+            navigator.LoadNestingMenuViewModel(new List<Data>(Context.DataSet), currEvent);
+        }
+
+        private void RunNest_Click(object sender, RoutedEventArgs e) => RunNest();
+
+        /// <summary>
+        /// Nests the groups the nesting menu lists, each with its copies, on its sheet: a nest event holding
+        /// the nested parts joins the program at currEvent (or replaces the nest event modified), and the
+        /// groups themselves are no longer cut.
+        /// </summary>
+        internal void RunNest()
+        {
+            if (!(Context.RightSelectedViewModel is NestingMenuViewModel nestMenu))
+            {
+                return;
+            }
+            if (!AcceptField())
+            {
+                return;
+            }
+            List<Data> data = new List<Data>(Context.DataSet);
+            List<List<Data>> groups = new List<List<Data>>();
+            List<int> groupStarts = new List<int>();
+            List<int> copies = new List<int>();
+            foreach (NestingItem item in nestMenu.NestingItems)
+            {
+                int index = HelperFunctions.GetIndexFromEventNumber(data, item.GroupStartEvent);
+                if (index < 0 || data[index].Type != Data.Shape.Group)
+                {
+                    NestFailed("Must Enter a Valid Event Number");
+                    return;
+                }
+                groups.Add(GroupEvents(data[index], data, index));
+                groupStarts.Add(item.GroupStartEvent);
+                copies.Add(item.NumCopies);
+            }
+
+            Nest nest = new Nest(nestMenu.NestSpacing, Context.NestRotation, Context.NestIterations);
+            nest.StartNest(groups, copies, nestMenu.SheetLength, nestMenu.SheetWidth);
+            if (nest.Error != 0)
+            {
+                NestFailed("The parts do not fit on the sheet");
+                return;
+            }
+            foreach (List<Data> group in groups)
+            {
+                HelperFunctions.SetSkipEventTrueAllEvents(group);
+            }
+
+            Data nestData = new Data
+            {
+                Type = Data.Shape.Nest,
+                PostComment = "--- Nest ---",
+                GroupNumber = nestMenu.GroupNumber,
+                UID = UndoRedo.ValidateUID(data, nestMenu.UID),
+                SheetLength = nestMenu.SheetLength,
+                SheetWidth = nestMenu.SheetWidth,
+                NestSpacing = nestMenu.NestSpacing,
+                GroupEventStartList = groupStarts,
+                NumCopiesList = copies,
+                SubEvents = nest.GetEvents()
+            };
+            AddData.SetSubProgramStartAndEnd(nestData);
+            if (modifyClicked)
+            {
+                Context.DataSet[currEvent] = nestData;
+            }
+            else
+            {
+                Context.DataSet.Insert(insertingFromHeader ? currEvent + 1 : currEvent, nestData);
+            }
+            // number the events again: the events of a collapsed group count as if shown, sub-events take their event's number
+            int number = 0;
+            foreach (Data currData in Context.DataSet)
+            {
+                currData.EventNumber = ++number;
+                if (currData.Type == Data.Shape.Group && currData.Collapsed)
+                {
+                    foreach (Data subEvent in currData.SubEvents)
+                    {
+                        subEvent.EventNumber = ++number;
+                        HelperFunctions.UpdateSubEventEventNumber(subEvent);
+                    }
+                }
+                else
+                {
+                    HelperFunctions.UpdateSubEventEventNumber(currData);
+                }
+            }
+
+            modifyClicked = insertingFromHeader = false;
+            currMenu = Menu.Main;
+            navigator.CloseRightView();
+            PreviewGraph();
+        }
+
+        // the events of a group, its end left out: a collapsed group holds them, else they follow it
+        private static List<Data> GroupEvents(Data group, List<Data> data, int index)
+        {
+            List<Data> events = new List<Data>();
+            foreach (Data currData in group.Collapsed ? group.SubEvents : data.GetRange(index + 1, data.Count - index - 1))
+            {
+                if (currData.Type == Data.Shape.GroupEnd)
+                {
+                    break;
+                }
+                events.Add(currData);
+            }
+            return events;
+        }
+
+        // the nesting menu stays open, drawn again and focused after the message
+        private static void NestFailed(string message)
+        {
+            new MessageBox.RYOMessageBox(message).ShowDialog();
+            Commands.SimpleMessenger.Instance.RaiseMessageValueChanged("NestRefresh");
+            Commands.SimpleMessenger.Instance.RaiseMessageValueChanged("NestFocus");
+        }
+
+        private void TeachMode_Click(object sender, RoutedEventArgs e)
+        {
+            if (teachMode != null)
+            {
+                WindowUtilities.ActivateWindow(teachMode);
+                return;
+            }
+            teachModeViewModel = new TeachWindow.TeachModeViewModel(Context);
+            teachMode = new TeachWindow.TeachMode(new CentroidAPI.CNCPipe(), teachModeViewModel);
+            teachMode.Closed += (window, args) => teachMode = null;
+            teachMode.Show();
+        }
+
+        // the pendant's values into the field focused last: X, Y, Z, A, or X and Y into the pair of fields named ...X... and ...Y...
+        public void XFunction() => UpdateField(App.LastFocusedElement, teachModeViewModel.XValueScreen);
+        public void YFunction() => UpdateField(App.LastFocusedElement, teachModeViewModel.YValueScreen);
+        public void ZFunction() => UpdateField(App.LastFocusedElement, teachModeViewModel.ZValueScreen);
+        public void AFunction() => UpdateField(App.LastFocusedElement, teachModeViewModel.AValueScreen);
+
+        public void XYFunction()
+        {
+            XFunction();
+            if (App.LastFocusedElement is FrameworkElement xField && xField.FindName(xField.Name.Replace('X', 'Y')) is IInputElement yField && yField != xField)
+            {
+                UpdateField(yField, teachModeViewModel.YValueScreen);
+            }
+        }
+
+        public void CloseTeachMode() => teachMode?.Close();
+
+        // the value typed last into the focused field counts, as when the field is left; false when it is no number
+        private static bool AcceptField()
+        {
+            isNumberIssue = false;
+            UpdateField(App.LastFocusedElement);
+            bool accepted = !isNumberIssue;
+            isNumberIssue = false;
+            return accepted;
+        }
+
+        // a field's text reaches its view model when the field loses the focus; put it there now, with the text given if any
+        private static void UpdateField(IInputElement field, string text = null)
+        {
+            if (field is System.Windows.Controls.TextBox box)
+            {
+                if (text != null)
+                {
+                    box.Text = text;
+                }
+                box.GetBindingExpression(System.Windows.Controls.TextBox.TextProperty)?.UpdateSource();
+            }
+        }
+
+        private void About_Click(object sender, RoutedEventArgs e)
+        {
+            new MessageBox.RYOMessageBox(Context.AboutVersion + "\n" + Context.AboutLicense + "\n" + Context.AboutRevision).ShowDialog();
+        }
         #endregion
     }
 }

@@ -132,8 +132,8 @@ namespace PlasmaInterconStandalone
         {
             List<Placement> minimized = backup;
 
-            parts = SortByBid(minimized, parts);
-            List<Point> truePmts = GetTrueStartPoints(minimized, parts);
+            List<NestPath> sortedParts = SortByBid(minimized, parts);
+            List<Point> truePmts = GetTrueStartPoints(minimized, sortedParts);
             Point left = new Point(double.MaxValue, double.MaxValue), right = new Point(double.MinValue, double.MinValue);
             for (int start = 0; start < truePmts.Count; start++)
             {
@@ -146,8 +146,8 @@ namespace PlasmaInterconStandalone
 
             for (int thread = 0; thread < objectList.Count; thread++)
             {
-                parts = SortByBid(objectList[thread][1] as List<Placement>, parts);
-                truePmts = GetTrueStartPoints(objectList[thread][1] as List<Placement>, parts);
+                sortedParts = SortByBid(objectList[thread][1] as List<Placement>, parts);
+                truePmts = GetTrueStartPoints(objectList[thread][1] as List<Placement>, sortedParts);
                 left = new Point(double.MaxValue, double.MaxValue); 
                 right = new Point(double.MinValue, double.MinValue);
                 for (int start = 0; start < truePmts.Count; start++)
