@@ -1,3 +1,5 @@
+using System;
+
 namespace PlasmaInterconStandalone
 {
     /// <summary>
@@ -23,10 +25,37 @@ namespace PlasmaInterconStandalone
 
         internal StackList<(StateType type, string propertyName, double oldValue, int uid)> undoStates =
             new StackList<(StateType type, string propertyName, double oldValue, int uid)>();
+        // the values an undo replaced, for redo; a new edit starts it again
+        internal StackList<(StateType type, string propertyName, double oldValue, int uid)> redoStates =
+            new StackList<(StateType type, string propertyName, double oldValue, int uid)>();
 
         private void SaveState(StateType type, string propertyName, double oldValue, int uid)
         {
             undoStates.Push((type, propertyName, oldValue, uid));
+            redoStates.Clear();
+        }
+
+        // Undo and Redo take the last change off one journal and hand it to apply, which puts the recorded value back
+        // and returns the value it replaced (null when that event is gone: the next change is tried); the replaced
+        // value goes on the other journal. False when there is nothing to put back.
+        public bool Undo(Func<(StateType type, string propertyName, double oldValue, int uid), double?> apply) => Move(undoStates, redoStates, apply);
+        public bool Redo(Func<(StateType type, string propertyName, double oldValue, int uid), double?> apply) => Move(redoStates, undoStates, apply);
+
+        private static bool Move(StackList<(StateType type, string propertyName, double oldValue, int uid)> from,
+            StackList<(StateType type, string propertyName, double oldValue, int uid)> to,
+            Func<(StateType type, string propertyName, double oldValue, int uid), double?> apply)
+        {
+            while (from.Count > 0)
+            {
+                var state = from.Pop();
+                double? replaced = apply(state);
+                if (replaced.HasValue)
+                {
+                    to.Push((state.type, state.propertyName, replaced.Value, state.uid));
+                    return true;
+                }
+            }
+            return false;
         }
 
         public void SaveArcState(string propertyName, double oldValue, int uid) => SaveState(StateType.Arc, propertyName, oldValue, uid);
@@ -45,6 +74,7 @@ namespace PlasmaInterconStandalone
         public void Clear()
         {
             undoStates.Clear();
+            redoStates.Clear();
         }
     }
 }

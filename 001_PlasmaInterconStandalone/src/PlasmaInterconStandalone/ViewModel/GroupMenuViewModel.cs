@@ -759,8 +759,10 @@ namespace PlasmaInterconStandalone.ViewModel
     public List<Data> AddToGraph(List<Data> data, int currEvent)
     {
       List<Data> newData = data.ToList();
+      newData[currEvent].GroupName = GroupName;
       if (newData[currEvent].Collapsed)
       {
+        newData[currEvent].SubEvents[GroupEndEventIndex].GroupName = GroupName;
         for (int i = 0; i < newData[currEvent].SubEvents.Count; i++)
         {
           if (newData[currEvent].SubEvents[i].Type == Data.Shape.Line ||
@@ -819,6 +821,7 @@ namespace PlasmaInterconStandalone.ViewModel
       }
       else
       {
+        newData[GroupEndEventIndex].GroupName = GroupName;
         for (int i = currEvent; i < GroupEndEventIndex; i++)
         {
           if (newData[i].Type == Data.Shape.Line ||
