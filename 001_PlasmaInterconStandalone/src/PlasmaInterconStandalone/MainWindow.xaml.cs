@@ -522,7 +522,9 @@ namespace PlasmaInterconStandalone
                     }
                 }
                 currEvent = i;
-                BaseViewModel menu = d.Type == Data.Shape.Header || d.Type == Data.Shape.Group ? null : LoadEventMenu(d.Type, data, i, true);
+                // a group only sets its events' leads, an imported shape keeps its own place: neither follows a change
+                bool follows = d.Type != Data.Shape.Header && d.Type != Data.Shape.Group && d.Type != Data.Shape.Unmodifiable;
+                BaseViewModel menu = follows ? LoadEventMenu(d.Type, data, i, true) : null;
                 if (menu == null)
                 {
                     continue;

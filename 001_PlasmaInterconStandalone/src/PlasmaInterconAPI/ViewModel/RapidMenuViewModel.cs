@@ -684,7 +684,7 @@ namespace PlasmaInterconStandalone.ViewModel
             dataSet[currEvent] = start;
          }
 
-         Data currPos = HelperFunctions.GetNextPositionEvent(dataSet, currEvent);
+         Data currPos = HelperFunctions.GetNextPositionEvent(dataSet, dataSet.IndexOf(start));
 
          if (currPos.Type != Data.Shape.Rect && currPos.Type != Data.Shape.Circ)
          {
@@ -695,7 +695,7 @@ namespace PlasmaInterconStandalone.ViewModel
          // If the next event is an Arc, need to check if it is a valid Arc.
          if (currPos.Type == Data.Shape.Arc)
          {
-            ArcMenuViewModel ArcMenu = new ArcMenuViewModel(new MainViewModel(), dataSet, currEvent, true);
+            ArcMenuViewModel ArcMenu = new ArcMenuViewModel(new MainViewModel(), dataSet, dataSet.IndexOf(currPos), true);
             int val = ArcMenu.RecalculateParams();
             if (val == 1)
             {
