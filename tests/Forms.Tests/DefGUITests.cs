@@ -7,6 +7,7 @@ using ZalbeNor;
 namespace Forms.Tests
 {
     // DefGUI as a user drives it: a tab button, then a value typed in the property grid.
+    [Collection("Windows Forms")]
     public class DefGUITests
     {
         static ncMachineDef Definition()

@@ -163,8 +163,7 @@ namespace ZalbeNor.Forms
             // 
             // propertyGrid
             // 
-            this.propertyGrid.CategorySplitterColor = System.Drawing.Color.Black;
-            this.propertyGrid.DisabledItemForeColor = System.Drawing.Color.Black;
+            // CategorySplitterColor and DisabledItemForeColor (Black) are not set: Mono's PropertyGrid has neither
             this.propertyGrid.HelpVisible = false;
             this.propertyGrid.LineColor = System.Drawing.Color.WhiteSmoke;
             this.propertyGrid.Location = new System.Drawing.Point(238, 26);
