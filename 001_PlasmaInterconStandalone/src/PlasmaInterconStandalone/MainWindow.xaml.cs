@@ -291,6 +291,7 @@ namespace PlasmaInterconStandalone
             if (IsLoaded)
             {
                 SaveSetup();
+                PreviewGraph();
             }
         }
 
@@ -354,6 +355,7 @@ namespace PlasmaInterconStandalone
             }
             if (data.Count > 0)
             {
+                editor.Clear();
                 SetProgram(data);
                 savedProgram = ProgramBytes();
                 startupInfo.LastFile = path;
@@ -588,7 +590,7 @@ namespace PlasmaInterconStandalone
             }
             else
             {
-                e.Handled = ToolKeyDown(e);
+                e.Handled = ToolKey(key);
             }
         }
 
@@ -631,9 +633,7 @@ namespace PlasmaInterconStandalone
                 {
                     return false;
                 }
-                SelectEvent(Math.Min(currEvent, Context.DataSet.Count - 1), false);
-                isNumberIssue = false;
-                ShowMenu(LoadEventMenu(shapes[f], Context.DataSet.ToList(), currEvent, false));
+                OpenEventMenu(shapes[f]);
                 return true;
             }
             switch (key)
@@ -670,6 +670,14 @@ namespace PlasmaInterconStandalone
                     return true;
             }
             return false;
+        }
+
+        // a new event's menu at the selected event
+        private void OpenEventMenu(Data.Shape shape)
+        {
+            SelectEvent(Math.Min(currEvent, Context.DataSet.Count - 1), false);
+            isNumberIssue = false;
+            ShowMenu(LoadEventMenu(shape, Context.DataSet.ToList(), currEvent, false));
         }
 
         // the menu of an event of this shape, through the Navigator (not shown while checking)
@@ -741,15 +749,8 @@ namespace PlasmaInterconStandalone
         /// </summary>
         private void AcceptMenu()
         {
-            if (Context.RightSelectedViewModel is NestingMenuViewModel)
-            {
-                RunNest();
-                return;
-            }
-            isNumberIssue = false;
-            (Keyboard.FocusedElement as TextBox)?.GetBindingExpression(TextBox.TextProperty)?.UpdateSource();
             List<Data> data = Context.DataSet.ToList();
-            List<Data> result = isNumberIssue ? null : AddToGraph(Context.RightSelectedViewModel, data, currEvent, true);
+            List<Data> result = AcceptField() ? AddToGraph(Context.RightSelectedViewModel, data, currEvent, true) : null;
             isNumberIssue = false;
             int at = insertingFromHeader && !modifyClicked ? currEvent + 1 : currEvent;
             bool inserted = !modifyClicked;
@@ -790,6 +791,7 @@ namespace PlasmaInterconStandalone
                 case MirrorMenuViewModel mirror: return mirror.AddToGraph(data, i);
                 case GroupMenuViewModel group: return group.AddToGraph(data, i);
                 case UnmodifiableMenuViewModel shape: return shape.AddToGraph(data, i);
+                case NestingMenuViewModel nest: return check ? RunNest(nest, data, i) : null;
                 default: return null;
             }
         }
@@ -883,6 +885,7 @@ namespace PlasmaInterconStandalone
                 if (rebuilt != null)
                 {
                     rebuilt[i].EventNumber = d.EventNumber;
+                    if (d.SkipEvent) HelperFunctions.SetSkipEventTrueAllEvents(new List<Data> { rebuilt[i] });
                     HelperFunctions.UpdateSubEventEventNumber(rebuilt[i]);
                     data = rebuilt;
                 }
@@ -1127,8 +1130,8 @@ namespace PlasmaInterconStandalone
                 depth += data[k].Type == Data.Shape.Group && !data[k].Collapsed ? 1 : data[k].Type == Data.Shape.GroupEnd ? -1 : 0;
                 data[k].GroupNumber = depth == 0 && data[k].Type != Data.Shape.GroupEnd ? number : data[k].GroupNumber;
             }
-            data.Insert(last + 1, new Data { Type = Data.Shape.GroupEnd, GroupName = number.ToString(), GroupNumber = number, UID = UndoRedo.ValidateUID(data, -1) });
-            data.Insert(first, new Data { Type = Data.Shape.Group, GroupName = number.ToString(), GroupNumber = number, UID = UndoRedo.ValidateUID(data, -1) });
+            data.Insert(last + 1, new Data { Type = Data.Shape.GroupEnd, GroupName = number.ToString(), GroupNumber = number, KerfOff = "Center", UID = UndoRedo.ValidateUID(data, -1) });
+            data.Insert(first, new Data { Type = Data.Shape.Group, GroupName = number.ToString(), GroupNumber = number, KerfOff = "Center", UID = UndoRedo.ValidateUID(data, -1) });
             SetProgram(data, first);
             SelectEvent(first, true);
         }
@@ -1237,7 +1240,7 @@ namespace PlasmaInterconStandalone
             Pen highlight = new Pen(Context.GraphHighlight, 3);
             int selected = currEvent < Context.DataSet.Count ? Context.DataSet[currEvent].EventNumber : -1;
             List<int> skipped = data.Count > 0 ? data[data.Count - 1].SkipEventList : new List<int>();
-            foreach (Data d in events.Where(d => !skipped.Contains(d.UID)))
+            foreach (Data d in events.Where(d => !d.SkipEvent && !skipped.Contains(d.UID)))
             {
                 bool isSelected = d.EventNumber == selected && d.Type != Data.Shape.Header;
                 if (d.Type == Data.Shape.Rapid)
@@ -1369,8 +1372,6 @@ namespace PlasmaInterconStandalone
         /// pictures, F2/F3 the previous/next solver, F4/F5 the previous/next solution, F6 clears the solver
         /// and F10 closes Math Help; else F1 turns help mode on or off. True when the key was one of them.
         /// </summary>
-        internal bool ToolKeyDown(KeyEventArgs e) => ToolKey(e.RealKey());
-
         private bool ToolKey(Key key)
         {
             if (subMenu == Menu.Main)
@@ -1381,6 +1382,10 @@ namespace PlasmaInterconStandalone
                 }
                 ToggleHelpMode();
                 return true;
+            }
+            if (key != Key.F10 && (key < Key.F1 || key > Key.F6))
+            {
+                return false;
             }
             if (!AcceptField())
             {
@@ -1487,30 +1492,29 @@ namespace PlasmaInterconStandalone
         {
             if (Context.RightSelectedViewModel is NestingMenuViewModel)
             {
-                Commands.SimpleMessenger.Instance.RaiseMessageValueChanged("NestFocus");
-                return;
+                FocusMenu();
             }
-            ShowMenu(navigator.LoadNestingMenuViewModel(new List<Data>(Context.DataSet), currEvent));
+            else if (Context.DataSet.Count > 0)
+            {
+                OpenEventMenu(Data.Shape.Nest);
+            }
         }
 
-        private void RunNest_Click(object sender, RoutedEventArgs e) => RunNest();
+        private void RunNest_Click(object sender, RoutedEventArgs e)
+        {
+            if (Context.RightSelectedViewModel is NestingMenuViewModel)
+            {
+                AcceptMenu();
+            }
+        }
 
         /// <summary>
-        /// Nests the groups the nesting menu lists, each with its copies, on its sheet: a nest event holding
-        /// the nested parts joins the program at currEvent (or replaces the nest event modified), and the
-        /// groups themselves are no longer cut.
+        /// The nesting menu's AddToGraph: nests the groups it lists, each with its copies, on its sheet; a nest
+        /// event holding the nested parts goes in at i (or replaces the nest event modified), and the groups
+        /// themselves are no longer cut. Null when the groups or the sheet don't do.
         /// </summary>
-        internal void RunNest()
+        private List<Data> RunNest(NestingMenuViewModel nestMenu, List<Data> data, int i)
         {
-            if (!(Context.RightSelectedViewModel is NestingMenuViewModel nestMenu))
-            {
-                return;
-            }
-            if (!AcceptField())
-            {
-                return;
-            }
-            List<Data> data = new List<Data>(Context.DataSet);
             List<List<Data>> groups = new List<List<Data>>();
             List<int> groupStarts = new List<int>();
             List<int> copies = new List<int>();
@@ -1520,7 +1524,7 @@ namespace PlasmaInterconStandalone
                 if (index < 0 || data[index].Type != Data.Shape.Group)
                 {
                     NestFailed("Must Enter a Valid Event Number");
-                    return;
+                    return null;
                 }
                 groups.Add(GroupEvents(data[index], data, index));
                 groupStarts.Add(item.GroupStartEvent);
@@ -1532,7 +1536,7 @@ namespace PlasmaInterconStandalone
             if (nest.Error != 0)
             {
                 NestFailed("The parts do not fit on the sheet");
-                return;
+                return null;
             }
             foreach (List<Data> group in groups)
             {
@@ -1553,20 +1557,16 @@ namespace PlasmaInterconStandalone
                 SubEvents = nest.GetEvents()
             };
             AddData.SetSubProgramStartAndEnd(nestData);
+            data = data.ToList();
             if (modifyClicked)
             {
-                Context.DataSet[currEvent] = nestData;
+                data[i] = nestData;
             }
             else
             {
-                Context.DataSet.Insert(insertingFromHeader ? currEvent + 1 : currEvent, nestData);
+                data.Insert(insertingFromHeader ? i + 1 : i, nestData);
             }
-            NumberEvents(Context.DataSet.ToList(), 1);
-
-            modifyClicked = insertingFromHeader = false;
-            currMenu = Menu.Main;
-            navigator.CloseRightView();
-            PreviewGraph();
+            return data;
         }
 
         // the events of a group, its end left out: a collapsed group holds them, else they follow it
@@ -1584,12 +1584,11 @@ namespace PlasmaInterconStandalone
             return events;
         }
 
-        // the nesting menu stays open, drawn again and focused after the message
+        // the nesting menu stays open, drawn again after the message (AcceptMenu focuses it)
         private static void NestFailed(string message)
         {
             new MessageBox.RYOMessageBox(message).ShowDialog();
             Commands.SimpleMessenger.Instance.RaiseMessageValueChanged("NestRefresh");
-            Commands.SimpleMessenger.Instance.RaiseMessageValueChanged("NestFocus");
         }
 
         private void TeachMode_Click(object sender, RoutedEventArgs e)
