@@ -176,9 +176,10 @@ namespace BeldeNia
                 locals.Push(new Dictionary<int, double>());
                 Reframe();
 
-                //Programs (O.. up to M99; the first program of the text is the main one), WHILE..END pairs, block numbers
+                //Programs (O.. up to M99; an O at the top, after comments only, numbers the main one), WHILE..END pairs, block numbers
                 Stack<int> loops = new Stack<int>();
-                int open = -1, main = -1;
+                int open = -1;
+                bool top = true;
                 for (int i = 0; i < raw.Links.Count; i++)
                 {
                     List<Cmd> links = raw.Links[i];
@@ -186,9 +187,9 @@ namespace BeldeNia
                     if (links.Contains(Cmd.SubStart))
                     {
                         if (k >= 0 && !subs.ContainsKey(raw.Texts[i][k])) subs[raw.Texts[i][k]] = i;
-                        if (main < 0) main = i;
-                        open = i == main ? -1 : i;
+                        open = top ? -1 : i;
                     }
+                    top = top && links.All(l => l == Cmd.None);
                     if (links.Contains(Cmd.SubEnd) && open >= 0)
                     {
                         subEnds[open] = i;
