@@ -495,15 +495,13 @@ namespace PlasmaInterconStandalone
                 GroupApplication = Constants.GroupApplications.DXFSVGImport,
                 Collapsed = true,
                 SubEvents = imported,
-                UID = UndoRedo.ValidateUID(data, 0),
-                EventNumber = data[end].EventNumber++
+                UID = UndoRedo.ValidateUID(data, 0)
             };
             foreach (Data imports in imported)
             {
                 imports.GroupNumber = group.GroupNumber;
                 imports.UID = UndoRedo.ValidateUID(data, 0);
             }
-            HelperFunctions.UpdateSubEventEventNumber(group);
             data.Insert(end, group);
             if (Context.DXFApplyOnImport)
             {
@@ -1569,19 +1567,11 @@ namespace PlasmaInterconStandalone
             return data;
         }
 
-        // the events of a group, its end left out: a collapsed group holds them, else they follow it
+        // the events of a group, its end left out: a collapsed group holds them, else they follow it up to its end
         private static List<Data> GroupEvents(Data group, List<Data> data, int index)
         {
-            List<Data> events = new List<Data>();
-            foreach (Data currData in group.Collapsed ? group.SubEvents : data.GetRange(index + 1, data.Count - index - 1))
-            {
-                if (currData.Type == Data.Shape.GroupEnd)
-                {
-                    break;
-                }
-                events.Add(currData);
-            }
-            return events;
+            List<Data> events = group.Collapsed ? group.SubEvents : data.GetRange(index + 1, GroupEndIndex(data, index) - index);
+            return events.Take(events.Count - 1).ToList();
         }
 
         // the nesting menu stays open, drawn again after the message (AcceptMenu focuses it)
