@@ -675,7 +675,11 @@ namespace PlasmaInterconStandalone
         {
             SelectEvent(Math.Min(currEvent, Context.DataSet.Count - 1), false);
             isNumberIssue = false;
-            ShowMenu(LoadEventMenu(shape, Context.DataSet.ToList(), currEvent, false));
+            List<Data> data = Context.DataSet.ToList();
+            MainViewModel menu = (MainViewModel)LoadEventMenu(shape, data, currEvent, false);
+            // the event it adds takes this UID, which its fields' journal entries name
+            menu.UID = UndoRedo.ValidateUID(data, -1);
+            ShowMenu(menu);
         }
 
         // the menu of an event of this shape, through the Navigator (not shown while checking)
@@ -810,6 +814,7 @@ namespace PlasmaInterconStandalone
                 NumberEvents(data, 1);
             }
             ShowProgram(data);
+            Context.FileName = data[0].FileName;
             return !checkFailed;
         }
 
@@ -1200,7 +1205,7 @@ namespace PlasmaInterconStandalone
             BaseViewModel menu = Context.RightSelectedViewModel;
             if (IsEventMenu(menu) && !(menu is HeaderMenuViewModel) && data.Count > 1)
             {
-                data = AddToGraph(menu, data, currEvent, false) ?? data;
+                data = AddToGraph(menu, data.Select(d => d.Clone()).ToList(), currEvent, false) ?? data;
             }
             DrawGraph(data);
         }
@@ -1355,7 +1360,8 @@ namespace PlasmaInterconStandalone
             Point clicked = new Point(graphBox.X + (p.X - Context.XAxisX1) / graphScale, graphBox.Y + (Context.XAxisYVal - p.Y) / graphScale);
             List<Data> data = Context.DataSet.ToList();
             var closest = Geometry.FindClosestPointToPart(data, clicked, Keyboard.Modifiers.HasFlag(ModifierKeys.Alt));
-            SelectEvent(HelperFunctions.GetIndexFromEventNumber(data, closest.closestEventNumber), true);
+            // the top-level event that holds it: the events in a collapsed group are numbered after the group's own number
+            SelectEvent(data.FindLastIndex(d => d.EventNumber <= closest.closestEventNumber), true);
         }
         #endregion
 

@@ -837,7 +837,7 @@ namespace PlasmaInterconStandalone
                         min.GroupName = "DXF Group " + (dataList.FindAll(obj => obj.Type == Data.Shape.Unmodifiable).Count + 1);
                     else
                         min.GroupName = "SVG Group " + (dataList.FindAll(obj => obj.Type == Data.Shape.Unmodifiable).Count + 1);
-                    dataList.Add(HelperFunctions.RapidBetweenTwoPoints(currentLocation, new Point(min.ShadowStartX, min.ShadowStartY)));
+                    dataList.Add(HelperFunctions.RapidBetweenTwoPoints(currentLocation, new Point(min.SubEvents[0].ShadowStartX, min.SubEvents[0].ShadowStartY)));
                     dataList.Add(min);
                     dataWithStackLevel.Remove(min);
                     currentLocation = new Point(min.SubEvents[min.SubEvents.Count - 1].ShadowEndX, min.SubEvents[min.SubEvents.Count - 1].ShadowEndY);

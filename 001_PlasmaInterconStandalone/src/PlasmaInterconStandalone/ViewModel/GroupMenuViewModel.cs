@@ -760,6 +760,8 @@ namespace PlasmaInterconStandalone.ViewModel
     {
       List<Data> newData = data.ToList();
       newData[currEvent].GroupName = GroupName;
+      newData[currEvent].KerfOff = KerfOff;
+      newData[currEvent].GroupApplication = GroupApplication;
       if (newData[currEvent].Collapsed)
       {
         newData[currEvent].SubEvents[GroupEndEventIndex].GroupName = GroupName;
