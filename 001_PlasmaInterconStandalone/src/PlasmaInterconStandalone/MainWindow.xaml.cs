@@ -195,7 +195,7 @@ namespace PlasmaInterconStandalone
             return box;
         }
 
-        #region File jobs (issue 11)
+        #region File jobs
         // the menu's own commands; New, Open, Save, Save As, Print and Close are WPF's ApplicationCommands
         public static readonly RoutedUICommand CreateProgramCommand = new RoutedUICommand("Create", "CreateProgram", typeof(MainWindow));
         public static readonly RoutedUICommand ImportDXFCommand = new RoutedUICommand("Import DXF...", "ImportDXF", typeof(MainWindow));
@@ -535,7 +535,7 @@ namespace PlasmaInterconStandalone
         }
         #endregion
 
-        #region Editing jobs (issue 12)
+        #region Editing jobs
         // the event menus this window opens and accepts, with the Menu that help reads and the message that puts the
         // focus in their first field
         private static readonly Dictionary<Type, (Menu menu, string focus)> eventMenus = new Dictionary<Type, (Menu menu, string focus)>
@@ -1365,7 +1365,7 @@ namespace PlasmaInterconStandalone
         }
         #endregion
 
-        #region Tool jobs (issue 13)
+        #region Tool jobs
         // Math Help's menu of solvers while it is open; the teach-mode window and its view model while it is open
         internal MathHelpMenuViewModel mathHelpMenu;
         private TeachWindow.TeachMode teachMode;

@@ -1,3 +1,4 @@
+using Svg2Xaml;
 using System;
 using System.Collections.Generic;
 using System.Text;

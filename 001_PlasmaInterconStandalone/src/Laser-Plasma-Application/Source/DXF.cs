@@ -432,12 +432,18 @@ namespace PlasmaInterconStandalone
                 }
                 if (previousPoint != null)
                 {
+                    netDxf.Entities.Line dxfLine = new netDxf.Entities.Line();
+                    dxfLine.StartPoint = new netDxf.Vector3(previousPoint.Value.X, previousPoint.Value.Y, 0);
+                    dxfLine.EndPoint = new netDxf.Vector3(currentPoint.X, currentPoint.Y, 0);
                     AddLine(previousPoint.Value.X, previousPoint.Value.Y, currentPoint.X, currentPoint.Y);
                 }
                 previousPoint = currentPoint;
             }
             if (previousPoint != null && closed)
             {
+                netDxf.Entities.Line dxfLine = new netDxf.Entities.Line();
+                dxfLine.StartPoint = new netDxf.Vector3(previousPoint.Value.X, previousPoint.Value.Y, 0);
+                dxfLine.EndPoint = new netDxf.Vector3(firstPoint.Value.X, firstPoint.Value.Y, 0);
                 AddLine(previousPoint.Value.X, previousPoint.Value.Y, firstPoint.Value.X, firstPoint.Value.Y);
             }
         }

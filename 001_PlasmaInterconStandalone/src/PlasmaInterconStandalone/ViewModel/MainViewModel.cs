@@ -2,6 +2,7 @@ using System;
 using System.Windows;
 using System.Windows.Input;
 using System.ComponentModel;
+using Svg;
 using PlasmaInterconStandalone;
 using PlasmaInterconStandalone.Commands;
 using System.Collections.ObjectModel;
@@ -9,6 +10,8 @@ using Microsoft.Win32;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Linq;
+using netDxf;
+using netDxf.Entities;
 using Point = System.Drawing.Point;
 using System.Runtime.InteropServices;
 

@@ -7,6 +7,7 @@ using MessageBox = System.Windows.MessageBox;
 using System.Windows.Media.Effects;
 using static PlasmaInterconStandalone.ViewModel.MainViewModel;
 using System.Drawing;
+using netDxf;
 using Point = System.Windows.Point;
 
 namespace PlasmaInterconStandalone.View

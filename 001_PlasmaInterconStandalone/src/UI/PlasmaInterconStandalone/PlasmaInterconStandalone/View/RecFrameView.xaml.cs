@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using MessageBox = System.Windows.MessageBox;
 using System.Windows.Media.Effects;
 using System.Drawing;
+using netDxf;
 using Point = System.Windows.Point;
 
 namespace PlasmaInterconStandalone.View
