@@ -1,3 +1,4 @@
+using OpenTK.Graphics.ES20;
 using System.Collections.Generic;
 using System.Windows.Media;
 using System.Windows;

@@ -1,6 +1,7 @@
 using System;
 using System.Windows;
 using System.Windows.Media;
+using NestingLibPort;
 using PlasmaInterconStandalone.MessageBox;
 
 namespace PlasmaInterconStandalone.ViewModel

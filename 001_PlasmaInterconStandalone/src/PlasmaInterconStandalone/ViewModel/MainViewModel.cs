@@ -11,6 +11,7 @@ using System.Windows.Controls;
 using System.Windows.Media;
 using System.Linq;
 using netDxf;
+using OpenTK.Graphics.OpenGL4;
 using netDxf.Entities;
 using Point = System.Drawing.Point;
 using System.Runtime.InteropServices;

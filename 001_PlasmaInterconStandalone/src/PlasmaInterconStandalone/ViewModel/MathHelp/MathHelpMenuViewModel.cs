@@ -2,6 +2,7 @@ using System;
 using System.Windows.Controls;
 using System.Windows.Shapes;
 using PlasmaInterconStandalone.Commands;
+using OpenTK;
 using System.Windows.Input;
 
 namespace PlasmaInterconStandalone.ViewModel
