@@ -353,7 +353,7 @@ namespace PlasmaInterconStandalone
             Point lastPoint = new Point(data[data.Count-1].ShadowEndX, data[data.Count - 1].ShadowEndY);
             Point firstPoint = new Point(data[0].ShadowStartX, data[0].ShadowStartY);
             data.Add(HelperFunctions.LineBetweenTwoPoints(lastPoint, firstPoint));
-            return Transform.ApplyTransform(GetTransform(node),data);
+            return data;
         }
 
         private List<Data> ParsePath(XElement node)
@@ -379,6 +379,10 @@ namespace PlasmaInterconStandalone
             {
                 
                 SkipWhiteSpace(path, false, out path);
+                if (String.IsNullOrEmpty(path))
+                {
+                    break;
+                }
                 char t = path[0];
                 path = path.Substring(1);
                 SkipWhiteSpace(path, false, out path);
@@ -394,12 +398,12 @@ namespace PlasmaInterconStandalone
                         }
                         lastPoint2 = lastPoint;
                         lastTyp = 'M';
-                        SkipWhiteSpace(path, false, out path);
-                        while (!String.IsNullOrEmpty(path) && (int.TryParse(path[0].ToString(), out i) || path[0].Equals('-')))
+                        SkipWhiteSpace(path, true, out path);
+                        while (!String.IsNullOrEmpty(path) && (int.TryParse(path[0].ToString(), out i) || path[0].Equals('-') || path[0].Equals('.')))
                         {
                             returnData.Add(RelativeLine(path, lastPoint2, out path, out lastPoint2));
                             lastTyp = 'L';
-                            SkipWhiteSpace(path, false, out path);
+                            SkipWhiteSpace(path, true, out path);
                         }
                         break;
                     case 'M':
@@ -410,12 +414,12 @@ namespace PlasmaInterconStandalone
                         }
                         lastPoint2 = lastPoint;
                         lastTyp = 'M';
-                        SkipWhiteSpace(path, false, out path);
-                        while (!String.IsNullOrEmpty(path) && (int.TryParse(path[0].ToString(), out i) || path[0].Equals('-')))
+                        SkipWhiteSpace(path, true, out path);
+                        while (!String.IsNullOrEmpty(path) && (int.TryParse(path[0].ToString(), out i) || path[0].Equals('-') || path[0].Equals('.')))
                         {
                             returnData.Add(AbsoluteLine(path, lastPoint2, out path, out lastPoint2));
                             lastTyp = 'L';
-                            SkipWhiteSpace(path, false, out path);
+                            SkipWhiteSpace(path, true, out path);
                         }
                         break;
                     case 'c':
@@ -423,16 +427,16 @@ namespace PlasmaInterconStandalone
                         {
                             returnData.Add(RelativeCubicBezier(path, lastPoint2, out path, out lastPoint2, out lastControl));
                             lastTyp = 'C';
-                            SkipWhiteSpace(path, false, out path);
-                        } while (!String.IsNullOrEmpty(path) && (int.TryParse(path[0].ToString(), out i) || path[0].Equals('-')));
+                            SkipWhiteSpace(path, true, out path);
+                        } while (!String.IsNullOrEmpty(path) && (int.TryParse(path[0].ToString(), out i) || path[0].Equals('-') || path[0].Equals('.')));
                         break;
                     case 'C':
                         do
                         {
                             returnData.Add(AbsoluteCubicBezier(path, lastPoint2, out path, out lastPoint2, out lastControl));
                             lastTyp = 'C';
-                            SkipWhiteSpace(path, false, out path);
-                        } while (!String.IsNullOrEmpty(path) && (int.TryParse(path[0].ToString(), out i) || path[0].Equals('-')));
+                            SkipWhiteSpace(path, true, out path);
+                        } while (!String.IsNullOrEmpty(path) && (int.TryParse(path[0].ToString(), out i) || path[0].Equals('-') || path[0].Equals('.')));
                         break;
                     case 'S':
                         do
@@ -446,8 +450,8 @@ namespace PlasmaInterconStandalone
                                 returnData.Add(AbsoluteSmoothCubicBezierCurve(path, lastPoint2, out path, out lastPoint2, out lastControl));
                             }
                             lastTyp = 'S';
-                            SkipWhiteSpace(path, false, out path);
-                        } while (!String.IsNullOrEmpty(path) && (int.TryParse(path[0].ToString(), out i) || path[0].Equals('-')));
+                            SkipWhiteSpace(path, true, out path);
+                        } while (!String.IsNullOrEmpty(path) && (int.TryParse(path[0].ToString(), out i) || path[0].Equals('-') || path[0].Equals('.')));
                         break;
 
                     case 's':
@@ -462,24 +466,24 @@ namespace PlasmaInterconStandalone
                                 returnData.Add(RelativeSmoothCubicBezierCurve(path, lastPoint2, out path, out lastPoint2, out lastControl));
                             }
                             lastTyp = 'S';
-                            SkipWhiteSpace(path, false, out path);
-                        } while (!String.IsNullOrEmpty(path) && (int.TryParse(path[0].ToString(), out i) || path[0].Equals('-')));
+                            SkipWhiteSpace(path, true, out path);
+                        } while (!String.IsNullOrEmpty(path) && (int.TryParse(path[0].ToString(), out i) || path[0].Equals('-') || path[0].Equals('.')));
                         break;
                     case 'Q':
                         do
                         {
                             returnData.Add(AbsoluteQuadraticBezierCurve(path, lastPoint2, out path, out lastPoint2, out lastControl));
                             lastTyp = 'Q';
-                            SkipWhiteSpace(path, false, out path);
-                        } while (!String.IsNullOrEmpty(path) && (int.TryParse(path[0].ToString(), out i) || path[0].Equals('-')));
+                            SkipWhiteSpace(path, true, out path);
+                        } while (!String.IsNullOrEmpty(path) && (int.TryParse(path[0].ToString(), out i) || path[0].Equals('-') || path[0].Equals('.')));
                         break;
                     case 'q':
                         do
                         {
                             returnData.Add(RelativeQuadraticBezierCurve(path, lastPoint2, out path, out lastPoint2, out lastControl));
                             lastTyp = 'Q';
-                            SkipWhiteSpace(path, false, out path);
-                        } while (!String.IsNullOrEmpty(path) && (int.TryParse(path[0].ToString(), out i) || path[0].Equals('-')));
+                            SkipWhiteSpace(path, true, out path);
+                        } while (!String.IsNullOrEmpty(path) && (int.TryParse(path[0].ToString(), out i) || path[0].Equals('-') || path[0].Equals('.')));
                         break;
                     case 'T':
                         do
@@ -493,8 +497,8 @@ namespace PlasmaInterconStandalone
                                 returnData.Add(AbsoluteSmoothQuadraticBezierCurve(path, lastPoint2, out path, out lastPoint2, out lastControl));
                             }
                             lastTyp = 'T';
-                            SkipWhiteSpace(path, false, out path);
-                        } while (!String.IsNullOrEmpty(path) && (int.TryParse(path[0].ToString(), out i) || path[0].Equals('-')));
+                            SkipWhiteSpace(path, true, out path);
+                        } while (!String.IsNullOrEmpty(path) && (int.TryParse(path[0].ToString(), out i) || path[0].Equals('-') || path[0].Equals('.')));
                         break;
                     case 't':
                         do
@@ -508,8 +512,8 @@ namespace PlasmaInterconStandalone
                                 returnData.Add(RelativeSmoothQuadraticBezierCurve(path, lastPoint2, out path, out lastPoint2, out lastControl));
                             }
                             lastTyp = 'T';
-                            SkipWhiteSpace(path, false, out path);
-                        } while (!String.IsNullOrEmpty(path) && (int.TryParse(path[0].ToString(), out i) || path[0].Equals('-')));
+                            SkipWhiteSpace(path, true, out path);
+                        } while (!String.IsNullOrEmpty(path) && (int.TryParse(path[0].ToString(), out i) || path[0].Equals('-') || path[0].Equals('.')));
                         break;
                     case 'l':
                         do
@@ -517,8 +521,8 @@ namespace PlasmaInterconStandalone
                             newData = RelativeLine(path, lastPoint2, out path, out lastPoint2);
                             returnData.Add(newData);
                             lastTyp = 'L';
-                            SkipWhiteSpace(path, false, out path);
-                        } while (!String.IsNullOrEmpty(path) && (int.TryParse(path[0].ToString(), out i) || path[0].Equals('-')));
+                            SkipWhiteSpace(path, true, out path);
+                        } while (!String.IsNullOrEmpty(path) && (int.TryParse(path[0].ToString(), out i) || path[0].Equals('-') || path[0].Equals('.')));
                         break;
                     case 'L':
                         do
@@ -526,8 +530,8 @@ namespace PlasmaInterconStandalone
                             newData = AbsoluteLine(path, lastPoint2, out path, out lastPoint2);
                             returnData.Add(newData);
                             lastTyp = 'L';
-                            SkipWhiteSpace(path, false, out path);
-                        } while (!String.IsNullOrEmpty(path) && (int.TryParse(path[0].ToString(), out i) || path[0].Equals('-')));
+                            SkipWhiteSpace(path, true, out path);
+                        } while (!String.IsNullOrEmpty(path) && (int.TryParse(path[0].ToString(), out i) || path[0].Equals('-') || path[0].Equals('.')));
                         break;
                     case 'H':
                         do
@@ -535,8 +539,8 @@ namespace PlasmaInterconStandalone
                             newData = AbsoluteHorizontalLine(path, lastPoint2, out path, out lastPoint2);
                             returnData.Add(newData);
                             lastTyp = 'H';
-                            SkipWhiteSpace(path, false, out path);
-                        } while (!String.IsNullOrEmpty(path) && (int.TryParse(path[0].ToString(), out i) || path[0].Equals('-')));
+                            SkipWhiteSpace(path, true, out path);
+                        } while (!String.IsNullOrEmpty(path) && (int.TryParse(path[0].ToString(), out i) || path[0].Equals('-') || path[0].Equals('.')));
                         break;
                     case 'h':
                         do
@@ -544,8 +548,8 @@ namespace PlasmaInterconStandalone
                             newData = RelativeHorizontalLine(path, lastPoint2, out path, out lastPoint2);
                             returnData.Add(newData);
                             lastTyp = 'H';
-                            SkipWhiteSpace(path, false, out path);
-                        } while (!String.IsNullOrEmpty(path) && (int.TryParse(path[0].ToString(), out i) || path[0].Equals('-')));
+                            SkipWhiteSpace(path, true, out path);
+                        } while (!String.IsNullOrEmpty(path) && (int.TryParse(path[0].ToString(), out i) || path[0].Equals('-') || path[0].Equals('.')));
                         break;
                     case 'V':
                         do
@@ -553,8 +557,8 @@ namespace PlasmaInterconStandalone
                             newData = AbsoluteVerticalLine(path, lastPoint2, out path, out lastPoint2);
                             returnData.Add(newData);
                             lastTyp = 'V';
-                            SkipWhiteSpace(path, false, out path);
-                        } while (!String.IsNullOrEmpty(path) && (int.TryParse(path[0].ToString(), out i) || path[0].Equals('-')));
+                            SkipWhiteSpace(path, true, out path);
+                        } while (!String.IsNullOrEmpty(path) && (int.TryParse(path[0].ToString(), out i) || path[0].Equals('-') || path[0].Equals('.')));
                         break;
                     case 'v':
                         do
@@ -562,8 +566,8 @@ namespace PlasmaInterconStandalone
                             newData = RelativeVerticalLine(path, lastPoint2, out path, out lastPoint2);
                             returnData.Add(newData);
                             lastTyp = 'V';
-                            SkipWhiteSpace(path, false, out path);
-                        } while (!String.IsNullOrEmpty(path) && (int.TryParse(path[0].ToString(), out i) || path[0].Equals('-')));
+                            SkipWhiteSpace(path, true, out path);
+                        } while (!String.IsNullOrEmpty(path) && (int.TryParse(path[0].ToString(), out i) || path[0].Equals('-') || path[0].Equals('.')));
                         break;
                     case 'Z':
                     case 'z':
@@ -581,8 +585,8 @@ namespace PlasmaInterconStandalone
                                 returnData.Add(newData);
                             }
                             lastTyp = 'A';
-                            SkipWhiteSpace(path, false, out path);
-                        } while (!String.IsNullOrEmpty(path) && (int.TryParse(path[0].ToString(), out i) || path[0].Equals('-')));
+                            SkipWhiteSpace(path, true, out path);
+                        } while (!String.IsNullOrEmpty(path) && (int.TryParse(path[0].ToString(), out i) || path[0].Equals('-') || path[0].Equals('.')));
                         break;
                     case 'a':
                         do
@@ -593,8 +597,8 @@ namespace PlasmaInterconStandalone
                                 returnData.Add(newData);
                             }
                             lastTyp = 'A';
-                            SkipWhiteSpace(path, false, out path);
-                        } while (!String.IsNullOrEmpty(path) && (int.TryParse(path[0].ToString(), out i) || path[0].Equals('-')));
+                            SkipWhiteSpace(path, true, out path);
+                        } while (!String.IsNullOrEmpty(path) && (int.TryParse(path[0].ToString(), out i) || path[0].Equals('-') || path[0].Equals('.')));
                         break;
 
                 }
@@ -936,7 +940,7 @@ namespace PlasmaInterconStandalone
                     }
                 }
 
-                if (path[i].Equals('.') || path[i].Equals('E') || path[i].Equals('e'))
+                if ((path[i].Equals('.') && !numString.Contains('.')) || path[i].Equals('E') || path[i].Equals('e'))
                 {
                     numString += path[i].ToString();
                     continue;
@@ -962,7 +966,7 @@ namespace PlasmaInterconStandalone
             }
 
             newPath = path.Substring(numString.Length);
-            return Convert.ToDouble(numString);
+            return Convert.ToDouble(numString, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         public static void SkipWhiteSpace(string path, bool skipCommas, out string newPath)
@@ -1191,6 +1195,7 @@ namespace PlasmaInterconStandalone
                 line.LeadOutCent = leadOutCent;
                 Point center = new Point(ConvertToUnits(line.ConnRadCenter.X, theirUnits, ourUnits), ConvertToUnits(line.ConnRadCenter.Y, theirUnits, ourUnits));
                 line.ConnRadCenter = center;
+                line.ConnRad = ConvertToUnits(line.ConnRad, theirUnits, ourUnits);
                 line.XOffset = ConvertToUnits(line.XOffset, theirUnits, ourUnits);
                 line.YOffset = ConvertToUnits(line.YOffset, theirUnits, ourUnits);
                 switch (line.Type)
