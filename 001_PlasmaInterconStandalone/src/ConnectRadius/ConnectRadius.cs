@@ -674,7 +674,8 @@ namespace PlasmaInterconStandalone
                 directionAngleArc2 += Math.PI / 2;
             }
 
-            if (Geometry.RoundoffEqual(directionAngleArc1, directionAngleArc2, 1e-9))
+            if (Geometry.RoundoffEqual(directionAngleArc1, directionAngleArc2, 1e-9) ||
+                Geometry.RoundoffEqual(Math.Abs(directionAngleArc1 - directionAngleArc2), 2 * Math.PI, 1e-9))
             {
                 rco12 = rco = rco1 = arc1End;
                 dir = "CW";
@@ -710,15 +711,16 @@ namespace PlasmaInterconStandalone
                 }
 
 
+                Point candidate1 = pcOnArc1, candidate2 = pcOnArc12;
                 for (int j = 1; j <= nC; j++)
                 {
                     if (j == 1)
                     {
-                        CS.cp = pcOnArc1;
+                        CS.cp = candidate1;
                     }
                     else if (j == 2)
                     {
-                        CS.cp = pcOnArc12;
+                        CS.cp = candidate2;
                     }
                     CS.radius = connArcRad;
 
@@ -1288,7 +1290,7 @@ namespace PlasmaInterconStandalone
                 return (1, new List<Point>());
             }
 
-            point1 = new Point(sol[0], (slope * sol[0]) + yIntercept);
+            point1 = line.p1.X == line.p2.X ? new Point(line.p1.X, sol[0]) : new Point(sol[0], (slope * sol[0]) + yIntercept);
 
             if (Geometry.TG_PointOnLine(line, point1, 1e-9))
             {
@@ -1297,7 +1299,7 @@ namespace PlasmaInterconStandalone
 
             if (sol.Count == 2)
             {
-                point2 = new Point(sol[1], (slope * sol[1]) + yIntercept);
+                point2 = line.p1.X == line.p2.X ? new Point(line.p1.X, sol[1]) : new Point(sol[1], (slope * sol[1]) + yIntercept);
                 if (Geometry.TG_PointOnLine(line, point2, 1e-9))
                 {
                     points.Add(point2);
