@@ -121,6 +121,10 @@ namespace PlasmaInterconStandalone
          for (int i = degree + 1; i < Knots.Count; i++)
          {
             double u = Knots[i];
+            while (i + 1 < Knots.Count && Knots[i + 1] == u)
+            {
+               i++;
+            }
             (List<List<Point>> points, int multiplicity) = DeBoorNet(i, degree, u);
             for (int j = 0; j < multiplicity; j++)
             {
