@@ -1305,7 +1305,7 @@ namespace PlasmaInterconStandalone.ViewModel
                         mirrored = MirrorBezier(mirrored, mirrorLine);
                         break;
                 }
-                if (mirrored.LeadInType != Constants.LeadType.None)
+                if (mirrored.LeadInType != Constants.LeadType.None || mirrored.LeadOutType != Constants.LeadType.None)
                 {
                     if (mirrored.LeadInDistance > 0 || mirrored.LeadOutDistance > 0)
                     {
@@ -1375,7 +1375,7 @@ namespace PlasmaInterconStandalone.ViewModel
                         mirrored = MirrorBezierReverse(mirrored, mirrorLine);
                         break;
                 }
-                if (mirrored.LeadInType != Constants.LeadType.None)
+                if (mirrored.LeadInType != Constants.LeadType.None || mirrored.LeadOutType != Constants.LeadType.None)
                 {
                     if (mirrored.LeadInDistance > 0 || mirrored.LeadOutDistance > 0)
                     {
@@ -1488,12 +1488,12 @@ namespace PlasmaInterconStandalone.ViewModel
             if (mirrored.LeadOutDistance > 0)
             {
                 tempLeadOutStart = Geometry.TG_MirrorPoint(mirrored.LeadOutEnd, mirrorLine);
-                if (mirrored.LeadInType == Constants.LeadType.Arc)
+                if (mirrored.LeadOutType == Constants.LeadType.Arc)
                 {
                     tempLeadOutCent = Geometry.TG_MirrorPoint(mirrored.LeadOutCent, mirrorLine);
                     Point tempStartPoint = new Point(mirrored.ShadowStartX, mirrored.ShadowStartY);
                     tempLeadOutBezList = ArcCalc.CalculateBezierPoints(tempLeadOutCent, tempLeadOutStart,
-                        tempStartPoint, mirrored.LeadOutDistance, 90, mirrored.LeadInDir == Constants.Direction.CW);
+                        tempStartPoint, mirrored.LeadOutDistance, 90, mirrored.LeadOutDir == Constants.Direction.CW);
                 }
             }
             Point tempLeadInStart = new Point();
@@ -1507,12 +1507,18 @@ namespace PlasmaInterconStandalone.ViewModel
                     tempLeadInCent = Geometry.TG_MirrorPoint(mirrored.LeadInCent, mirrorLine);
                     Point tempEndPoint = new Point(mirrored.ShadowEndX, mirrored.ShadowEndY);
                     tempLeadInBezList = ArcCalc.CalculateBezierPoints(tempLeadInCent, tempEndPoint, tempLeadInStart,
-                        mirrored.LeadInDistance, 90, mirrored.LeadOutDir == Constants.Direction.CW);
+                        mirrored.LeadInDistance, 90, mirrored.LeadInDir == Constants.Direction.CW);
                 }
             }
             double tempLeadInDistance = mirrored.LeadInDistance;
             mirrored.LeadInDistance = mirrored.LeadOutDistance;
             mirrored.LeadOutDistance = tempLeadInDistance;
+            Constants.LeadType tempLeadInType = mirrored.LeadInType;
+            mirrored.LeadInType = mirrored.LeadOutType;
+            mirrored.LeadOutType = tempLeadInType;
+            Constants.Direction tempLeadInDir = mirrored.LeadInDir;
+            mirrored.LeadInDir = mirrored.LeadOutDir;
+            mirrored.LeadOutDir = tempLeadInDir;
             mirrored.LeadInStart = tempLeadOutStart;
             mirrored.LeadInCent = tempLeadOutCent;
             mirrored.LeadInArcBezierPoints = tempLeadOutBezList;
