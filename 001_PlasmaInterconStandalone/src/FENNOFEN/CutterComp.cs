@@ -1080,8 +1080,8 @@ namespace PlasmaInterconStandalone
                     }
                     else
                     {
-                        checkEvent.NextIntersection = startPoint;
-                        firstEvent.PrevIntersection = startPoint;
+                        firstEvent.NextIntersection = startPoint;
+                        checkEvent.PrevIntersection = startPoint;
                     }
                     return true;
                 }
@@ -1224,7 +1224,7 @@ namespace PlasmaInterconStandalone
             }
             else if (intCountCircles == 2)
             {
-                if (Geometry.LineLength(startPoint.X, startPoint.Y, firstCircle.cp.X, firstCircle.cp.Y) < Geometry.LineLength(endPoint.X, endPoint.Y, firstCircle.cp.X, firstCircle.cp.Y))
+                if (Geometry.LineLength(startPoint.X, startPoint.Y, firstEvent.ShadowEndX, firstEvent.ShadowEndY) < Geometry.LineLength(endPoint.X, endPoint.Y, firstEvent.ShadowEndX, firstEvent.ShadowEndY))
                 {
                     firstEvent.NextIntersection = startPoint;
                     checkEvent.PrevIntersection = startPoint;
@@ -1288,7 +1288,7 @@ namespace PlasmaInterconStandalone
             offsetSlope = default;
             offsetCardinal = default;
 
-            if (CurrentData[index].KerfOff.Equals("Center"))
+            if (CurrentData[index].KerfOff == null || CurrentData[index].KerfOff.Equals("Center"))
             {
                 return;
             }
@@ -1400,7 +1400,7 @@ namespace PlasmaInterconStandalone
             arcStartPoint = default;
             arcEndPoint = default;
 
-            if (CurrentData[index].KerfOff.Equals("Center"))
+            if (CurrentData[index].KerfOff == null || CurrentData[index].KerfOff.Equals("Center"))
             {
                 return;
             }
@@ -1918,7 +1918,7 @@ namespace PlasmaInterconStandalone
             {
                 if (CurrentData[i].LeadInType != Constants.LeadType.None || CurrentData[i].LeadOutType != Constants.LeadType.None)
                 {
-                    if (!CurrentData[i].KerfOff.Equals("Center"))
+                    if (CurrentData[i].KerfOff != null && !CurrentData[i].KerfOff.Equals("Center"))
                     {
                         double leadInAmount = CurrentData[i].LeadInDistance;
                         double leadOutAmount = CurrentData[i].LeadOutDistance;
@@ -1949,8 +1949,8 @@ namespace PlasmaInterconStandalone
                             switch (CurrentData[i].LeadOutType)
                             {
                                 case Constants.LeadType.Arc:
-                                    if ((CurrentData[i].LeadOutDir == Constants.Direction.CW && CurrentData[i].KerfOff.Equals("Right"))
-                                        || (CurrentData[i].LeadOutDir == Constants.Direction.CCW && CurrentData[i].KerfOff.Equals("Left")))
+                                    if ((CurrentData[i].LeadOutDir == Constants.Direction.CW && CurrentData[i].KerfOff.Equals("Left"))
+                                        || (CurrentData[i].LeadOutDir == Constants.Direction.CCW && CurrentData[i].KerfOff.Equals("Right")))
                                     {
                                         leadOutAmount += offsetAmt;
                                     }
@@ -1966,6 +1966,8 @@ namespace PlasmaInterconStandalone
                                     break;
                             }
                         }
+                        CurrentData[i].LeadInDistance = leadInAmount;
+                        CurrentData[i].LeadOutDistance = leadOutAmount;
                         CurrentData[i] = LeadInOut.CalculateLeadInOut(CurrentData[i]);
                         HelperFunctions.AdjustRapid(CurrentData, i - 1, i);
                     }
