@@ -33,15 +33,25 @@ namespace PlasmaInterconStandalone
                 }
                 else if (letters[i] == ')')                 // if close paren, iterate though operator stack
                 {
-                    while (operators.Peek() != '(')         // until we find an open paren
+                    while (operators.Count != 0 && operators.Peek() != '(')         // until we find an open paren
                     {
                         double result = PerformOp(numbers, operators);
                         numbers.Push(result);               // push result of operation
+                    }
+                    if (operators.Count == 0)               // no matching open paren
+                    {
+                        error = 1;
+                        break;
                     }
                     operators.Pop();                        // pop off the open paren
                 }
                 else if (IsOperator(letters[i]))            // if operator
                 {
+                    if (letters[i] == '-' && i + 1 < letters.Length && (letters[i + 1] == '.' || IsDouble(letters[i + 1]))
+                        && (i == 0 || IsOperator(letters[i - 1]) || letters[i - 1] == '('))
+                    {
+                        continue;                           // unary minus, applied to the number that follows
+                    }
                     while (operators.Count != 0 && Precedence(letters[i]) <= Precedence(operators.Peek()))  // iterate operator stack
                     {
                         double result = PerformOp(numbers, operators);
@@ -53,9 +63,9 @@ namespace PlasmaInterconStandalone
                 {
                     object[] resultFromString = FindEndOfDouble(letters, i);
                     double parsedResult = Convert.ToDouble(resultFromString[0]);
-                    if (i > 1 && letters[i-1] == '-')                           // if negative on up in scale
+                    if (i > 0 && letters[i-1] == '-')                           // if negative on up in scale
                     {
-                        if (IsOperator(letters[i-2]) || letters[i-2] == '(')    // if unary  
+                        if (i == 1 || IsOperator(letters[i-2]) || letters[i-2] == '(')    // if unary  
                         {
                             parsedResult = -parsedResult;
                         }
