@@ -131,7 +131,7 @@ namespace PlasmaInterconStandalone
                 
                 if (currData.ConnRad > 0)//rounded corner
                 {
-                    transformedData.ConnRad = currData.ConnRad;
+                    transformedData.ConnRad = currData.ConnRad * Math.Sqrt(Math.Abs(transform.Matrix[0] * transform.Matrix[3] - transform.Matrix[1] * transform.Matrix[2]));
                     transformedData.ConnRadCenter = new Point(transform.Matrix[0] * currData.ConnRadCenter.X + transform.Matrix[2] * currData.ConnRadCenter.Y + transform.Matrix[4],
                                                               transform.Matrix[1] * currData.ConnRadCenter.X + transform.Matrix[3] * currData.ConnRadCenter.Y + transform.Matrix[5]);
                 }
@@ -145,8 +145,9 @@ namespace PlasmaInterconStandalone
             Data transformedData = new Data();
             transformedData.Type = Data.Shape.Arc;
             transformedData.KerfOff = currData.KerfOff;
-            transformedData.CutDir = currData.CutDir;
-            transformedData.ArcRad = currData.ArcRad;
+            double det = transform.Matrix[0] * transform.Matrix[3] - transform.Matrix[1] * transform.Matrix[2];
+            transformedData.CutDir = (det < 0 && currData.CutDir == Constants.Direction.CW) ? Constants.Direction.CCW : (det < 0 && currData.CutDir == Constants.Direction.CCW) ? Constants.Direction.CW : currData.CutDir;
+            transformedData.ArcRad = currData.ArcRad * Math.Sqrt(Math.Abs(det));
             transformedData.ArcAngle = currData.ArcAngle;
             transformedData.ArcAngleLess = (transformedData.ArcAngle <= 180) ? "YES" : "NO";
             if (true)//apply transform
