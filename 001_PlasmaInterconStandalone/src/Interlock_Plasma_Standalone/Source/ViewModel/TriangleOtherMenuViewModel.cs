@@ -117,6 +117,7 @@ namespace PlasmaInterconStandalone.ViewModel
 				if (value.Equals("UNKNOWN"))
 				{
 					_aXValueScreen = value;
+					AXAstScreen = "";
 					AXValue = 100000.0;
 					OnPropertyChanged("AXValueScreen");
 					return;
@@ -195,6 +196,7 @@ namespace PlasmaInterconStandalone.ViewModel
 				if (value.Equals("UNKNOWN"))
 				{
 					_aYValueScreen = value;
+					AYAstScreen = "";
 					AYValue = 100000.0;
 					OnPropertyChanged("AYValueScreen");
 					return;
@@ -273,6 +275,7 @@ namespace PlasmaInterconStandalone.ViewModel
 				if (value.Equals("UNKNOWN"))
 				{
 					_aAngleScreen = value;
+					AAngleAstScreen = "";
 					AAngle = 100000.0;
 					OnPropertyChanged("AAngleScreen");
 					return;
@@ -351,6 +354,7 @@ namespace PlasmaInterconStandalone.ViewModel
 				if (value.Equals("UNKNOWN"))
 				{
 					_bXValueScreen = value;
+					BXAstScreen = "";
 					BXValue = 100000.0;
 					OnPropertyChanged("BXValueScreen");
 					return;
@@ -429,6 +433,7 @@ namespace PlasmaInterconStandalone.ViewModel
 				if (value.Equals("UNKNOWN"))
 				{
 					_bYValueScreen = value;
+					BYAstScreen = "";
 					BYValue = 100000.0;
 					OnPropertyChanged("BYValueScreen");
 					return;
@@ -507,6 +512,7 @@ namespace PlasmaInterconStandalone.ViewModel
 				if (value.Equals("UNKNOWN"))
 				{
 					_bAngleScreen = value;
+					BAngleAstScreen = "";
 					BAngle = 100000.0;
 					OnPropertyChanged("BAngleScreen");
 					return;
@@ -585,6 +591,7 @@ namespace PlasmaInterconStandalone.ViewModel
 				if (value.Equals("UNKNOWN"))
 				{
 					_cXValueScreen = value;
+					CXAstScreen = "";
 					CXValue = 100000.0;
 					OnPropertyChanged("CXValueScreen");
 					return;
@@ -663,6 +670,7 @@ namespace PlasmaInterconStandalone.ViewModel
 				if (value.Equals("UNKNOWN"))
 				{
 					_cYValueScreen = value;
+					CYAstScreen = "";
 					CYValue = 100000.0;
 					OnPropertyChanged("CYValueScreen");
 					return;
@@ -741,6 +749,7 @@ namespace PlasmaInterconStandalone.ViewModel
 				if (value.Equals("UNKNOWN"))
 				{
 					_cAngleScreen = value;
+					CAngleAstScreen = "";
 					CAngle = 100000.0;
 					OnPropertyChanged("CAngleScreen");
 					return;
@@ -819,6 +828,7 @@ namespace PlasmaInterconStandalone.ViewModel
 				if (value.Equals("UNKNOWN"))
 				{
 					_lengthABScreen = value;
+					LengthABAstScreen = "";
 					LengthAB = 100000.0;
 					OnPropertyChanged("LengthABScreen");
 					return;
@@ -897,6 +907,7 @@ namespace PlasmaInterconStandalone.ViewModel
 				if (value.Equals("UNKNOWN"))
 				{
 					_lengthBCScreen = value;
+					LengthBCAstScreen = "";
 					LengthBC = 100000.0;
 					OnPropertyChanged("LengthBCScreen");
 					return;
@@ -975,6 +986,7 @@ namespace PlasmaInterconStandalone.ViewModel
 				if (value.Equals("UNKNOWN"))
 				{
 					_lengthCAScreen = value;
+					LengthCAAstScreen = "";
 					LengthCA = 100000.0;
 					OnPropertyChanged("LengthCAScreen");
 					return;
@@ -1228,7 +1240,7 @@ namespace PlasmaInterconStandalone.ViewModel
 				double angleA = MathHelp.CalculateInternalAngle(pointA, pointB, pointC);
 				double angleB = MathHelp.CalculateInternalAngle(pointB, pointC, pointA);
 				double angleC = MathHelp.CalculateInternalAngle(pointC, pointA, pointB);
-				if (angleA + angleB + angleC != 180.0)
+				if (!Geometry.RoundoffZero(angleA + angleB + angleC - 180.0))
 				{
 					return;
 				}
@@ -1240,7 +1252,7 @@ namespace PlasmaInterconStandalone.ViewModel
 				LengthCAScreen = $"{Geometry.LineLength(pointA, pointC):0.0000}";
 				return;
 			}
-			else if (_lengthABScreen != "UNKNOWN" && _lengthBCScreen != "UNKNOWN" && _lengthCAScreen != "UNKNOWN" && _aAngleScreen != "UNKNOWN" && _bAngleScreen != "UNKNOWN" && _cAngleScreen != "UNKNOWN")
+			else if (_lengthABScreen != "UNKNOWN" && _lengthBCScreen != "UNKNOWN" && _lengthCAScreen != "UNKNOWN")
 			{
 				double lenAB = Convert.ToDouble(_lengthABScreen);
 				double lenBC = Convert.ToDouble(_lengthBCScreen);
@@ -2105,9 +2117,9 @@ namespace PlasmaInterconStandalone.ViewModel
 			thirdAngle = Geometry.Degrees(thirdAngle);
 			secondAngle = Geometry.Degrees(secondAngle);
 			firstAngle = Geometry.Degrees(firstAngle);
-			AAngleScreen = $"{thirdAngle:0.0000}";
-			BAngleScreen = $"{secondAngle:0.0000}";
-			CAngleScreen = $"{firstAngle:0.0000}";
+			AAngleScreen = $"{secondAngle:0.0000}";
+			BAngleScreen = $"{firstAngle:0.0000}";
+			CAngleScreen = $"{thirdAngle:0.0000}";
 		}
 
 		private double ArcCos(double cosAng)
