@@ -90,15 +90,19 @@ namespace PlasmaInterconStandalone
                 {
                     try
                     {
+                        dxfEvents.Clear();
                         ReadXMLAndPassValues(fileName, vectorMinimum);
                         if (error != Constants.Errors.NoError)
+                        {
+                            System.Threading.Thread.Sleep(400);
                             continue;
+                        }
                         File.Delete(dxfFileName);
                         File.Delete(fileName);
                         Directory.SetCurrentDirectory(currentDir);
                         break;
                     }
-                    catch { continue; }
+                    catch { error = Constants.Errors.DXFBadXML; System.Threading.Thread.Sleep(400); continue; }
                 }
                 else
                     System.Threading.Thread.Sleep(400);
@@ -155,6 +159,7 @@ namespace PlasmaInterconStandalone
                                 if (DXFlines.Any(obj => obj.Start == line.Start && obj.End == line.End))
                                 {
                                     node.ParentNode.RemoveChild(node);
+                                    j--;
                                     continue;
                                 }
                                 else
@@ -174,6 +179,7 @@ namespace PlasmaInterconStandalone
                                 if (DXFarcs.Any(obj => obj.Center == arc.Center && obj.Radius == arc.Radius && obj.StartAngle == arc.StartAngle && obj.EndAngle == arc.EndAngle))
                                 {
                                     node.ParentNode.RemoveChild(node);
+                                    j--;
                                     continue;
                                 }
                                 else
@@ -803,7 +809,7 @@ namespace PlasmaInterconStandalone
                                 {
                                     Data arcEvent = currIntrSubEvent.Type == Data.Shape.Circ ? Transform.ConvertCircToArc(currIntrSubEvent) : currIntrSubEvent;
                                     // A line that only touches the arc tangentially does not count as crossing it
-                                    if (Math.Round(Geometry.DistanceBetweenLineAndPoint(line, new Point(arcEvent.ArcCentX, arcEvent.ArcCentY)), 4) != arcEvent.ArcRad)
+                                    if (Math.Round(Geometry.DistanceBetweenLineAndPoint(line, new Point(arcEvent.ArcCentX, arcEvent.ArcCentY)), 4) != Math.Round(arcEvent.ArcRad, 4))
                                         intersectionPointList.Add(currIntr);
                                 }
                                 break;
