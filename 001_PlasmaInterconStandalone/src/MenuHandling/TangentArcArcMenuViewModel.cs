@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Windows;
 using PlasmaInterconStandalone.ViewModel;
 
@@ -160,8 +161,8 @@ namespace PlasmaInterconStandalone.ViewModel
             get
             {
                 if (_circle1XScreen.Equals("UNKNOWN")) { return _circle1XScreen; }
-                string[] temp = _circle1XScreen.Split('.');
-                return (temp[0] + "." + temp[1].Substring(0, DecimalAccuracy));
+                string[] temp = _circle1XScreen.Split(new[] { NumberFormatInfo.CurrentInfo.NumberDecimalSeparator }, StringSplitOptions.None);
+                return (temp[0] + NumberFormatInfo.CurrentInfo.NumberDecimalSeparator + temp[1].Substring(0, DecimalAccuracy));
             }
             set
             {
@@ -225,8 +226,8 @@ namespace PlasmaInterconStandalone.ViewModel
             get
             {
                 if (_circle1YScreen.Equals("UNKNOWN")) { return _circle1YScreen; }
-                string[] temp = _circle1YScreen.Split('.');
-                return (temp[0] + "." + temp[1].Substring(0, DecimalAccuracy));
+                string[] temp = _circle1YScreen.Split(new[] { NumberFormatInfo.CurrentInfo.NumberDecimalSeparator }, StringSplitOptions.None);
+                return (temp[0] + NumberFormatInfo.CurrentInfo.NumberDecimalSeparator + temp[1].Substring(0, DecimalAccuracy));
             }
             set
             {
@@ -289,8 +290,8 @@ namespace PlasmaInterconStandalone.ViewModel
             get
             {
                 if (_circle1RadiusScreen.Equals("UNKNOWN")) { return _circle1RadiusScreen; }
-                string[] temp = _circle1RadiusScreen.Split('.');
-                return (temp[0] + "." + temp[1].Substring(0, DecimalAccuracy));
+                string[] temp = _circle1RadiusScreen.Split(new[] { NumberFormatInfo.CurrentInfo.NumberDecimalSeparator }, StringSplitOptions.None);
+                return (temp[0] + NumberFormatInfo.CurrentInfo.NumberDecimalSeparator + temp[1].Substring(0, DecimalAccuracy));
             }
             set
             {
@@ -354,8 +355,8 @@ namespace PlasmaInterconStandalone.ViewModel
             get
             {
                 if (_circle2XScreen.Equals("UNKNOWN")) { return _circle2XScreen; }
-                string[] temp = _circle2XScreen.Split('.');
-                return (temp[0] + "." + temp[1].Substring(0, DecimalAccuracy));
+                string[] temp = _circle2XScreen.Split(new[] { NumberFormatInfo.CurrentInfo.NumberDecimalSeparator }, StringSplitOptions.None);
+                return (temp[0] + NumberFormatInfo.CurrentInfo.NumberDecimalSeparator + temp[1].Substring(0, DecimalAccuracy));
             }
             set
             {
@@ -419,8 +420,8 @@ namespace PlasmaInterconStandalone.ViewModel
             get
             {
                 if (_circle2YScreen.Equals("UNKNOWN")) { return _circle2YScreen; }
-                string[] temp = _circle2YScreen.Split('.');
-                return (temp[0] + "." + temp[1].Substring(0, DecimalAccuracy));
+                string[] temp = _circle2YScreen.Split(new[] { NumberFormatInfo.CurrentInfo.NumberDecimalSeparator }, StringSplitOptions.None);
+                return (temp[0] + NumberFormatInfo.CurrentInfo.NumberDecimalSeparator + temp[1].Substring(0, DecimalAccuracy));
             }
             set
             {
@@ -483,8 +484,8 @@ namespace PlasmaInterconStandalone.ViewModel
             get
             {
                 if (_circle2RadiusScreen.Equals("UNKNOWN")) { return _circle2RadiusScreen; }
-                string[] temp = _circle2RadiusScreen.Split('.');
-                return (temp[0] + "." + temp[1].Substring(0, DecimalAccuracy));
+                string[] temp = _circle2RadiusScreen.Split(new[] { NumberFormatInfo.CurrentInfo.NumberDecimalSeparator }, StringSplitOptions.None);
+                return (temp[0] + NumberFormatInfo.CurrentInfo.NumberDecimalSeparator + temp[1].Substring(0, DecimalAccuracy));
             }
             set
             {
@@ -548,8 +549,8 @@ namespace PlasmaInterconStandalone.ViewModel
             get
             {
                 if (_tanXScreen.Equals("UNKNOWN")) { return _tanXScreen; }
-                string[] temp = _tanXScreen.Split('.');
-                return (temp[0] + "." + temp[1].Substring(0, DecimalAccuracy));
+                string[] temp = _tanXScreen.Split(new[] { NumberFormatInfo.CurrentInfo.NumberDecimalSeparator }, StringSplitOptions.None);
+                return (temp[0] + NumberFormatInfo.CurrentInfo.NumberDecimalSeparator + temp[1].Substring(0, DecimalAccuracy));
             }
             set
             {
@@ -562,8 +563,8 @@ namespace PlasmaInterconStandalone.ViewModel
             get
             {
                 if (_tanYScreen.Equals("UNKNOWN")) { return _tanYScreen; }
-                string[] temp = _tanYScreen.Split('.');
-                return (temp[0] + "." + temp[1].Substring(0, DecimalAccuracy));
+                string[] temp = _tanYScreen.Split(new[] { NumberFormatInfo.CurrentInfo.NumberDecimalSeparator }, StringSplitOptions.None);
+                return (temp[0] + NumberFormatInfo.CurrentInfo.NumberDecimalSeparator + temp[1].Substring(0, DecimalAccuracy));
             }
             set
             {
@@ -651,6 +652,13 @@ namespace PlasmaInterconStandalone.ViewModel
                 this.TanYScreen = string.Format("{0:0.0000}", tang1.Y);
                 DisplaySolutionScreen = "1";
                 NumSolutionsScreen = "1";
+            }
+            else
+            {
+                this.TanXScreen = "UNKNOWN";
+                this.TanYScreen = "UNKNOWN";
+                DisplaySolutionScreen = "0";
+                NumSolutionsScreen = "0";
             }
         }
   
