@@ -117,7 +117,7 @@ namespace PlasmaInterconStandalone.ViewModel
       {
          get
          {
-            return _rapidEndXScreen.Split('.')[0] + "." + _rapidEndXScreen.Split('.')[1].Substring(0, DecimalAccuracy);
+            return _rapidEndXScreen.Substring(0, _rapidEndXScreen.IndexOfAny(new[] { '.', ',' }) + 1 + DecimalAccuracy);
          }
          set
          {
@@ -225,7 +225,7 @@ namespace PlasmaInterconStandalone.ViewModel
       {
          get
          {
-            return _rapidEndYScreen.Split('.')[0] + "." + _rapidEndYScreen.Split('.')[1].Substring(0, DecimalAccuracy);
+            return _rapidEndYScreen.Substring(0, _rapidEndYScreen.IndexOfAny(new[] { '.', ',' }) + 1 + DecimalAccuracy);
          }
          set
          {
@@ -335,7 +335,7 @@ namespace PlasmaInterconStandalone.ViewModel
       {
          get
          {
-            return _rapidAngScreen.Split('.')[0] + "." + _rapidAngScreen.Split('.')[1].Substring(0, DecimalAccuracy);
+            return _rapidAngScreen.Substring(0, _rapidAngScreen.IndexOfAny(new[] { '.', ',' }) + 1 + DecimalAccuracy);
          }
          set
          {
@@ -443,7 +443,7 @@ namespace PlasmaInterconStandalone.ViewModel
       {
          get
          {
-            return _rapidLengthScreen.Split('.')[0] + "." + _rapidLengthScreen.Split('.')[1].Substring(0, DecimalAccuracy);
+            return _rapidLengthScreen.Substring(0, _rapidLengthScreen.IndexOfAny(new[] { '.', ',' }) + 1 + DecimalAccuracy);
          }
          set
          {
@@ -685,6 +685,8 @@ namespace PlasmaInterconStandalone.ViewModel
          }
 
          Data currPos = HelperFunctions.GetNextPositionEvent(dataSet, dataSet.IndexOf(start));
+         var prevShadowStartX = currPos.ShadowStartX;
+         var prevShadowStartY = currPos.ShadowStartY;
 
          if (currPos.Type != Data.Shape.Rect && currPos.Type != Data.Shape.Circ)
          {
@@ -697,6 +699,11 @@ namespace PlasmaInterconStandalone.ViewModel
          {
             ArcMenuViewModel ArcMenu = new ArcMenuViewModel(new MainViewModel(), dataSet, dataSet.IndexOf(currPos), true);
             int val = ArcMenu.RecalculateParams();
+            if (val == 1 || val == 2 || val == 3)
+            {
+               currPos.ShadowStartX = prevShadowStartX;
+               currPos.ShadowStartY = prevShadowStartY;
+            }
             if (val == 1)
             {
                MessageBox.RYOMessageBox rmb = new MessageBox.RYOMessageBox("Radius of succeeding arc too small");
