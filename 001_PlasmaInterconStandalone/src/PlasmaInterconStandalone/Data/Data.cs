@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Globalization;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows;
@@ -446,7 +447,7 @@ namespace PlasmaInterconStandalone
                 }
                 else
                 {
-                    return string.Format("{0:0.0000}", EndX).Split('.')[1].Substring(0, DecAcc);
+                    return string.Format(CultureInfo.InvariantCulture, "{0:0.0000}", EndX).Split('.')[1].Substring(0, DecAcc);
                 }
             }
             set { }
@@ -461,7 +462,7 @@ namespace PlasmaInterconStandalone
                 }
                 else
                 {
-                    return string.Format("{0:0.0000}", EndY).Split('.')[1].Substring(0, DecAcc);
+                    return string.Format(CultureInfo.InvariantCulture, "{0:0.0000}", EndY).Split('.')[1].Substring(0, DecAcc);
                 }
             }
             set { }
@@ -591,8 +592,11 @@ namespace PlasmaInterconStandalone
             rtn.ShadowRecCornersStart = ShadowRecCornersStart.ToArray();
             rtn.ShadowRecCornersEnd = ShadowRecCornersEnd.ToArray();
             rtn.ShadowRecCornersCent = ShadowRecCornersCent.ToArray();
-            rtn.RecCornersBezierPoints = RecCornersBezierPoints.ToArray();
+            rtn.RecCornersBezierPoints = RecCornersBezierPoints.Select(l => l?.ToList()).ToArray();
             rtn.SkipEventList = SkipEventList.ToList();
+            rtn.SkipList = SkipList.ToArray();
+            rtn.IntersectIndices = IntersectIndices.ToList();
+            rtn.ConnRadBezierPoints = ConnRadBezierPoints.ToList();
             rtn.LeadInArcBezierPoints = LeadInArcBezierPoints.ToList();
             rtn.LeadOutArcBezierPoints = LeadOutArcBezierPoints.ToList();
             rtn.EventBezierPoints = EventBezierPoints.ToList();
