@@ -430,7 +430,7 @@ namespace PlasmaInterconStandalone
             double dx = ep.X - cp.X;
             double dy = ep.Y - cp.Y;
 
-            if (RoundoffZero(dx) || RoundoffZero(dy)) return ret_angle;
+            if (RoundoffZero(dx) && RoundoffZero(dy)) return ret_angle;
             Point dp = new Point(dx, dy);
 
             switch (TG_Quadrant(0, angle, dp))
@@ -547,7 +547,7 @@ namespace PlasmaInterconStandalone
         {
             if (RoundoffNegativeZero(tha)) return 0;
             while (RoundoffGreaterThanEqual(tha, 4.0)) tha -= 4.0;
-            double tha_1 = 2 * Math.Atan(tha);
+            double tha_1 = 2 * Math.Atan(tha - Math.Floor(tha + Roundoff));
             double tanAngle = tha_1;
             switch (mode)
             {
@@ -1049,6 +1049,8 @@ namespace PlasmaInterconStandalone
             else
             {
                 len = 1 / Math.Sqrt(len);
+                norml.x0 = ple.x0;
+                norml.y0 = ple.y0;
                 norml.dx = ple.dx * len;
                 norml.dy = ple.dy * len;
             }
@@ -2144,9 +2146,9 @@ namespace PlasmaInterconStandalone
 
             // Store intersection polynomial coefficients. Store in order of highest degree -> lowest degree
             List<double> intersectionPolynomialCoeffs = new List<double>();
-            intersectionPolynomialCoeffs.Add(pTwo * coefficientX[2] + pOne * coefficientY[2]);
-            intersectionPolynomialCoeffs.Add((pTwo * coefficientX[1] + pOne * coefficientY[1]) / intersectionPolynomialCoeffs[0]);
-            intersectionPolynomialCoeffs.Add((pTwo * coefficientX[0] + pOne * coefficientY[0] + pThree) / intersectionPolynomialCoeffs[0]);
+            intersectionPolynomialCoeffs.Add(pOne * coefficientX[2] + pTwo * coefficientY[2]);
+            intersectionPolynomialCoeffs.Add((pOne * coefficientX[1] + pTwo * coefficientY[1]) / intersectionPolynomialCoeffs[0]);
+            intersectionPolynomialCoeffs.Add((pOne * coefficientX[0] + pTwo * coefficientY[0] + pThree) / intersectionPolynomialCoeffs[0]);
 
             // Solve quadratic equation
             List<double> t = new List<double>();
@@ -2382,8 +2384,8 @@ namespace PlasmaInterconStandalone
 
             // Split the points into second half
             splitLastPoints.Add(middleSecondPoint);
-            splitLastPoints.Add(firstDerivPoint);
             splitLastPoints.Add(secondDerivPoint);
+            splitLastPoints.Add(firstDerivPoint);
             splitLastPoints.Add(point3);
 
             return (HelperFunctions.CreateBezierEvent(splitFirstPoints), HelperFunctions.CreateBezierEvent(splitLastPoints));
@@ -3157,7 +3159,7 @@ namespace PlasmaInterconStandalone
                         var i_arc3 = TG_IntLineCircle(eventLine3, eventCircle3);
                         if (i_arc3.output > 0)
                         {
-                            if (TG_PointOnArc(arc, i_arc3.firstIntersectPoint, dataEvent.CutDir))
+                            if (TG_PointOnArc(arc, i_arc3.firstIntersectPoint, arcDir))
                             {
                                 intersections.Add((index, RoundPoint(i_arc3.firstIntersectPoint, roundTo)));
                             }
@@ -3166,7 +3168,7 @@ namespace PlasmaInterconStandalone
 
                         if (i_arc3.output > 1)
                         {
-                            if (TG_PointOnArc(arc, i_arc3.secondIntersectPoint, dataEvent.CutDir))
+                            if (TG_PointOnArc(arc, i_arc3.secondIntersectPoint, arcDir))
                             {
                                 intersections.Add((index, RoundPoint(i_arc3.secondIntersectPoint, roundTo)));
                             }
