@@ -542,9 +542,11 @@ namespace PlasmaInterconStandalone
                         }
                         finally
                         { 
+                            List<Data> subEvents = data[i].SubEvents;
                             if (data[i].Type == Data.Shape.Mirror)
                             {
-                                foreach (Data ev in data[i].SubEvents)
+                                subEvents = data[i].SubEvents.Select(sub => sub.Clone()).ToList();
+                                foreach (Data ev in subEvents)
                                 {
                                     if (ev.Type == Data.Shape.Circ)
                                     {
@@ -560,7 +562,7 @@ namespace PlasmaInterconStandalone
                                     }
                                 }
                             }
-                            inlineSubEventsData.AddRange(InlineSubEventsWithComments(data[i].SubEvents));
+                            inlineSubEventsData.AddRange(InlineSubEventsWithComments(subEvents));
                             data[i].SubEvents[0].PostComment = tempComment;
                         }
                         break;
@@ -753,7 +755,7 @@ namespace PlasmaInterconStandalone
         {
             int UID = GetLastPositionEvent(data, currEvent).UID;
             int shift = 0;
-            while (data[data.Count - 1].SkipEventList.Contains(UID))
+            while (data[data.Count - 1].SkipEventList.Contains(UID) && currEvent + shift > 0)
             {
                 shift--;
                 UID = GetLastPositionEvent(data, currEvent + shift).UID;
@@ -1055,7 +1057,7 @@ namespace PlasmaInterconStandalone
                 events_new.Add(currData);
                 
                 /* Make sure rapids are right position */
-                FixRapids(events_new, new Point(events_new[events_new.Count - 1].ShadowStartX, events_new[events_new.Count - 1].ShadowStartY));
+                FixRapids(events_new, new Point(events_new[0].ShadowStartX, events_new[0].ShadowStartY));
             }
 
             return events_new;
