@@ -137,7 +137,7 @@ namespace PlasmaInterconStandalone {
                     v1 *= len;
                     break;
                 case Constants.LeadType.PerpLine:   // 90 degree line
-                    Geometry.Vector v2 = new Geometry.Vector(v1.Y, v1.X);
+                    Geometry.Vector v2 = new Geometry.Vector(v1.Y, -v1.X);
                     if (inDir == Constants.Direction.CCW) {
                         v2.Magnitude = len;
                     }
@@ -410,7 +410,7 @@ namespace PlasmaInterconStandalone {
                     v1 *= len;
                     break;
                 case Constants.LeadType.PerpLine:   // 90 degree line
-                    Geometry.Vector v2 = new Geometry.Vector(v1.Y, v1.X);
+                    Geometry.Vector v2 = new Geometry.Vector(-v1.Y, v1.X);
                     if (outDir == Constants.Direction.CCW) {
                         v2.Magnitude = len;
                     }
