@@ -234,8 +234,9 @@ namespace PlasmaInterconStandalone.ViewModel
             {
                 if (_circleXScreen.Equals("UNKNOWN")) return _circleXScreen;
 
-                string[] screenVals = _circleXScreen.Split('.');
-                return screenVals[0] + "." + screenVals[1].Substring(0, DecimalAccuracy);
+                string sep = System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+                string[] screenVals = _circleXScreen.Split(new string[] { sep }, StringSplitOptions.None);
+                return screenVals[0] + sep + screenVals[1].Substring(0, DecimalAccuracy);
             }
             set
             {
@@ -246,6 +247,7 @@ namespace PlasmaInterconStandalone.ViewModel
                 if (value.Equals("UNKNOWN"))
                 {
                     _circleXScreen = value;
+                    CircleXAstScreen = "";
                     CircleX = 100000;
                     OnPropertyChanged("CircleXScreen");
                 }
@@ -321,6 +323,7 @@ namespace PlasmaInterconStandalone.ViewModel
                 if (value.Equals("UNKNOWN"))
                 {
                     _circleYScreen = value;
+                    CircleYAstScreen = "";
                     CircleY = 100000;
                     OnPropertyChanged("CircleYScreen");
                 }
@@ -396,6 +399,7 @@ namespace PlasmaInterconStandalone.ViewModel
                 if (value.Equals("UNKNOWN"))
                 {
                     _circleRadiusScreen = value;
+                    CircleRadiusAstScreen = "";
                     CircleRadius = 100000;
                     OnPropertyChanged("CircleRadiusScreen");
                 }
@@ -472,6 +476,7 @@ namespace PlasmaInterconStandalone.ViewModel
                 if (value.Equals("UNKNOWN"))
                 {
                     _lineX1Screen = value;
+                    LineX1AstScreen = "";
                     LineX1 = 100000;
                     OnPropertyChanged("LineX1Screen");
                 }
@@ -547,6 +552,7 @@ namespace PlasmaInterconStandalone.ViewModel
                 if (value.Equals("UNKNOWN"))
                 {
                     _lineY1Screen = value;
+                    LineY1AstScreen = "";
                     LineY1 = 100000;
                     OnPropertyChanged("LineY1Screen");
                 }
@@ -622,6 +628,7 @@ namespace PlasmaInterconStandalone.ViewModel
                 if (value.Equals("UNKNOWN"))
                 {
                     _lineX2Screen = value;
+                    LineX2AstScreen = "";
                     LineX2 = 100000;
                     OnPropertyChanged("LineX2Screen");
                 }
@@ -697,6 +704,7 @@ namespace PlasmaInterconStandalone.ViewModel
                 if (value.Equals("UNKNOWN"))
                 {
                     _lineY2Screen = value;
+                    LineY2AstScreen = "";
                     LineY2 = 100000;
                     OnPropertyChanged("LineY2Screen");
                 }
@@ -772,6 +780,7 @@ namespace PlasmaInterconStandalone.ViewModel
                 if (value.Equals("UNKNOWN"))
                 {
                     _lineAngleScreen = value;
+                    LineAngleAstScreen = "";
                     LineAngle = 100000;
                     OnPropertyChanged("LineAngleScreen");
                 }
@@ -1132,6 +1141,11 @@ namespace PlasmaInterconStandalone.ViewModel
         {
             // we have both the circle and line, lets make our points data and state bool/flags to check what intersections we have
             Point[] ip = new Point[2];
+            Intersection1XScreen = "UNKNOWN";
+            Intersection1YScreen = "UNKNOWN";
+            Intersection2XScreen = "UNKNOWN";
+            Intersection2YScreen = "UNKNOWN";
+            UserMessage = "";
             (int parallel, Point i1, Point i2) intersections = Geometry.TG_IntLineCircle(line, circ);
             if (intersections.parallel > 0)
             {
