@@ -1,6 +1,7 @@
 using PlasmaInterconStandalone.MessageBox;
 using PlasmaInterconStandalone.ViewModel;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 
 namespace PlasmaInterconStandalone {
@@ -126,7 +127,7 @@ namespace PlasmaInterconStandalone {
                 if (lastFeedrateOverridePercentage != data[index].FeedrateOverridePercentage)
                 {
                     lastFeedrateOverridePercentage = data[index].FeedrateOverridePercentage;
-                    toAdd += (data[index].FeedrateOverridePercentage == 100) ? " F[<FEEDRATE>]" : " F[<FEEDRATE>*" + ((double)data[index].FeedrateOverridePercentage / 100.0).ToString() +"]";
+                    toAdd += (data[index].FeedrateOverridePercentage == 100) ? " F[<FEEDRATE>]" : " F[<FEEDRATE>*" + ((double)data[index].FeedrateOverridePercentage / 100.0).ToString(CultureInfo.InvariantCulture) +"]";
                 }
                 toWrite.Add(toAdd);
 
@@ -154,7 +155,7 @@ namespace PlasmaInterconStandalone {
             {
                 if (lastWasPosition.Type == 0 && data[index].LeadInType != 0 && data[index].LeadInDistance > 0) //lead in active
                 {
-                    toWrite.Add("G0 X" + data[index].ShadowStartX.ToString("0.#########") + " Y" + data[index].ShadowStartY.ToString("0.#########"));
+                    toWrite.Add("G0 X" + data[index].LeadInStart.X.ToString("0.#########") + " Y" + data[index].LeadInStart.Y.ToString("0.#########"));
                     toWrite.Add("M61");
                 }
                 else if (lastWasPosition.Type == 0) //else, lift on if list index
@@ -202,12 +203,12 @@ namespace PlasmaInterconStandalone {
             {
                 if (data[index].LeadInType != 0 && data[index].LeadInDistance > 0) //if leadin lift on
                 {
-                    toWrite.Add("G0 X" + data[index].LeadInStart.X.ToString() + " Y" + data[index].LeadInStart.Y.ToString());
+                    toWrite.Add("G0 X" + data[index].LeadInStart.X.ToString("0.#########") + " Y" + data[index].LeadInStart.Y.ToString("0.#########"));
                     toWrite.Add("M61");
                 }
                 else //else go to start and lift on
                 {
-                    toWrite.Add("G0 X" + data[index].ShadowStartX.ToString() + " Y" + data[index].ShadowStartY.ToString());
+                    toWrite.Add("G0 X" + data[index].ShadowStartX.ToString("0.#########") + " Y" + data[index].ShadowStartY.ToString("0.#########"));
                     toWrite.Add("M61");
                 }
             }
@@ -251,12 +252,12 @@ namespace PlasmaInterconStandalone {
             {
                 if (data[index].LeadInType != 0 && data[index].LeadInDistance > 0) //if leadin lift on
                 {
-                    toWrite.Add("G0 X" + data[index].LeadInStart.X.ToString() + " Y" + data[index].LeadInStart.Y.ToString());
+                    toWrite.Add("G0 X" + data[index].LeadInStart.X.ToString("0.#########") + " Y" + data[index].LeadInStart.Y.ToString("0.#########"));
                     toWrite.Add("M61");
                 }
                 else                                                               //else go to start and lift on
                 {
-                    toWrite.Add("G0 X" + data[index].ShadowStartX.ToString() + " Y" + data[index].ShadowStartY.ToString());
+                    toWrite.Add("G0 X" + data[index].ShadowStartX.ToString("0.#########") + " Y" + data[index].ShadowStartY.ToString("0.#########"));
                     toWrite.Add("M61");
                 }
             }
