@@ -90,7 +90,8 @@ namespace PlasmaInterconStandalone.ViewModel
 
     private void SetFirstEventIndexFromData(List<Data> data, int index)
     {
-      for (int i = index; i < data.Count; i++)
+      FirstEventWithLeadInIndex = index;
+      for (int i = index; i < data.Count && data[i].Type != Data.Shape.GroupEnd; i++)
       {
         if (data[i].Type == Data.Shape.Arc || data[i].Type == Data.Shape.Line)
         {
