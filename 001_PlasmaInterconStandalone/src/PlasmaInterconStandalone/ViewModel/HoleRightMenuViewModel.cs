@@ -1,5 +1,6 @@
 using System;
 using System.Windows;
+using System.Globalization;
 using System.Windows.Media;
 using NestingLibPort;
 using PlasmaInterconStandalone.MessageBox;
@@ -59,8 +60,8 @@ namespace PlasmaInterconStandalone.ViewModel
             {
                 if (_aXValueScreen.Equals("UNKNOWN"))
                     return _aXValueScreen;
-                string[] xa = _aXValueScreen.Split('.');
-                return xa[0] + "." + xa[1].Substring(0,DecimalAccuracy);
+                string[] xa = _aXValueScreen.Split(CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator[0]);
+                return xa[0] + CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator + xa[1].Substring(0,DecimalAccuracy);
             }
             set
             {
@@ -69,6 +70,7 @@ namespace PlasmaInterconStandalone.ViewModel
                 if (value.Equals("UNKNOWN"))
                 {
                     _aXValueScreen = value;
+                    AXAstScreen = "";
                     AXValue = 100000;
                     OnPropertyChanged("AXValueScreen");
                     return;
@@ -100,8 +102,14 @@ namespace PlasmaInterconStandalone.ViewModel
                 {
                     changed = true;
                     AXAstScreen = "*";
-                    TryCalculations();
-                    changed = false;
+                    try
+                    {
+                        TryCalculations();
+                    }
+                    finally
+                    {
+                        changed = false;
+                    }
                 }
                 AXValue = Convert.ToDouble(_aXValueScreen);
                 _aXValueScreen = string.Format("{0:0.0000}", _aXValue);
@@ -138,6 +146,7 @@ namespace PlasmaInterconStandalone.ViewModel
                 if (value.Equals("UNKNOWN"))
                 {
                     _aYValueScreen = value;
+                    AYAstScreen = "";
                     AYValue = 100000;
                     OnPropertyChanged("AYValueScreen");
                     return;
@@ -238,6 +247,7 @@ namespace PlasmaInterconStandalone.ViewModel
                 if (value.Equals("UNKNOWN"))
                 {
                     _bXValueScreen = value;
+                    BXAstScreen = "";
                     BXValue = 100000;
                     OnPropertyChanged("BXValueScreen");
                     return;
@@ -316,6 +326,7 @@ namespace PlasmaInterconStandalone.ViewModel
                 if (value.Equals("UNKNOWN"))
                 {
                     _bYValueScreen = value;
+                    BYAstScreen = "";
                     BYValue = 100000;
                     OnPropertyChanged("BYValueScreen");
                     return;
@@ -393,6 +404,7 @@ namespace PlasmaInterconStandalone.ViewModel
                 if (value.Equals("UNKNOWN"))
                 {
                     _bAngleScreen = value;
+                    BAngleAstScreen = "";
                     BAngle = 100000;
                     OnPropertyChanged("BAngleScreen");
                     return;
@@ -480,6 +492,7 @@ namespace PlasmaInterconStandalone.ViewModel
                 if (value.Equals("UNKNOWN"))
                 {
                     _cXValueScreen = value;
+                    CXAstScreen = "";
                     CXValue = 100000;
                     OnPropertyChanged("CXValueScreen");
                     return;
@@ -557,6 +570,7 @@ namespace PlasmaInterconStandalone.ViewModel
                 if (value.Equals("UNKNOWN"))
                 {
                     _cYValueScreen = value;
+                    CYAstScreen = "";
                     CYValue = 100000;
                     OnPropertyChanged("CYValueScreen");
                     return;
@@ -636,6 +650,7 @@ namespace PlasmaInterconStandalone.ViewModel
                 if (value.Equals("UNKNOWN"))
                 {
                     _cAngleScreen = value;
+                    CAngleAstScreen = "";
                     CAngle = 100000;
                     OnPropertyChanged("CAngleScreen");
                     return;
@@ -725,6 +740,7 @@ namespace PlasmaInterconStandalone.ViewModel
                 if (value.Equals("UNKNOWN"))
                 {
                     _lengthABScreen = value;
+                    LengthABAstScreen = "";
                     LengthAB = 100000;
                     OnPropertyChanged("LengthABScreen");
                     return;
@@ -803,6 +819,7 @@ namespace PlasmaInterconStandalone.ViewModel
                 if (value.Equals("UNKNOWN"))
                 {
                     _lengthBCScreen = value;
+                    LengthBCAstScreen = "";
                     LengthBC = 100000;
                     OnPropertyChanged("LengthBCScreen");
                     return;
@@ -880,6 +897,7 @@ namespace PlasmaInterconStandalone.ViewModel
                 if (value.Equals("UNKNOWN"))
                 {
                     _lengthCAScreen = value;
+                    LengthCAAstScreen = "";
                     LengthCA = 100000;
                     OnPropertyChanged("LengthCAScreen");
                     return;
@@ -1081,10 +1099,10 @@ namespace PlasmaInterconStandalone.ViewModel
                 Point pointC = new Point(Convert.ToDouble(_cXValueScreen), Convert.ToDouble(_cYValueScreen));
                 _secretAngB = MathHelp.MHFindAngle(pointB, pointC);
                 _secretAngC = MathHelp.MHFindAngle(pointC, pointA);
-                BAngleScreen = string.Format("{0:0.0000}",
-                    MathHelp.CalculateInternalAngle(pointB, pointA, pointC));
+                double internalAngB = MathHelp.CalculateInternalAngle(pointB, pointA, pointC);
+                BAngleScreen = string.Format("{0:0.0000}", internalAngB);
                 CAngleScreen = string.Format("{0:0.0000}",
-                    MathHelp.CalculateThirdAngle(Convert.ToDouble(_aAngleScreen), Convert.ToDouble(_bAngleScreen)));
+                    MathHelp.CalculateThirdAngle(Convert.ToDouble(_aAngleScreen), internalAngB));
                 LengthABScreen = string.Format("{0:0.0000}", Geometry.LineLength(pointA, pointB));
                 LengthBCScreen = string.Format("{0:0.0000}", Geometry.LineLength(pointB, pointC));
                 LengthCAScreen = string.Format("{0:0.0000}", Geometry.LineLength(pointA, pointC));
