@@ -271,7 +271,7 @@ namespace PlasmaInterconStandalone.ViewModel
             set
             {
                 _instructionNumber = value;
-                OnPropertyChanged("JobName");
+                OnPropertyChanged("InstructionNumber");
             }
         }
 
