@@ -567,6 +567,13 @@ namespace PlasmaInterconStandalone.ViewModel
                         MainWindow.isNumberIssue = true;
                         return;
                     }
+                    if (result[1] > RecFrameLength || result[1] > RecFrameWidth)
+                    {
+                        RYOMessageBox shorter = new RYOMessageBox("Corner radius cannot be larger than length or width.");
+                        shorter.ShowDialog();
+                        MainWindow.isNumberIssue = true;
+                        return;
+                    }
                     _recFrameCornRadScreen = result[1].ToString();
 
                     if (!MainWindow.checking && !UndoRedo.undoing && !sentByOther)
@@ -580,6 +587,7 @@ namespace PlasmaInterconStandalone.ViewModel
                     _recFrameCornRadScreen = string.Format("{0:0.0000}", _recFrameCornRad);
 
                     OnPropertyChanged("RecFrameCornRadScreen");
+                    CalculateCornerRads();
 
                     return;
                 }
