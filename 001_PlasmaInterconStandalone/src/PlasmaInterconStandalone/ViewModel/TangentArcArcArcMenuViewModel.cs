@@ -178,8 +178,9 @@ namespace PlasmaInterconStandalone.ViewModel
 				{
 					return _circle1XScreen;
 				}
-				string[] array = _circle1XScreen.Split('.');
-				return array[0] + "." + array[1].Substring(0, DecimalAccuracy);
+				string separator = System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator;
+				string[] array = _circle1XScreen.Split(new string[] { separator }, StringSplitOptions.None);
+				return array[0] + separator + array[1].Substring(0, DecimalAccuracy);
 			}
 			set
 			{
@@ -882,6 +883,17 @@ namespace PlasmaInterconStandalone.ViewModel
 				}
 			}
 			NumSolutionsScreen = solutions.ToString();
+			if (solutions == 0)
+			{
+				DisplaySolutionScreen = "0";
+				Circle3XScreen = "UNKNOWN";
+				Circle3YScreen = "UNKNOWN";
+				Tan1XScreen = "UNKNOWN";
+				Tan1YScreen = "UNKNOWN";
+				Tan2XScreen = "UNKNOWN";
+				Tan2YScreen = "UNKNOWN";
+				return;
+			}
 			DisplayTanArc(0);
 		}
 		public void NextSolution()
