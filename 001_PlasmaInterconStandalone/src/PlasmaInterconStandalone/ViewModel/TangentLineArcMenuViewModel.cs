@@ -122,8 +122,9 @@ namespace PlasmaInterconStandalone.ViewModel
                     return _circleXScreen;
                 else
                 {
-                    string[] array = _circleXScreen.Split('.');
-                    return array[0] + "." + array[1].Substring(0, DecimalAccuracy);
+                    string sep = System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
+                    string[] array = _circleXScreen.Split(new[] { sep }, StringSplitOptions.None);
+                    return array[0] + sep + array[1].Substring(0, DecimalAccuracy);
                 }
             }
             set
@@ -617,6 +618,12 @@ namespace PlasmaInterconStandalone.ViewModel
                     intercepts[1] = two;
 
                 DisplayTangentPoint(0);
+            }
+            else
+            {
+                DisplaySolutionScreen = "0";
+                TanXScreen = "UNKNOWN";
+                TanYScreen = "UNKNOWN";
             }
         }        
 
