@@ -129,7 +129,7 @@ namespace PlasmaInterconStandalone.TeachWindow
                 }
                 else
                 {
-                    Context.XValueScreen = dros[0].Item2.Trim()[0].ToString() +
+                    Context.XValueScreen = (dros[0].Item2.Trim().StartsWith("+") ? "+" : "") +
                                             AdjustedXLocation.ToString("N4");
                 }
 
@@ -139,7 +139,7 @@ namespace PlasmaInterconStandalone.TeachWindow
                 }
                 else
                 {
-                    Context.YValueScreen = dros[1].Item2.Trim()[0].ToString() +
+                    Context.YValueScreen = (dros[1].Item2.Trim().StartsWith("+") ? "+" : "") +
                                             AdjustedYLocation.ToString("N4");
                 }
 
