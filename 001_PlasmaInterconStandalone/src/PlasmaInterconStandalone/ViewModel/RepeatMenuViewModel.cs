@@ -110,7 +110,7 @@ namespace PlasmaInterconStandalone.ViewModel
             get => this._groupStartEventScreen.PadLeft(4, '0');
             set
             {
-                value = HelperFunctions.CheckValueEmpty(value, "0.0000");
+                value = HelperFunctions.CheckValueEmpty(value, "0");
 
                 if (!int.TryParse(value, out int intRes) || (intRes != 0 && this.data[HelperFunctions.GetIndexFromEventNumber(this.data, intRes)].Type != Data.Shape.Group && !this.sentByOther))
                 {
@@ -177,7 +177,7 @@ namespace PlasmaInterconStandalone.ViewModel
             get => this._startEventScreen.PadLeft(4, '0');
             set
             {
-                value = HelperFunctions.CheckValueEmpty(value, "0.0000");
+                value = HelperFunctions.CheckValueEmpty(value, "0");
 
                 if (!int.TryParse(value, out int intRes) || intRes > this.data[this.data.Count - 1].EventNumber)
                 {
@@ -226,7 +226,7 @@ namespace PlasmaInterconStandalone.ViewModel
             get => this._endEventScreen.PadLeft(4, '0');
             set
             {
-                value = HelperFunctions.CheckValueEmpty(value, "0.0000");
+                value = HelperFunctions.CheckValueEmpty(value, "0");
 
                 if (!int.TryParse(value, out int intRes) || intRes > this.data[this.data.Count - 1].EventNumber)
                 {
@@ -395,7 +395,7 @@ namespace PlasmaInterconStandalone.ViewModel
             get => this._numCopiesScreen;
             set
             {
-                value = HelperFunctions.CheckValueEmpty(value, "0.0000");
+                value = HelperFunctions.CheckValueEmpty(value, "0");
 
                 if (!int.TryParse(value, out int intRes))
                 {

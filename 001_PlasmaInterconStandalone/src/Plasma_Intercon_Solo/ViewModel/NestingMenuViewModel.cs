@@ -7,6 +7,7 @@ using PlasmaInterconStandalone.MessageBox;
 using System.Drawing.Printing;
 using System.Windows.Input;
 using System.Windows.Controls;
+using System.Globalization;
 
 namespace PlasmaInterconStandalone.ViewModel
 {
@@ -90,8 +91,8 @@ namespace PlasmaInterconStandalone.ViewModel
         {
             get
             {
-                string[] temp1 = _sheetLengthScreen.Split('.');
-                return temp1[0] + "." + temp1[1].Substring(0, DecimalAccuracy);
+                string[] temp1 = _sheetLengthScreen.Split('.', ',');
+                return temp1[0] + CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator + temp1[1].Substring(0, DecimalAccuracy);
             }
             set
             {
@@ -329,7 +330,7 @@ namespace PlasmaInterconStandalone.ViewModel
             }
             set
             {
-                value = HelperFunctions.CheckValueEmpty(value, "0.0000");
+                value = HelperFunctions.CheckValueEmpty(value, "0");
                 int temp;
                 bool check = int.TryParse(value, out temp);
                 if (check == false)
@@ -374,7 +375,7 @@ namespace PlasmaInterconStandalone.ViewModel
             }
             set
             {
-                value = HelperFunctions.CheckValueEmpty(value, "0.0000");
+                value = HelperFunctions.CheckValueEmpty(value, "0");
                 int temp;
                 bool check = int.TryParse(value, out temp);
                 if (check == false)

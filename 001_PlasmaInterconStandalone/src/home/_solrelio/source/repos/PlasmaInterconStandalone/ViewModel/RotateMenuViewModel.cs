@@ -136,7 +136,7 @@ namespace PlasmaInterconStandalone.ViewModel
             }
             set
             {
-                value = HelperFunctions.CheckValueEmpty(value, "0.0000");
+                value = HelperFunctions.CheckValueEmpty(value, "0");
 
                 if (!Int32.TryParse(value, out int valueInt) || (valueInt != 0 && data[HelperFunctions.GetIndexFromEventNumber(data, valueInt)].Type != Data.Shape.Group && !sentByOther))
                 {
@@ -222,7 +222,7 @@ namespace PlasmaInterconStandalone.ViewModel
             }
             set
             {
-                value = HelperFunctions.CheckValueEmpty(value, "0.0000");
+                value = HelperFunctions.CheckValueEmpty(value, "0");
                 if (!Int32.TryParse(value, out int valueInt) || valueInt > data[data.Count - 1].EventNumber)
                 {
                     var messageBox = new PlasmaInterconStandalone.MessageBox.RYOMessageBox("Must Enter a Valid Event Number", PlasmaInterconStandalone.MessageBox.RYOMessageBox.MessageType.Ok);
@@ -284,7 +284,7 @@ namespace PlasmaInterconStandalone.ViewModel
             }
             set
             {
-                value = HelperFunctions.CheckValueEmpty(value, "0.0000");
+                value = HelperFunctions.CheckValueEmpty(value, "0");
                 if (!Int32.TryParse(value, out int valueInt) || valueInt > data[data.Count - 1].EventNumber)
                 {
                     var messageBox = new PlasmaInterconStandalone.MessageBox.RYOMessageBox("Must Enter a Valid Event Number", PlasmaInterconStandalone.MessageBox.RYOMessageBox.MessageType.Ok);
@@ -492,7 +492,7 @@ namespace PlasmaInterconStandalone.ViewModel
             }
             set
             {
-                value = HelperFunctions.CheckValueEmpty(value, "0.0000");
+                value = HelperFunctions.CheckValueEmpty(value, "0");
                 if (!Int32.TryParse(value, out int valueInt))
                 {
 					var messageBox = new PlasmaInterconStandalone.MessageBox.RYOMessageBox("Must Enter a Valid Number", PlasmaInterconStandalone.MessageBox.RYOMessageBox.MessageType.Ok);
