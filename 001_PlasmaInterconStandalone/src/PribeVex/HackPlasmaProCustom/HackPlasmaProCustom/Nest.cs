@@ -69,7 +69,7 @@ namespace PlasmaInterconStandalone
             CreateThreads(parts, bin);
             List<List<Placement>> mainPlacements = new NestingLibPort.Nest(bin, parts, config, iterations).StartNest();
             JoinThreads();
-            if (mainPlacements.Count != 1 && objectList.Count == 0)
+            if ((mainPlacements.Count != 1 || mainPlacements[0].Count != parts.Count) && objectList.Count == 0)
             {
                 if (MainWindow.checking == false)
                 {
@@ -78,7 +78,7 @@ namespace PlasmaInterconStandalone
                 return;
             }
             List<Placement> placements = new List<Placement>();
-            if (mainPlacements.Count == 1)
+            if (mainPlacements.Count == 1 && mainPlacements[0].Count == parts.Count)
             {
                 placements = mainPlacements[0];
             }
