@@ -180,8 +180,9 @@ namespace PlasmaInterconStandalone.ViewModel
                 }
                 else
                 {
-                    var s = this._circle1XScreen.Split('.');
-                    return s[0] + "." + s[1].Substring(0, this.DecimalAccuracy);
+                    var sep = System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator;
+                    var s = this._circle1XScreen.Split(new[] { sep }, StringSplitOptions.None);
+                    return s[0] + sep + s[1].Substring(0, this.DecimalAccuracy);
                 }
             }
             set
@@ -743,6 +744,10 @@ namespace PlasmaInterconStandalone.ViewModel
                 (int, System.Windows.Point, System.Windows.Point) result = TG_IntCircles(pcircle, qcircle, a, b);
                 if(result.Item1 == 0)
                 {
+                    this.Intersection1XScreen = "UNKNOWN";
+                    this.Intersection1YScreen = "UNKNOWN";
+                    this.Intersection2XScreen = "UNKNOWN";
+                    this.Intersection2YScreen = "UNKNOWN";
                     return;
                 }
                 else
@@ -755,6 +760,11 @@ namespace PlasmaInterconStandalone.ViewModel
                         b = result.Item3;
                         this.Intersection2XScreen = String.Format("{0:0.0000}", b.X);
                         this.Intersection2YScreen = String.Format("{0:0.0000}", b.Y);
+                    }
+                    else
+                    {
+                        this.Intersection2XScreen = "UNKNOWN";
+                        this.Intersection2YScreen = "UNKNOWN";
                     }
                 }
             }
