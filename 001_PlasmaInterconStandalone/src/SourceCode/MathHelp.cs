@@ -15,7 +15,7 @@ namespace PlasmaInterconStandalone
         {
             //calculate angle between 2 lines or arcs that have a common end point
             double angle1 = Geometry.Angle(1, focal, end1);
-            double angle2 = Geometry.Angle(1, focal, end2) - angle1;
+            double angle2 = Math.Abs(Geometry.Angle(1, focal, end2) - angle1);
 
             if (angle2 > 180)
             {
