@@ -144,8 +144,9 @@ namespace PlasmaInterconStandalone.ViewModel
                 if (_line1X1Screen.Equals("UNKNOWN"))
                     return _line1X1Screen;
 
-                string[] savedScreen = _line1X1Screen.Split('.');
-                return savedScreen[0] + "." + savedScreen[1].Substring(0, DecimalAccuracy);
+                string sep = System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator;
+                string[] savedScreen = _line1X1Screen.Split(new[] { sep }, StringSplitOptions.None);
+                return savedScreen[0] + sep + savedScreen[1].Substring(0, DecimalAccuracy);
             }
             set
             {
@@ -155,6 +156,7 @@ namespace PlasmaInterconStandalone.ViewModel
                 if (value.Equals("UNKNOWN"))
                 {
                     _line1X1Screen = value;
+                    Line1X1AstScreen = "";
                     Line1X1 = 100000;
                     OnPropertyChanged("Line1X1Screen");
                     return;
@@ -235,6 +237,7 @@ namespace PlasmaInterconStandalone.ViewModel
                 if (value.Equals("UNKNOWN"))
                 {
                     _line1Y1Screen = value;
+                    Line1Y1AstScreen = "";
                     Line1Y1 = 100000;
                     OnPropertyChanged("Line1Y1Screen");
                     return;
@@ -315,6 +318,7 @@ namespace PlasmaInterconStandalone.ViewModel
                 if (value.Equals("UNKNOWN"))
                 {
                     _line1X2Screen = value;
+                    Line1X2AstScreen = "";
                     Line1X2 = 100000;
                     OnPropertyChanged("Line1X2Screen");
                     return;
@@ -395,6 +399,7 @@ namespace PlasmaInterconStandalone.ViewModel
                 if (value.Equals("UNKNOWN"))
                 {
                     _line1Y2Screen = value;
+                    Line1Y2AstScreen = "";
                     Line1Y2 = 100000;
                     OnPropertyChanged("Line1Y2Screen");
                     return;
@@ -475,6 +480,7 @@ namespace PlasmaInterconStandalone.ViewModel
                 if (value.Equals("UNKNOWN"))
                 {
                     _line1AngleScreen = value;
+                    Line1AngleAstScreen = "";
                     Line1Angle = 100000;
                     OnPropertyChanged("Line1AngleScreen");
                     return;
@@ -555,6 +561,7 @@ namespace PlasmaInterconStandalone.ViewModel
                 if (value.Equals("UNKNOWN"))
                 {
                     _line2X1Screen = value;
+                    Line2X1AstScreen = "";
                     Line2X1 = 100000;
                     OnPropertyChanged("Line2X1Screen");
                     return;
@@ -635,6 +642,7 @@ namespace PlasmaInterconStandalone.ViewModel
                 if (value.Equals("UNKNOWN"))
                 {
                     _line2Y1Screen = value;
+                    Line2Y1AstScreen = "";
                     Line2Y1 = 100000;
                     OnPropertyChanged("Line2Y1Screen");
                     return;
@@ -715,6 +723,7 @@ namespace PlasmaInterconStandalone.ViewModel
                 if (value.Equals("UNKNOWN"))
                 {
                     _line2X2Screen = value;
+                    Line2X2AstScreen = "";
                     Line2X2 = 100000;
                     OnPropertyChanged("Line2X2Screen");
                     return;
@@ -795,6 +804,7 @@ namespace PlasmaInterconStandalone.ViewModel
                 if (value.Equals("UNKNOWN"))
                 {
                     _line2Y2Screen = value;
+                    Line2Y2AstScreen = "";
                     Line2Y2 = 100000;
                     OnPropertyChanged("Line2Y2Screen");
                     return;
@@ -875,6 +885,7 @@ namespace PlasmaInterconStandalone.ViewModel
                 if (value.Equals("UNKNOWN"))
                 {
                     _line2AngleScreen = value;
+                    Line2AngleAstScreen = "";
                     Line2Angle = 100000;
                     OnPropertyChanged("Line2AngleScreen");
                     return;
@@ -1407,6 +1418,9 @@ namespace PlasmaInterconStandalone.ViewModel
 
         public (int, Point) CheckForIntersections(Geometry.Line2D line1, Geometry.Line2D line2)
         {
+            IntersectionXScreen = "UNKNOWN";
+            IntersectionYScreen = "UNKNOWN";
+            UserMessage = "";
             //Both lines have the end points so it is simple to find if they intersect
             var intData = Geometry.TG_IntLines(line1, line2);
 
