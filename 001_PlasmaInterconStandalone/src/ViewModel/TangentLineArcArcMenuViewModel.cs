@@ -111,7 +111,7 @@ namespace PlasmaInterconStandalone.ViewModel
             {
                 if (_circle1XScreen.Equals("UNKNOWN"))
                     return _circle1XScreen;
-                string[] xScreen = _circle1XScreen.Split('.');
+                string[] xScreen = _circle1XScreen.Split('.', ',');
                 return xScreen[0] + "." + xScreen[1].Substring(0, DecimalAccuracy);
             }
             set
@@ -641,6 +641,11 @@ namespace PlasmaInterconStandalone.ViewModel
                     }
                 }
                 DisplayTangents(0);
+            }
+            else
+            {
+                NumSolutionsScreen = DisplaySolutionScreen = "0";
+                Tan1XScreen = Tan1YScreen = Tan2XScreen = Tan2YScreen = "UNKNOWN";
             }
         }
 
