@@ -671,7 +671,7 @@ namespace BeldeNia
 				if (movelist[i].Mode == ncMove.KinMode.FourAxisTable || movelist[i].Mode == ncMove.KinMode.FiveAxisTableTable)
 				{
 					movelist[i].A = new ncCoord(-angle1, -angle2, 0.0);
-					if (Math.Abs(Math.Abs(rot[0].Z) - 1.0) < 0.000001 && Math.Abs(angle2) < 0.000001 && Math.Abs(angle2) > 0.000001)//Singularity
+					if (Math.Abs(Math.Abs(rot[0].Z) - 1.0) < 0.000001 && Math.Abs(angle2) < 0.000001 && Math.Abs(angle1) > 0.000001)//Singularity
 					{
 						if (movelist[i].Mode == ncMove.KinMode.FiveAxisTableTable) movelist[i].A = movelist[i].A0.Clone();
 					}
