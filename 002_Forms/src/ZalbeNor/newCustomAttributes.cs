@@ -1405,9 +1405,9 @@ namespace ZalbeNor
             /// <returns>PropertyDescriptorCollection</returns>
             public PropertyDescriptorCollection GetProperties(Attribute[] attributes)
             {
-                List<Attribute> temp = attributes.ToList();
+                List<Attribute> temp = attributes == null ? new List<Attribute>() : attributes.ToList();
                 temp.Add(new TypeConverterAttribute(typeof(DoubleTypeConverter)));
-                attributes = temp.ToArray();
+                Attribute[] customAttributes = temp.ToArray();
 
                 //Get properties from attributes
                 PropertyDescriptorCollection pdc = TypeDescriptor.GetProperties(this, attributes, true);
@@ -1421,7 +1421,7 @@ namespace ZalbeNor
                 for (int i = 0; i < this.Count; i++)
                 {
                     CustomProperty cp = ((CustomProperty)this[i]);
-                    arrPDC[pdc.Count + i] = new CustomPropertyDescriptor(ref cp, attributes);
+                    arrPDC[pdc.Count + i] = new CustomPropertyDescriptor(ref cp, customAttributes);
                 }
                 //Return the joined collection
                 return new PropertyDescriptorCollection(arrPDC);
