@@ -85,6 +85,7 @@ namespace BeldeNia
                 });
                 worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler((object obj, RunWorkerCompletedEventArgs arg) =>
                 {
+                    if (arg.Error != null) State = LoadState.Killed;
                     if (State == LoadState.Killed)
                     { if (events) ProcessKilled?.Invoke(this, new System.EventArgs()); }
                     else
