@@ -129,6 +129,7 @@ namespace BeldeNia
             for (int i = 1; i <= count; i++)
             {
                 ncMove segment = move.Clone();
+                segment.A = new ncCoord(move.A0.X + i * (move.A.X - move.A0.X) / count, move.A0.Y + i * (move.A.Y - move.A0.Y) / count, move.A0.Z + i * (move.A.Z - move.A0.Z) / count);
                 if (!arcout)
                 {
                     segment.Type = ncMove.MoveType.Linear;
@@ -249,6 +250,7 @@ namespace BeldeNia
             {
                 return list;
             }
+            segmove = segmove.Select(m => m.Clone()).ToList();
             ncMove.KinMode mode = segmove.First().Mode;
             if (tcpmode)
             {
@@ -367,7 +369,7 @@ namespace BeldeNia
                     case ncMove.KinMode.FourAxisHead:
                         if (headRcp)
                         {
-                            m1 = RotationMatrix(Vector.Scale(rot1, -1.0), a1Start);
+                            m1 = RotationMatrix(Vector.Scale(rot1, -1.0), a1End);
                             offset = Vector.Transform(m1, Vector.Scale(compensation, -1.0));
                             end = Vector.Add(end, offset);
                         }
@@ -397,8 +399,8 @@ namespace BeldeNia
                     case ncMove.KinMode.FiveAxisHeadHead:
                         if (headRcp)
                         {
-                            m1 = RotationMatrix(Vector.Scale(rot1, -1.0), a1Start);
-                            m2 = RotationMatrix(Vector.Scale(rot2, -1.0), a2Start);
+                            m1 = RotationMatrix(Vector.Scale(rot1, -1.0), a1End);
+                            m2 = RotationMatrix(Vector.Scale(rot2, -1.0), a2End);
                             offset = Vector.Transform(m1, Vector.Scale(compensation, -1.0));
                             offset = Vector.Transform(m2, offset);
                             end = Vector.Add(end, offset);
@@ -685,8 +687,8 @@ namespace BeldeNia
                                         dC = 2.0 * Math.PI + dC;
                                     }
                                 }
-                                abc.X = item2.A0.X + p * dA;
-                                abc.Y = item2.A0.Y + p * dB;
+                                abc.X = item2.A0.X + (p * total - covered) / segLength * dA;
+                                abc.Y = item2.A0.Y + (p * total - covered) / segLength * dB;
                                 abc.Z = item2.A0.Z + (p * total - covered) / segLength * dC;
                             }
                         }
