@@ -180,6 +180,7 @@ namespace BeldeNia
                 else
                 {
                     Array.Resize(ref wparams.ReMap, 13);
+                    for (int i = 0; i < 13; ++i) { wparams.ReMap[i] ??= string.Empty; }
                     if (wparams.ReMap[0] == string.Empty) { wparams.ReMap[0] = Program._StringTable.vx(); }
                     if (wparams.ReMap[1] == string.Empty) { wparams.ReMap[1] = Program._StringTable.vy(); }
                     if (wparams.ReMap[2] == string.Empty) { wparams.ReMap[2] = Program._StringTable.vz(); }
@@ -850,7 +851,7 @@ namespace BeldeNia
                         new (NEW_Wizard_Variable(wparams.ReMap[0], ref W),        ncLexerLink.CmdType.AxisX,           true,   0)
                     };
                     if (wparams.MachType == WizardMachType.XYZA_HEAD || wparams.MachType == WizardMachType.XYZA_TABLE || wparams.MachType == WizardMachType.XYZAB_HEAD_HEAD || wparams.MachType == WizardMachType.XYZAB_TABLE_HEAD ||
-                        wparams.MachType == WizardMachType.XYZAB_TABLE_TABLE)
+                        wparams.MachType == WizardMachType.XYZAB_TABLE_TABLE || wparams.MachType == WizardMachType.XYZAC_HEAD_HEAD)
                     {
                         M.Add(new(C, wparams.ReMap[6] + Program._StringTable.vdEqq(), NEW_Wizard_Assignment(wparams.ReMap[6], ref W), false));
                         M.Last().Links = new()
@@ -859,7 +860,7 @@ namespace BeldeNia
                             new (NEW_Wizard_Variable(wparams.ReMap[6], ref W),        ncLexerLink.CmdType.Rot1,           true,   0)
                         };
                     }
-                    if (wparams.MachType == WizardMachType.XYZBA_HEAD_HEAD || wparams.MachType == WizardMachType.XYZAC_HEAD_HEAD || wparams.MachType == WizardMachType.XYZBA_TABLE_HEAD || wparams.MachType == WizardMachType.XYZAC_TABLE_HEAD ||
+                    if (wparams.MachType == WizardMachType.XYZBA_HEAD_HEAD || wparams.MachType == WizardMachType.XYZBA_TABLE_HEAD || wparams.MachType == WizardMachType.XYZAC_TABLE_HEAD ||
                          wparams.MachType == WizardMachType.XYZBA_TABLE_TABLE || wparams.MachType == WizardMachType.XYZAC_TABLE_TABLE)
                     {
                         M.Add(new(C, wparams.ReMap[6] + Program._StringTable.vdEqq(), NEW_Wizard_Assignment(wparams.ReMap[6], ref W), false));
@@ -878,7 +879,7 @@ namespace BeldeNia
                         new (NEW_Wizard_Variable(wparams.ReMap[1], ref W),        ncLexerLink.CmdType.AxisY,           true,   0)
                     };
                     if (wparams.MachType == WizardMachType.XYZB_HEAD || wparams.MachType == WizardMachType.XYZB_TABLE || wparams.MachType == WizardMachType.XYZBA_HEAD_HEAD || wparams.MachType == WizardMachType.XYZBA_TABLE_HEAD ||
-                        wparams.MachType == WizardMachType.XYZBA_TABLE_TABLE)
+                        wparams.MachType == WizardMachType.XYZBA_TABLE_TABLE || wparams.MachType == WizardMachType.XYZBC_HEAD_HEAD)
                     {
                         M.Add(new(C, wparams.ReMap[7] + Program._StringTable.vdEqq(), NEW_Wizard_Assignment(wparams.ReMap[7], ref W), false));
                         M.Last().Links = new()
@@ -887,7 +888,7 @@ namespace BeldeNia
                             new (NEW_Wizard_Variable(wparams.ReMap[7], ref W),        ncLexerLink.CmdType.Rot1,           true,   0)
                         };
                     }
-                    if (wparams.MachType == WizardMachType.XYZAB_HEAD_HEAD || wparams.MachType == WizardMachType.XYZBC_HEAD_HEAD || wparams.MachType == WizardMachType.XYZAB_TABLE_HEAD || wparams.MachType == WizardMachType.XYZBC_TABLE_HEAD ||
+                    if (wparams.MachType == WizardMachType.XYZAB_HEAD_HEAD || wparams.MachType == WizardMachType.XYZAB_TABLE_HEAD || wparams.MachType == WizardMachType.XYZBC_TABLE_HEAD ||
                         wparams.MachType == WizardMachType.XYZAB_TABLE_TABLE || wparams.MachType == WizardMachType.XYZBC_TABLE_TABLE)
                     {
                         M.Add(new(C, wparams.ReMap[7] + Program._StringTable.vdEqq(), NEW_Wizard_Assignment(wparams.ReMap[7], ref W), false));
@@ -913,7 +914,7 @@ namespace BeldeNia
                         M.Last().Links = new()
                         {
                             new (Program._StringTable.vOn(),                ncLexerLink.CmdType.NextIsExpression, true, 0),
-                            new (NEW_Wizard_Variable(wparams.ReMap[8], ref W),        ncLexerLink.CmdType.Rot1,           true,   0)
+                            new (NEW_Wizard_Variable(wparams.ReMap[8], ref W),        (wparams.MachType == WizardMachType.XYZAC_HEAD_HEAD || wparams.MachType == WizardMachType.XYZBC_HEAD_HEAD) ? ncLexerLink.CmdType.Rot2 : ncLexerLink.CmdType.Rot1,           true,   0)
                         };
                     }
 
