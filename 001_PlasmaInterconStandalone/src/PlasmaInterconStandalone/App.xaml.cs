@@ -1,3 +1,5 @@
+using System.Globalization;
+using System.Threading;
 using System.Windows;
 using System.Windows.Input;
 
@@ -11,6 +13,11 @@ namespace PlasmaInterconStandalone
 
         protected override void OnStartup(StartupEventArgs e)
         {
+            // the screens, the posted G-code and the imports read and write numbers with a dot, whatever the culture
+            CultureInfo culture = (CultureInfo)CultureInfo.CurrentCulture.Clone();
+            culture.NumberFormat = (NumberFormatInfo)CultureInfo.InvariantCulture.NumberFormat.Clone();
+            CultureInfo.DefaultThreadCurrentCulture = culture;
+            Thread.CurrentThread.CurrentCulture = culture;
             EventManager.RegisterClassHandler(typeof(UIElement), UIElement.GotKeyboardFocusEvent,
                 new KeyboardFocusChangedEventHandler(OnGotKeyboardFocus));
             base.OnStartup(e);
