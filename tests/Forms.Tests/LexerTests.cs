@@ -81,6 +81,19 @@ namespace Forms.Tests
             Assert.Equal(commands, Commands(lexer, line));
         }
 
+        // A head-head machine's first rotary letter drives Rot1 and its second Rot2, in numbers and in macros alike
+        [Theory]
+        [InlineData(WizardMachType.XYZAC_HEAD_HEAD, "G1 A10 C20", "G1 A#1 C#2")]
+        [InlineData(WizardMachType.XYZBC_HEAD_HEAD, "G1 B10 C20", "G1 B#1 C#2")]
+        public void MacroRotaryWordsDriveTheSameAxisAsNumbers(WizardMachType type, string numbers, string macros)
+        {
+            ncLexer lexer = Wizard(WizardIsoType.GCODE_BMACROS, type);
+            Assert.Contains("Rot1=10", Commands(lexer, numbers));
+            Assert.Contains("Rot2=20", Commands(lexer, numbers));
+            Assert.Contains("Rot1=#1", Commands(lexer, macros));
+            Assert.Contains("Rot2=#2", Commands(lexer, macros));
+        }
+
         [Fact]
         public void StyleTableCoversTheLineInOrderWithMinusOneWhereNoEntryMatched()
         {

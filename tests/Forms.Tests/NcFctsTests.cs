@@ -58,5 +58,18 @@ namespace Forms.Tests
             Assert.Equal(-10, parts[1].P.Y, 9);
             Assert.Equal(parts[0].P.Z, parts[1].P0.Z, 9);
         }
+
+        // A head turning A by 90 degrees with its compensation: the end is compensated at the end angle, the caller's move stays
+        [Fact]
+        public void HeadRcpEndIsCompensatedAtTheEndAngleAndTheMoveStays()
+        {
+            ncMove turn = new ncMove { Type = ncMove.MoveType.Linear, Mode = ncMove.KinMode.FourAxisHead, KinDef = ncMove.KinDefinition.HeadRCP,
+                KinCompensation = new ncCoord(0, 0, 10), A = new ncCoord(Math.PI / 2, 0, 0) };
+            List<ncMove> parts = ncFcts.PolygonizeFiveAxis(new List<ncMove> { turn }, new ncKin(), 1);
+
+            Assert.Equal(0, parts[0].P.Z, 9);
+            Assert.Equal(10, Math.Abs(parts[0].P.Y), 9);
+            Assert.Equal(0, turn.P0.Z, 9);
+        }
     }
 }

@@ -49,6 +49,12 @@ namespace Forms.Tests
             Assert.True(SpinWait.SpinUntil(() => events.Contains("killed"), 10000));
             Assert.Equal(new[] { "start", "parsing", "killed" }, events);
             Assert.Empty(killed.MoveList);
+
+            events.Clear();
+            ncJob failed = Observed(new ncJob { Text = job.Text }, events);
+            failed.ProcessAsync(new ncMachine { Lexer = null });
+            Assert.True(SpinWait.SpinUntil(() => events.Contains("killed") || events.Contains("end"), 10000));
+            Assert.Equal("killed", events.Last());
         }
 
         static ncJob Observed(ncJob job, List<string> events)

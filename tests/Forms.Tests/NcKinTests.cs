@@ -23,6 +23,17 @@ namespace Forms.Tests
             Assert.Equal(Math.Sqrt(525), Math.Sqrt(p.X * p.X + p.Y * p.Y + p.Z * p.Z), 9);
         }
 
+        // Pointing straight along the first axis, the turn is free: the table keeps its previous angle
+        [Fact]
+        public void TableTableSingularityKeepsThePreviousAngles()
+        {
+            ncKin kin = new ncKin { Rot = new[] { new ncCoord(0, 0, 1), new ncCoord(1, 0, 0) } };
+            List<ncMove> moves = new List<ncMove> { new ncMove { Mode = ncMove.KinMode.FiveAxisTableTable, KinDef = ncMove.KinDefinition.DirVector,
+                P = new ncCoord(10, 0, 0), A0 = new ncCoord(0.5, 0, 0), A = new ncCoord(2e-8, -2e-8, 1) } };
+            kin.ReverseKin(ref moves, kin.Rot, kin.Ori);
+            Assert.Equal(0.5, moves[0].A.X, 9);
+        }
+
         [Fact]
         public void TableOnXMovesAgainstXWhileTheHeadFollowsYZ()
         {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Windows;
 using Xunit;
 using PlasmaInterconStandalone;
@@ -80,6 +81,15 @@ namespace PlasmaInterconStandalone.Tests
             Assert.Equal(1, ArcCalc.EPandRValues(1, Start, End, Constants.Direction.CCW, "YES").status);
             Assert.Equal(1, ArcCalc.CPandAngleValues(Center, Center, 90, "CCW").status);
             Assert.Equal(3, ArcCalc.CPandEPValues(Start, Center, new Point(0, 5), Constants.Direction.CCW).status);
+        }
+
+        // A perpendicular line lead on a diagonal Bezier stands square to the curve, on the left when CCW
+        [Fact]
+        public void PerpendicularLeadsOnABezierStandSquareToIt()
+        {
+            List<Point> diagonal = new List<Point> { new Point(1, 1), new Point(2, 2), new Point(3, 3) };
+            Near(new Point(-1, 1), LeadInOut.LeadInLineToBezier(new Point(0, 0), diagonal, Constants.LeadType.PerpLine, Math.Sqrt(2), Constants.Direction.CCW));
+            Near(new Point(2, 4), LeadInOut.LeadOutLineFromBezier(new Point(0, 0), diagonal, Math.Sqrt(2), Constants.LeadType.PerpLine, Constants.Direction.CCW));
         }
     }
 }

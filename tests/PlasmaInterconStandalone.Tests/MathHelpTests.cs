@@ -62,9 +62,22 @@ namespace PlasmaInterconStandalone.Tests
             Assert.Equal(atan3, MathHelp.CalculateInternalAngle(a, b, c), 9);
             Assert.Equal(45, MathHelp.CalculateInternalAngle(b, c, a), 9);
             Assert.Equal(180 - 45 - atan3, MathHelp.CalculateInternalAngle(c, a, b), 9);
+            Point at350 = new Point(Math.Cos(Geometry.Radians(350)), Math.Sin(Geometry.Radians(350)));
+            Point at10 = new Point(Math.Cos(Geometry.Radians(10)), Math.Sin(Geometry.Radians(10)));
+            Assert.Equal(20, MathHelp.CalculateInternalAngle(a, at350, at10), 9);
 
             Assert.Equal(atan3, MathHelp.MHFindAngle(a, c), 9);
             Near(c, MathHelp.FindEndPoint(a, Math.Sqrt(10), atan3));
+        }
+
+        // A value typed as "=expression" in any field: a leading or bracketed minus is a negative number,
+        // an unmatched ")" gives the error flag
+        [Fact]
+        public void ExpressionsWithANegativeNumberOrAStrayParenGiveAValueOrTheErrorFlag()
+        {
+            Assert.Equal(new double[] { 0, -5 }, TextMathEval.Evaluate("-5"));
+            Assert.Equal(new double[] { 0, -5 }, TextMathEval.Evaluate("(-5)"));
+            Assert.Equal(new double[] { 1, 0 }, TextMathEval.Evaluate("3)"));
         }
 
         // Tangent arc-arc: circles of radius 3 at the origin and 2 at (5,0) touch at (3,0).
