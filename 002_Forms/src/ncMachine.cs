@@ -1115,29 +1115,29 @@ namespace BeldeNia
             Kin.TableY = wparams.TableY;
             Kin.TableZ = wparams.TableZ;
 
-            ncKinElement QAA = new(Program._StringTable.vBase1(), Color.LightGray, ncKinElement.ElementType.O, ncPart.RenderStyle.SOLID, false, false, null);
-            ncKinElement QA = new(Program._StringTable.vBase2(), Color.Gray, ncKinElement.ElementType.O, ncPart.RenderStyle.SOLID, false, false, null);
-            ncKinElement QAB = new(Program._StringTable.vBase3(), Color.LightGray, ncKinElement.ElementType.O, ncPart.RenderStyle.SOLID, false, false, null);
-            ncKinElement QB = new(Program._StringTable.vColumn(), Color.White, ncKinElement.ElementType.O, ncPart.RenderStyle.SOLID, false, false, null);
-            ncKinElement QBB = new(Program._StringTable.vColumnTop1(), Color.LightGray, ncKinElement.ElementType.O, ncPart.RenderStyle.SOLID, false, false, null);
-            ncKinElement QC = new(Program._StringTable.vColumnTop2(), Color.White, ncKinElement.ElementType.O, ncPart.RenderStyle.TRANSPARENT, false, false, null);
-            ncKinElement QCC = new(Program._StringTable.vColumnTop3(), Color.LightGray, ncKinElement.ElementType.O, ncPart.RenderStyle.SOLID, false, false, null);
-            ncKinElement QD = new(Program._StringTable.vAxisA(), Color.Gray, ncKinElement.ElementType.O, ncPart.RenderStyle.SOLID, true, false, null);
-            ncKinElement QDD = new(Program._StringTable.vAxisAb(), Color.LightGray, ncKinElement.ElementType.O, ncPart.RenderStyle.TRANSPARENT, false, false, null);
-            ncKinElement QE = new(Program._StringTable.vAxisB(), Color.Gray, ncKinElement.ElementType.O, ncPart.RenderStyle.SOLID, true, false, null);
-            ncKinElement QEE = new(Program._StringTable.vAxisBb(), Color.LightGray, ncKinElement.ElementType.O, ncPart.RenderStyle.TRANSPARENT, false, false, null);
-            ncKinElement QG = new(Program._StringTable.vAxisC(), Color.Gray, ncKinElement.ElementType.O, ncPart.RenderStyle.SOLID, true, false, null);
-            ncKinElement QGG = new(Program._StringTable.vAxisCb(), Color.LightGray, ncKinElement.ElementType.O, ncPart.RenderStyle.TRANSPARENT, false, false, null);
-            ncKinElement QH = new(Program._StringTable.vAxisD(), Color.Gray, ncKinElement.ElementType.O, ncPart.RenderStyle.SOLID, true, false, null);
+            ncKinElement base1 = new(Program._StringTable.vBase1(), Color.LightGray, ncKinElement.ElementType.O, ncPart.RenderStyle.SOLID, false, false, null);
+            ncKinElement base2 = new(Program._StringTable.vBase2(), Color.Gray, ncKinElement.ElementType.O, ncPart.RenderStyle.SOLID, false, false, null);
+            ncKinElement base3 = new(Program._StringTable.vBase3(), Color.LightGray, ncKinElement.ElementType.O, ncPart.RenderStyle.SOLID, false, false, null);
+            ncKinElement column = new(Program._StringTable.vColumn(), Color.White, ncKinElement.ElementType.O, ncPart.RenderStyle.SOLID, false, false, null);
+            ncKinElement columnTop1 = new(Program._StringTable.vColumnTop1(), Color.LightGray, ncKinElement.ElementType.O, ncPart.RenderStyle.SOLID, false, false, null);
+            ncKinElement columnTop2 = new(Program._StringTable.vColumnTop2(), Color.White, ncKinElement.ElementType.O, ncPart.RenderStyle.TRANSPARENT, false, false, null);
+            ncKinElement columnTop3 = new(Program._StringTable.vColumnTop3(), Color.LightGray, ncKinElement.ElementType.O, ncPart.RenderStyle.SOLID, false, false, null);
+            ncKinElement axisA = new(Program._StringTable.vAxisA(), Color.Gray, ncKinElement.ElementType.O, ncPart.RenderStyle.SOLID, true, false, null);
+            ncKinElement axisAb = new(Program._StringTable.vAxisAb(), Color.LightGray, ncKinElement.ElementType.O, ncPart.RenderStyle.TRANSPARENT, false, false, null);
+            ncKinElement axisB = new(Program._StringTable.vAxisB(), Color.Gray, ncKinElement.ElementType.O, ncPart.RenderStyle.SOLID, true, false, null);
+            ncKinElement axisBb = new(Program._StringTable.vAxisBb(), Color.LightGray, ncKinElement.ElementType.O, ncPart.RenderStyle.TRANSPARENT, false, false, null);
+            ncKinElement axisC = new(Program._StringTable.vAxisC(), Color.Gray, ncKinElement.ElementType.O, ncPart.RenderStyle.SOLID, true, false, null);
+            ncKinElement axisCb = new(Program._StringTable.vAxisCb(), Color.LightGray, ncKinElement.ElementType.O, ncPart.RenderStyle.TRANSPARENT, false, false, null);
+            ncKinElement axisD = new(Program._StringTable.vAxisD(), Color.Gray, ncKinElement.ElementType.O, ncPart.RenderStyle.SOLID, true, false, null);
 
-            if (wparams.TableX && wparams.TableY && wparams.TableZ) { QA.Type = ncKinElement.ElementType.O; QAB.Type = ncKinElement.ElementType.XYZ; QBB.Type = ncKinElement.ElementType.XYZ; }
-            else if (wparams.TableX && wparams.TableY && !wparams.TableZ) { QA.Type = ncKinElement.ElementType.Z; QD.Type = ncKinElement.ElementType.Z; QAB.Type = ncKinElement.ElementType.XY; QBB.Type = ncKinElement.ElementType.XY; }
-            else if (wparams.TableX && !wparams.TableY && wparams.TableZ) { QA.Type = ncKinElement.ElementType.Y; QD.Type = ncKinElement.ElementType.Y; QAB.Type = ncKinElement.ElementType.XZ; QBB.Type = ncKinElement.ElementType.XZ; }
-            else if (!wparams.TableX && wparams.TableY && wparams.TableZ) { QA.Type = ncKinElement.ElementType.X; QD.Type = ncKinElement.ElementType.X; QAB.Type = ncKinElement.ElementType.YZ; QBB.Type = ncKinElement.ElementType.YZ; }
-            else if (wparams.TableX && !wparams.TableY && !wparams.TableZ) { QA.Type = ncKinElement.ElementType.YZ; QD.Type = ncKinElement.ElementType.YZ; QAB.Type = ncKinElement.ElementType.X; QBB.Type = ncKinElement.ElementType.X; }
-            else if (!wparams.TableX && !wparams.TableY && wparams.TableZ) { QA.Type = ncKinElement.ElementType.XY; QD.Type = ncKinElement.ElementType.XY; QAB.Type = ncKinElement.ElementType.Z; QBB.Type = ncKinElement.ElementType.Z; }
-            else if (!wparams.TableX && wparams.TableY && !wparams.TableZ) { QA.Type = ncKinElement.ElementType.XZ; QD.Type = ncKinElement.ElementType.XZ; QAB.Type = ncKinElement.ElementType.Y; QBB.Type = ncKinElement.ElementType.Y; }
-            else if (!wparams.TableX && !wparams.TableY && !wparams.TableZ) { QA.Type = ncKinElement.ElementType.XYZ; QD.Type = ncKinElement.ElementType.XYZ; QAB.Type = ncKinElement.ElementType.O; QBB.Type = ncKinElement.ElementType.O; }
+            if (wparams.TableX && wparams.TableY && wparams.TableZ) { base2.Type = ncKinElement.ElementType.O; base3.Type = ncKinElement.ElementType.XYZ; columnTop1.Type = ncKinElement.ElementType.XYZ; }
+            else if (wparams.TableX && wparams.TableY && !wparams.TableZ) { base2.Type = ncKinElement.ElementType.Z; axisA.Type = ncKinElement.ElementType.Z; base3.Type = ncKinElement.ElementType.XY; columnTop1.Type = ncKinElement.ElementType.XY; }
+            else if (wparams.TableX && !wparams.TableY && wparams.TableZ) { base2.Type = ncKinElement.ElementType.Y; axisA.Type = ncKinElement.ElementType.Y; base3.Type = ncKinElement.ElementType.XZ; columnTop1.Type = ncKinElement.ElementType.XZ; }
+            else if (!wparams.TableX && wparams.TableY && wparams.TableZ) { base2.Type = ncKinElement.ElementType.X; axisA.Type = ncKinElement.ElementType.X; base3.Type = ncKinElement.ElementType.YZ; columnTop1.Type = ncKinElement.ElementType.YZ; }
+            else if (wparams.TableX && !wparams.TableY && !wparams.TableZ) { base2.Type = ncKinElement.ElementType.YZ; axisA.Type = ncKinElement.ElementType.YZ; base3.Type = ncKinElement.ElementType.X; columnTop1.Type = ncKinElement.ElementType.X; }
+            else if (!wparams.TableX && !wparams.TableY && wparams.TableZ) { base2.Type = ncKinElement.ElementType.XY; axisA.Type = ncKinElement.ElementType.XY; base3.Type = ncKinElement.ElementType.Z; columnTop1.Type = ncKinElement.ElementType.Z; }
+            else if (!wparams.TableX && wparams.TableY && !wparams.TableZ) { base2.Type = ncKinElement.ElementType.XZ; axisA.Type = ncKinElement.ElementType.XZ; base3.Type = ncKinElement.ElementType.Y; columnTop1.Type = ncKinElement.ElementType.Y; }
+            else if (!wparams.TableX && !wparams.TableY && !wparams.TableZ) { base2.Type = ncKinElement.ElementType.XYZ; axisA.Type = ncKinElement.ElementType.XYZ; base3.Type = ncKinElement.ElementType.O; columnTop1.Type = ncKinElement.ElementType.O; }
 
             switch (wparams.MachType)
             {
@@ -1146,17 +1146,17 @@ namespace BeldeNia
                     if (wparams.IncludeKinSample)
                     {
                         Definition.DefaultStock.Type = ncStock.StockType.Block;
-                        QAB.Part.Position.Scale.X = Math.Abs(Definition.DefaultStock.Max.X -
+                        base3.Part.Position.Scale.X = Math.Abs(Definition.DefaultStock.Max.X -
                                                             Definition.DefaultStock.Min.X) / 300.0;
-                        QAB.Part.Position.Scale.Y = Math.Abs(Definition.DefaultStock.Max.Y -
+                        base3.Part.Position.Scale.Y = Math.Abs(Definition.DefaultStock.Max.Y -
                                                             Definition.DefaultStock.Min.Y) / 300.0;
-                        QAB.Part.Position.Scale.Z = Math.Max(QAB.Part.Position.Scale.X, QAB.Part.Position.Scale.Y);
-                        QAB.Part.Position.Translation.X = (Definition.DefaultStock.Min.X +
+                        base3.Part.Position.Scale.Z = Math.Max(base3.Part.Position.Scale.X, base3.Part.Position.Scale.Y);
+                        base3.Part.Position.Translation.X = (Definition.DefaultStock.Min.X +
                                                           Definition.DefaultStock.Max.X) / 2.0;
-                        QAB.Part.Position.Translation.Y = (Definition.DefaultStock.Min.Y +
+                        base3.Part.Position.Translation.Y = (Definition.DefaultStock.Min.Y +
                                                           Definition.DefaultStock.Max.Y) / 2.0;
-                        QAB.Part.Position.Translation.Z = Definition.DefaultStock.Min.Z;
-                        Kin.Elements.Add(QAB);
+                        base3.Part.Position.Translation.Z = Definition.DefaultStock.Min.Z;
+                        Kin.Elements.Add(base3);
                         Definition.HomePosXYZ.Z = Definition.DefaultStock.Max.Z;
                     }
                     break;
@@ -1170,14 +1170,14 @@ namespace BeldeNia
                     {
                         Definition.DefaultStock.Type = ncStock.StockType.CylinderX;
 
-                        QBB.Part.Position.Translation.X = Definition.DefaultStock.Min.X;
-                        QBB.Part.Position.Scale.X = Definition.DefaultStock.Max.Z / 150;
-                        QBB.Part.Position.Scale.Y = QBB.Part.Position.Scale.X;
-                        QBB.Part.Position.Scale.Z = QBB.Part.Position.Scale.X;
-                        QBB.Part.Position.Rotation.Y = 90;
-                        QBB.Type = ncKinElement.ElementType.ROT_1;
+                        columnTop1.Part.Position.Translation.X = Definition.DefaultStock.Min.X;
+                        columnTop1.Part.Position.Scale.X = Definition.DefaultStock.Max.Z / 150;
+                        columnTop1.Part.Position.Scale.Y = columnTop1.Part.Position.Scale.X;
+                        columnTop1.Part.Position.Scale.Z = columnTop1.Part.Position.Scale.X;
+                        columnTop1.Part.Position.Rotation.Y = 90;
+                        columnTop1.Type = ncKinElement.ElementType.ROT_1;
 
-                        Kin.Elements.Add(QBB);
+                        Kin.Elements.Add(columnTop1);
 
                         Definition.HomePosXYZ.X = Definition.DefaultStock.Max.X;
                         Definition.HomePosXYZ.Z = Definition.DefaultStock.Max.Z;
@@ -1193,14 +1193,14 @@ namespace BeldeNia
                     {
                         Definition.DefaultStock.Type = ncStock.StockType.CylinderY;
 
-                        QBB.Part.Position.Translation.Y = Definition.DefaultStock.Min.Y;
-                        QBB.Part.Position.Scale.X = Definition.DefaultStock.Max.Z / 150;
-                        QBB.Part.Position.Scale.Y = QBB.Part.Position.Scale.X;
-                        QBB.Part.Position.Scale.Z = QBB.Part.Position.Scale.X;
-                        QBB.Part.Position.Rotation.X = 90;
-                        QBB.Type = ncKinElement.ElementType.ROT_1;
+                        columnTop1.Part.Position.Translation.Y = Definition.DefaultStock.Min.Y;
+                        columnTop1.Part.Position.Scale.X = Definition.DefaultStock.Max.Z / 150;
+                        columnTop1.Part.Position.Scale.Y = columnTop1.Part.Position.Scale.X;
+                        columnTop1.Part.Position.Scale.Z = columnTop1.Part.Position.Scale.X;
+                        columnTop1.Part.Position.Rotation.X = 90;
+                        columnTop1.Type = ncKinElement.ElementType.ROT_1;
 
-                        Kin.Elements.Add(QBB);
+                        Kin.Elements.Add(columnTop1);
 
                         Definition.HomePosXYZ.Y = Definition.DefaultStock.Max.Y;
                         Definition.HomePosXYZ.Z = Definition.DefaultStock.Max.Z;
@@ -1216,13 +1216,13 @@ namespace BeldeNia
                     {
                         Definition.DefaultStock.Type = ncStock.StockType.CylinderZ;
 
-                        QBB.Part.Position.Translation.Z = Definition.DefaultStock.Min.Z;
-                        QBB.Part.Position.Scale.X = Definition.DefaultStock.Max.X / 150;
-                        QBB.Part.Position.Scale.Y = QBB.Part.Position.Scale.X;
-                        QBB.Part.Position.Scale.Z = QBB.Part.Position.Scale.X;
-                        QBB.Type = ncKinElement.ElementType.ROT_1;
+                        columnTop1.Part.Position.Translation.Z = Definition.DefaultStock.Min.Z;
+                        columnTop1.Part.Position.Scale.X = Definition.DefaultStock.Max.X / 150;
+                        columnTop1.Part.Position.Scale.Y = columnTop1.Part.Position.Scale.X;
+                        columnTop1.Part.Position.Scale.Z = columnTop1.Part.Position.Scale.X;
+                        columnTop1.Type = ncKinElement.ElementType.ROT_1;
 
-                        Kin.Elements.Add(QBB);
+                        Kin.Elements.Add(columnTop1);
 
                         Definition.HomePosXYZ.Z = Definition.DefaultStock.Max.Z;
                     }
@@ -1237,14 +1237,14 @@ namespace BeldeNia
                     {
                         Definition.DefaultStock.Type = ncStock.StockType.Block;
 
-                        QAB.Part.Position.Scale.X = Math.Abs(Definition.DefaultStock.Max.X - Definition.DefaultStock.Min.X) / 300;
-                        QAB.Part.Position.Scale.Y = Math.Abs(Definition.DefaultStock.Max.Y - Definition.DefaultStock.Min.Y) / 300;
-                        QAB.Part.Position.Scale.Z = Math.Max(QAB.Part.Position.Scale.X, QAB.Part.Position.Scale.Y);
-                        QAB.Part.Position.Translation.X = (Definition.DefaultStock.Min.X + Definition.DefaultStock.Max.X) / 2.0;
-                        QAB.Part.Position.Translation.Y = (Definition.DefaultStock.Min.Y + Definition.DefaultStock.Max.Y) / 2.0;
-                        QAB.Part.Position.Translation.Z = Definition.DefaultStock.Min.Z;
+                        base3.Part.Position.Scale.X = Math.Abs(Definition.DefaultStock.Max.X - Definition.DefaultStock.Min.X) / 300;
+                        base3.Part.Position.Scale.Y = Math.Abs(Definition.DefaultStock.Max.Y - Definition.DefaultStock.Min.Y) / 300;
+                        base3.Part.Position.Scale.Z = Math.Max(base3.Part.Position.Scale.X, base3.Part.Position.Scale.Y);
+                        base3.Part.Position.Translation.X = (Definition.DefaultStock.Min.X + Definition.DefaultStock.Max.X) / 2.0;
+                        base3.Part.Position.Translation.Y = (Definition.DefaultStock.Min.Y + Definition.DefaultStock.Max.Y) / 2.0;
+                        base3.Part.Position.Translation.Z = Definition.DefaultStock.Min.Z;
 
-                        Kin.Elements.Add(QAB);
+                        Kin.Elements.Add(base3);
                         Definition.HomePosXYZ.Z = Definition.DefaultStock.Max.Z;
                     }
                     break;
@@ -1258,14 +1258,14 @@ namespace BeldeNia
                     {
                         Definition.DefaultStock.Type = ncStock.StockType.Block;
 
-                        QAB.Part.Position.Scale.X = Math.Abs(Definition.DefaultStock.Max.X - Definition.DefaultStock.Min.X) / 300;
-                        QAB.Part.Position.Scale.Y = Math.Abs(Definition.DefaultStock.Max.Y - Definition.DefaultStock.Min.Y) / 300;
-                        QAB.Part.Position.Scale.Z = Math.Max(QAB.Part.Position.Scale.X, QAB.Part.Position.Scale.Y);
-                        QAB.Part.Position.Translation.X = (Definition.DefaultStock.Min.X + Definition.DefaultStock.Max.X) / 2.0;
-                        QAB.Part.Position.Translation.Y = (Definition.DefaultStock.Min.Y + Definition.DefaultStock.Max.Y) / 2.0;
-                        QAB.Part.Position.Translation.Z = Definition.DefaultStock.Min.Z;
+                        base3.Part.Position.Scale.X = Math.Abs(Definition.DefaultStock.Max.X - Definition.DefaultStock.Min.X) / 300;
+                        base3.Part.Position.Scale.Y = Math.Abs(Definition.DefaultStock.Max.Y - Definition.DefaultStock.Min.Y) / 300;
+                        base3.Part.Position.Scale.Z = Math.Max(base3.Part.Position.Scale.X, base3.Part.Position.Scale.Y);
+                        base3.Part.Position.Translation.X = (Definition.DefaultStock.Min.X + Definition.DefaultStock.Max.X) / 2.0;
+                        base3.Part.Position.Translation.Y = (Definition.DefaultStock.Min.Y + Definition.DefaultStock.Max.Y) / 2.0;
+                        base3.Part.Position.Translation.Z = Definition.DefaultStock.Min.Z;
 
-                        Kin.Elements.Add(QAB);
+                        Kin.Elements.Add(base3);
                         Definition.HomePosXYZ.Z = Definition.DefaultStock.Max.Z;
                     }
                     break;
@@ -1279,14 +1279,14 @@ namespace BeldeNia
                     {
                         Definition.DefaultStock.Type = ncStock.StockType.Block;
 
-                        QAB.Part.Position.Scale.X = Math.Abs(Definition.DefaultStock.Max.X - Definition.DefaultStock.Min.X) / 300;
-                        QAB.Part.Position.Scale.Y = Math.Abs(Definition.DefaultStock.Max.Y - Definition.DefaultStock.Min.Y) / 300;
-                        QAB.Part.Position.Scale.Z = Math.Max(QAB.Part.Position.Scale.X, QAB.Part.Position.Scale.Y);
-                        QAB.Part.Position.Translation.X = (Definition.DefaultStock.Min.X + Definition.DefaultStock.Max.X) / 2.0;
-                        QAB.Part.Position.Translation.Y = (Definition.DefaultStock.Min.Y + Definition.DefaultStock.Max.Y) / 2.0;
-                        QAB.Part.Position.Translation.Z = Definition.DefaultStock.Min.Z;
+                        base3.Part.Position.Scale.X = Math.Abs(Definition.DefaultStock.Max.X - Definition.DefaultStock.Min.X) / 300;
+                        base3.Part.Position.Scale.Y = Math.Abs(Definition.DefaultStock.Max.Y - Definition.DefaultStock.Min.Y) / 300;
+                        base3.Part.Position.Scale.Z = Math.Max(base3.Part.Position.Scale.X, base3.Part.Position.Scale.Y);
+                        base3.Part.Position.Translation.X = (Definition.DefaultStock.Min.X + Definition.DefaultStock.Max.X) / 2.0;
+                        base3.Part.Position.Translation.Y = (Definition.DefaultStock.Min.Y + Definition.DefaultStock.Max.Y) / 2.0;
+                        base3.Part.Position.Translation.Z = Definition.DefaultStock.Min.Z;
 
-                        Kin.Elements.Add(QAB);
+                        Kin.Elements.Add(base3);
                         Definition.HomePosXYZ.Z = Definition.DefaultStock.Max.Z;
                     }
                     break;
@@ -1300,16 +1300,16 @@ namespace BeldeNia
                     {
                         Definition.DefaultStock.Type = ncStock.StockType.Block;
 
-                        QAB.Part.Position.Translation = new(0, 0, 0);
+                        base3.Part.Position.Translation = new(0, 0, 0);
                         double radmax = Math.Max(Math.Abs(Definition.DefaultStock.Min.X), Math.Abs(Definition.DefaultStock.Min.Y));
                         radmax = Math.Max(radmax, Math.Abs(Definition.DefaultStock.Max.X));
                         radmax = Math.Max(radmax, Math.Abs(Definition.DefaultStock.Max.Y));
-                        QAB.Part.Position.Scale.X = 2 * radmax / 300;
-                        QAB.Part.Position.Scale.Y = QAB.Part.Position.Scale.X;
-                        QAB.Part.Position.Scale.Z = Math.Max(QAB.Part.Position.Scale.X, QAB.Part.Position.Scale.Y);
+                        base3.Part.Position.Scale.X = 2 * radmax / 300;
+                        base3.Part.Position.Scale.Y = base3.Part.Position.Scale.X;
+                        base3.Part.Position.Scale.Z = Math.Max(base3.Part.Position.Scale.X, base3.Part.Position.Scale.Y);
 
-                        QAB.Type = ncKinElement.ElementType.ROT_1;
-                        Kin.Elements.Add(QAB);
+                        base3.Type = ncKinElement.ElementType.ROT_1;
+                        Kin.Elements.Add(base3);
                         Definition.HomePosXYZ.Z = Definition.DefaultStock.Max.Z;
                     }
                     break;
@@ -1327,12 +1327,12 @@ namespace BeldeNia
                         double radmax = Math.Max(Math.Abs(Definition.DefaultStock.Min.X), Math.Abs(Definition.DefaultStock.Min.Y));
                         radmax = Math.Max(radmax, Math.Abs(Definition.DefaultStock.Max.X));
                         radmax = Math.Max(radmax, Math.Abs(Definition.DefaultStock.Max.Y));
-                        QAB.Part.Position.Scale.X = 2 * radmax / 300;
-                        QAB.Part.Position.Scale.Y = QAB.Part.Position.Scale.X;
-                        QAB.Part.Position.Scale.Z = Math.Max(QAB.Part.Position.Scale.X, QAB.Part.Position.Scale.Y);
+                        base3.Part.Position.Scale.X = 2 * radmax / 300;
+                        base3.Part.Position.Scale.Y = base3.Part.Position.Scale.X;
+                        base3.Part.Position.Scale.Z = Math.Max(base3.Part.Position.Scale.X, base3.Part.Position.Scale.Y);
 
-                        QAB.Type = ncKinElement.ElementType.ROT_1;
-                        Kin.Elements.Add(QAB);
+                        base3.Type = ncKinElement.ElementType.ROT_1;
+                        Kin.Elements.Add(base3);
                         Definition.HomePosXYZ.Z = Definition.DefaultStock.Max.Z;
                     }
                     break;
@@ -1346,17 +1346,17 @@ namespace BeldeNia
                     {
                         Definition.DefaultStock.Type = ncStock.StockType.CylinderZ;
 
-                        QBB.Part.Position.Scale.X = Definition.DefaultStock.Max.X / 150;
-                        QBB.Part.Position.Scale.Y = QBB.Part.Position.Scale.X;
-                        QBB.Part.Position.Scale.Z = QBB.Part.Position.Scale.X;
-                        QB.Part.Position.Scale = QBB.Part.Position.Scale.Clone();
-                        QBB.Type = ncKinElement.ElementType.ROT_1;
+                        columnTop1.Part.Position.Scale.X = Definition.DefaultStock.Max.X / 150;
+                        columnTop1.Part.Position.Scale.Y = columnTop1.Part.Position.Scale.X;
+                        columnTop1.Part.Position.Scale.Z = columnTop1.Part.Position.Scale.X;
+                        column.Part.Position.Scale = columnTop1.Part.Position.Scale.Clone();
+                        columnTop1.Type = ncKinElement.ElementType.ROT_1;
 
-                        QB.Part.Position.Rotation.Z = 0;
-                        QB.Type = ncKinElement.ElementType.ROT_2;
+                        column.Part.Position.Rotation.Z = 0;
+                        column.Type = ncKinElement.ElementType.ROT_2;
 
-                        Kin.Elements.Add(QB);
-                        Kin.Elements.Add(QBB);
+                        Kin.Elements.Add(column);
+                        Kin.Elements.Add(columnTop1);
 
                         Definition.HomePosXYZ.Z = Definition.DefaultStock.Max.Z;
                     }
@@ -1371,17 +1371,17 @@ namespace BeldeNia
                     {
                         Definition.DefaultStock.Type = ncStock.StockType.CylinderZ;
 
-                        QBB.Part.Position.Scale.X = Definition.DefaultStock.Max.X / 150;
-                        QBB.Part.Position.Scale.Y = QBB.Part.Position.Scale.X;
-                        QBB.Part.Position.Scale.Z = QBB.Part.Position.Scale.X;
-                        QB.Part.Position.Scale = QBB.Part.Position.Scale.Clone();
-                        QBB.Type = ncKinElement.ElementType.ROT_1;
+                        columnTop1.Part.Position.Scale.X = Definition.DefaultStock.Max.X / 150;
+                        columnTop1.Part.Position.Scale.Y = columnTop1.Part.Position.Scale.X;
+                        columnTop1.Part.Position.Scale.Z = columnTop1.Part.Position.Scale.X;
+                        column.Part.Position.Scale = columnTop1.Part.Position.Scale.Clone();
+                        columnTop1.Type = ncKinElement.ElementType.ROT_1;
 
-                        QB.Part.Position.Rotation.Z = 90;
-                        QB.Type = ncKinElement.ElementType.ROT_2;
+                        column.Part.Position.Rotation.Z = 90;
+                        column.Type = ncKinElement.ElementType.ROT_2;
 
-                        Kin.Elements.Add(QB);
-                        Kin.Elements.Add(QBB);
+                        Kin.Elements.Add(column);
+                        Kin.Elements.Add(columnTop1);
 
                         Definition.HomePosXYZ.Z = Definition.DefaultStock.Max.Z;
                     }
@@ -1399,23 +1399,23 @@ namespace BeldeNia
                         double radmax = Math.Max(Math.Abs(Definition.DefaultStock.Min.X), Math.Abs(Definition.DefaultStock.Min.Y));
                         radmax = Math.Max(radmax, Math.Abs(Definition.DefaultStock.Max.X));
                         radmax = Math.Max(radmax, Math.Abs(Definition.DefaultStock.Max.Y));
-                        QAB.Part.Position.Scale.X = 2 * radmax / 300;
-                        QAB.Part.Position.Scale.Y = QAB.Part.Position.Scale.X;
-                        QAB.Part.Position.Scale.Z = Math.Max(QAB.Part.Position.Scale.X, QAB.Part.Position.Scale.Y);
-                        QB.Part.Position.Scale = QAB.Part.Position.Scale.Clone();
+                        base3.Part.Position.Scale.X = 2 * radmax / 300;
+                        base3.Part.Position.Scale.Y = base3.Part.Position.Scale.X;
+                        base3.Part.Position.Scale.Z = Math.Max(base3.Part.Position.Scale.X, base3.Part.Position.Scale.Y);
+                        column.Part.Position.Scale = base3.Part.Position.Scale.Clone();
                         Kin.Ori[1].Z = 160;
 
-                        QB.Type = ncKinElement.ElementType.ROT_1;
-                        QAB.Type = ncKinElement.ElementType.ROT_1;
-                        QAA.Part.Position.Rotation.Z = 90;
-                        QAA.Type = QA.Type;
-                        QA.Part.Position.Rotation.Z = 90;
-                        QA.Type = ncKinElement.ElementType.ROT_2;
+                        column.Type = ncKinElement.ElementType.ROT_1;
+                        base3.Type = ncKinElement.ElementType.ROT_1;
+                        base1.Part.Position.Rotation.Z = 90;
+                        base1.Type = base2.Type;
+                        base2.Part.Position.Rotation.Z = 90;
+                        base2.Type = ncKinElement.ElementType.ROT_2;
 
-                        Kin.Elements.Add(QAA);
-                        Kin.Elements.Add(QA);
-                        Kin.Elements.Add(QAB);
-                        Kin.Elements.Add(QB);
+                        Kin.Elements.Add(base1);
+                        Kin.Elements.Add(base2);
+                        Kin.Elements.Add(base3);
+                        Kin.Elements.Add(column);
 
                         Definition.HomePosXYZ.X = -Definition.DefaultStock.Max.X;
                         Definition.HomePosXYZ.Z = Definition.DefaultStock.Max.Z;
@@ -1435,21 +1435,21 @@ namespace BeldeNia
                         double radmax = Math.Max(Math.Abs(Definition.DefaultStock.Min.X), Math.Abs(Definition.DefaultStock.Min.Y));
                         radmax = Math.Max(radmax, Math.Abs(Definition.DefaultStock.Max.X));
                         radmax = Math.Max(radmax, Math.Abs(Definition.DefaultStock.Max.Y));
-                        QAB.Part.Position.Scale.X = 2 * radmax / 300;
-                        QAB.Part.Position.Scale.Y = QAB.Part.Position.Scale.X;
-                        QAB.Part.Position.Scale.Z = Math.Max(QAB.Part.Position.Scale.X, QAB.Part.Position.Scale.Y);
-                        QB.Part.Position.Scale = QAB.Part.Position.Scale.Clone();
+                        base3.Part.Position.Scale.X = 2 * radmax / 300;
+                        base3.Part.Position.Scale.Y = base3.Part.Position.Scale.X;
+                        base3.Part.Position.Scale.Z = Math.Max(base3.Part.Position.Scale.X, base3.Part.Position.Scale.Y);
+                        column.Part.Position.Scale = base3.Part.Position.Scale.Clone();
                         Kin.Ori[1].Z = 160;
 
-                        QB.Type = ncKinElement.ElementType.ROT_1;
-                        QB.Part.Position.Rotation.Z = 90;
-                        QAB.Type = ncKinElement.ElementType.ROT_1;
-                        QAA.Type = QA.Type;
-                        QA.Type = ncKinElement.ElementType.ROT_2;
-                        Kin.Elements.Add(QAA);
-                        Kin.Elements.Add(QA);
-                        Kin.Elements.Add(QAB);
-                        Kin.Elements.Add(QB);
+                        column.Type = ncKinElement.ElementType.ROT_1;
+                        column.Part.Position.Rotation.Z = 90;
+                        base3.Type = ncKinElement.ElementType.ROT_1;
+                        base1.Type = base2.Type;
+                        base2.Type = ncKinElement.ElementType.ROT_2;
+                        Kin.Elements.Add(base1);
+                        Kin.Elements.Add(base2);
+                        Kin.Elements.Add(base3);
+                        Kin.Elements.Add(column);
                         Definition.HomePosXYZ.Y = -Definition.DefaultStock.Max.Y;
                         Definition.HomePosXYZ.Z = Definition.DefaultStock.Max.Z;
                     }
@@ -1464,19 +1464,19 @@ namespace BeldeNia
                     {
                         Definition.DefaultStock.Type = ncStock.StockType.CylinderZ;
 
-                        QBB.Part.Position.Translation.Z = Definition.DefaultStock.Min.Z;
-                        QBB.Part.Position.Scale.X = Definition.DefaultStock.Max.X / 150;
-                        QBB.Part.Position.Scale.Y = QBB.Part.Position.Scale.X;
-                        QBB.Part.Position.Scale.Z = QBB.Part.Position.Scale.X;
+                        columnTop1.Part.Position.Translation.Z = Definition.DefaultStock.Min.Z;
+                        columnTop1.Part.Position.Scale.X = Definition.DefaultStock.Max.X / 150;
+                        columnTop1.Part.Position.Scale.Y = columnTop1.Part.Position.Scale.X;
+                        columnTop1.Part.Position.Scale.Z = columnTop1.Part.Position.Scale.X;
                         Kin.Ori[1].Z = 160;
 
-                        QBB.Type = ncKinElement.ElementType.ROT_1;
-                        QAA.Type = QA.Type;
-                        QA.Type = ncKinElement.ElementType.ROT_2;
+                        columnTop1.Type = ncKinElement.ElementType.ROT_1;
+                        base1.Type = base2.Type;
+                        base2.Type = ncKinElement.ElementType.ROT_2;
 
-                        Kin.Elements.Add(QAA);
-                        Kin.Elements.Add(QA);
-                        Kin.Elements.Add(QBB);
+                        Kin.Elements.Add(base1);
+                        Kin.Elements.Add(base2);
+                        Kin.Elements.Add(columnTop1);
 
                         Definition.HomePosXYZ.Z = Definition.DefaultStock.Max.Z;
                     }
@@ -1491,21 +1491,21 @@ namespace BeldeNia
                     {
                         Definition.DefaultStock.Type = ncStock.StockType.CylinderZ;
 
-                        QBB.Part.Position.Translation.Z = Definition.DefaultStock.Min.Z;
-                        QBB.Part.Position.Scale.X = Definition.DefaultStock.Max.X / 150;
-                        QBB.Part.Position.Scale.Y = QBB.Part.Position.Scale.X;
-                        QBB.Part.Position.Scale.Z = QBB.Part.Position.Scale.X;
+                        columnTop1.Part.Position.Translation.Z = Definition.DefaultStock.Min.Z;
+                        columnTop1.Part.Position.Scale.X = Definition.DefaultStock.Max.X / 150;
+                        columnTop1.Part.Position.Scale.Y = columnTop1.Part.Position.Scale.X;
+                        columnTop1.Part.Position.Scale.Z = columnTop1.Part.Position.Scale.X;
                         Kin.Ori[1].Z = 160;
 
-                        QAA.Part.Position.Rotation.Z = 90;
-                        QBB.Type = ncKinElement.ElementType.ROT_1;
-                        QAA.Type = QA.Type;
-                        QA.Part.Position.Rotation.Z = 90;
-                        QA.Type = ncKinElement.ElementType.ROT_2;
+                        base1.Part.Position.Rotation.Z = 90;
+                        columnTop1.Type = ncKinElement.ElementType.ROT_1;
+                        base1.Type = base2.Type;
+                        base2.Part.Position.Rotation.Z = 90;
+                        base2.Type = ncKinElement.ElementType.ROT_2;
 
-                        Kin.Elements.Add(QAA);
-                        Kin.Elements.Add(QA);
-                        Kin.Elements.Add(QBB);
+                        Kin.Elements.Add(base1);
+                        Kin.Elements.Add(base2);
+                        Kin.Elements.Add(columnTop1);
 
                         Definition.HomePosXYZ.Z = Definition.DefaultStock.Max.Z;
                     }
@@ -1520,23 +1520,23 @@ namespace BeldeNia
                     {
                         Definition.DefaultStock.Type = ncStock.StockType.Block;
 
-                        QAB.Part.Position.Scale.X = Math.Abs(Definition.DefaultStock.Max.X - Definition.DefaultStock.Min.X) / 300;
-                        QAB.Part.Position.Scale.Y = Math.Abs(Definition.DefaultStock.Max.Y - Definition.DefaultStock.Min.Y) / 300;
-                        QAB.Part.Position.Scale.Z = Math.Max(QAB.Part.Position.Scale.X, QAB.Part.Position.Scale.Y);
-                        QAB.Part.Position.Translation.X = (Definition.DefaultStock.Min.X + Definition.DefaultStock.Max.X) / 2.0;
-                        QAB.Part.Position.Translation.Y = (Definition.DefaultStock.Min.Y + Definition.DefaultStock.Max.Y) / 2.0;
-                        QAB.Part.Position.Translation.Z = Definition.DefaultStock.Min.Z;
+                        base3.Part.Position.Scale.X = Math.Abs(Definition.DefaultStock.Max.X - Definition.DefaultStock.Min.X) / 300;
+                        base3.Part.Position.Scale.Y = Math.Abs(Definition.DefaultStock.Max.Y - Definition.DefaultStock.Min.Y) / 300;
+                        base3.Part.Position.Scale.Z = Math.Max(base3.Part.Position.Scale.X, base3.Part.Position.Scale.Y);
+                        base3.Part.Position.Translation.X = (Definition.DefaultStock.Min.X + Definition.DefaultStock.Max.X) / 2.0;
+                        base3.Part.Position.Translation.Y = (Definition.DefaultStock.Min.Y + Definition.DefaultStock.Max.Y) / 2.0;
+                        base3.Part.Position.Translation.Z = Definition.DefaultStock.Min.Z;
                         Kin.Ori[0].Z = 160;
                         Kin.Ori[1].Z = 160;
-                        QAA.Part.Position.Translation.Y = 160;
-                        QAA.Part.Position.Translation.Z = 160;
-                        QAA.Part.Position.Rotation.X = -90;
-                        QAA.Type = ncKinElement.ElementType.ROT_2;
-                        QA.Type = ncKinElement.ElementType.ROT_1;
+                        base1.Part.Position.Translation.Y = 160;
+                        base1.Part.Position.Translation.Z = 160;
+                        base1.Part.Position.Rotation.X = -90;
+                        base1.Type = ncKinElement.ElementType.ROT_2;
+                        base2.Type = ncKinElement.ElementType.ROT_1;
 
-                        Kin.Elements.Add(QAA);
-                        Kin.Elements.Add(QA);
-                        Kin.Elements.Add(QAB);
+                        Kin.Elements.Add(base1);
+                        Kin.Elements.Add(base2);
+                        Kin.Elements.Add(base3);
 
                         Definition.HomePosXYZ.Z = Definition.DefaultStock.Max.Z;
                     }
@@ -1551,25 +1551,25 @@ namespace BeldeNia
                     {
                         Definition.DefaultStock.Type = ncStock.StockType.Block;
 
-                        QAB.Part.Position.Scale.X = Math.Abs(Definition.DefaultStock.Max.X - Definition.DefaultStock.Min.X) / 300;
-                        QAB.Part.Position.Scale.Y = Math.Abs(Definition.DefaultStock.Max.Y - Definition.DefaultStock.Min.Y) / 300;
-                        QAB.Part.Position.Scale.Z = Math.Max(QAB.Part.Position.Scale.X, QAB.Part.Position.Scale.Y);
-                        QAB.Part.Position.Translation.X = (Definition.DefaultStock.Min.X + Definition.DefaultStock.Max.X) / 2.0;
-                        QAB.Part.Position.Translation.Y = (Definition.DefaultStock.Min.Y + Definition.DefaultStock.Max.Y) / 2.0;
-                        QAB.Part.Position.Translation.Z = Definition.DefaultStock.Min.Z;
+                        base3.Part.Position.Scale.X = Math.Abs(Definition.DefaultStock.Max.X - Definition.DefaultStock.Min.X) / 300;
+                        base3.Part.Position.Scale.Y = Math.Abs(Definition.DefaultStock.Max.Y - Definition.DefaultStock.Min.Y) / 300;
+                        base3.Part.Position.Scale.Z = Math.Max(base3.Part.Position.Scale.X, base3.Part.Position.Scale.Y);
+                        base3.Part.Position.Translation.X = (Definition.DefaultStock.Min.X + Definition.DefaultStock.Max.X) / 2.0;
+                        base3.Part.Position.Translation.Y = (Definition.DefaultStock.Min.Y + Definition.DefaultStock.Max.Y) / 2.0;
+                        base3.Part.Position.Translation.Z = Definition.DefaultStock.Min.Z;
                         Kin.Ori[0].Z = 160;
                         Kin.Ori[1].Z = 160;
-                        QAA.Part.Position.Translation.X = 160;
-                        QAA.Part.Position.Translation.Z = 160;
-                        QAA.Part.Position.Rotation.X = 90;
-                        QAA.Part.Position.Rotation.Z = -90;
-                        QAA.Type = ncKinElement.ElementType.ROT_2;
-                        QA.Type = ncKinElement.ElementType.ROT_1;
-                        QA.Part.Position.Rotation.Z = 90;
+                        base1.Part.Position.Translation.X = 160;
+                        base1.Part.Position.Translation.Z = 160;
+                        base1.Part.Position.Rotation.X = 90;
+                        base1.Part.Position.Rotation.Z = -90;
+                        base1.Type = ncKinElement.ElementType.ROT_2;
+                        base2.Type = ncKinElement.ElementType.ROT_1;
+                        base2.Part.Position.Rotation.Z = 90;
 
-                        Kin.Elements.Add(QAA);
-                        Kin.Elements.Add(QA);
-                        Kin.Elements.Add(QAB);
+                        Kin.Elements.Add(base1);
+                        Kin.Elements.Add(base2);
+                        Kin.Elements.Add(base3);
 
                         Definition.HomePosXYZ.Z = Definition.DefaultStock.Max.Z;
                     }
@@ -1584,21 +1584,21 @@ namespace BeldeNia
                     {
                         Definition.DefaultStock.Type = ncStock.StockType.Block;
 
-                        QAB.Part.Position.Scale.X = Math.Abs(Definition.DefaultStock.Max.X - Definition.DefaultStock.Min.X) / 300;
-                        QAB.Part.Position.Scale.Y = Math.Abs(Definition.DefaultStock.Max.Y - Definition.DefaultStock.Min.Y) / 300;
-                        QAB.Part.Position.Scale.Z = Math.Max(QAB.Part.Position.Scale.X, QAB.Part.Position.Scale.Y);
-                        QAB.Part.Position.Translation.X = (Definition.DefaultStock.Min.X + Definition.DefaultStock.Max.X) / 2.0;
-                        QAB.Part.Position.Translation.Y = (Definition.DefaultStock.Min.Y + Definition.DefaultStock.Max.Y) / 2.0;
-                        QAB.Part.Position.Translation.Z = Definition.DefaultStock.Min.Z;
+                        base3.Part.Position.Scale.X = Math.Abs(Definition.DefaultStock.Max.X - Definition.DefaultStock.Min.X) / 300;
+                        base3.Part.Position.Scale.Y = Math.Abs(Definition.DefaultStock.Max.Y - Definition.DefaultStock.Min.Y) / 300;
+                        base3.Part.Position.Scale.Z = Math.Max(base3.Part.Position.Scale.X, base3.Part.Position.Scale.Y);
+                        base3.Part.Position.Translation.X = (Definition.DefaultStock.Min.X + Definition.DefaultStock.Max.X) / 2.0;
+                        base3.Part.Position.Translation.Y = (Definition.DefaultStock.Min.Y + Definition.DefaultStock.Max.Y) / 2.0;
+                        base3.Part.Position.Translation.Z = Definition.DefaultStock.Min.Z;
                         Kin.Ori[0].Z = 160;
                         Kin.Ori[1].Z = 160;
 
-                        QAA.Type = ncKinElement.ElementType.ROT_2;
-                        QA.Type = ncKinElement.ElementType.ROT_1;
+                        base1.Type = ncKinElement.ElementType.ROT_2;
+                        base2.Type = ncKinElement.ElementType.ROT_1;
 
-                        Kin.Elements.Add(QAA);
-                        Kin.Elements.Add(QA);
-                        Kin.Elements.Add(QAB);
+                        Kin.Elements.Add(base1);
+                        Kin.Elements.Add(base2);
+                        Kin.Elements.Add(base3);
 
                         Definition.HomePosXYZ.Z = Definition.DefaultStock.Max.Z;
                     }
@@ -1613,23 +1613,23 @@ namespace BeldeNia
                     {
                         Definition.DefaultStock.Type = ncStock.StockType.Block;
 
-                        QAB.Part.Position.Scale.X = Math.Abs(Definition.DefaultStock.Max.X - Definition.DefaultStock.Min.X) / 300;
-                        QAB.Part.Position.Scale.Y = Math.Abs(Definition.DefaultStock.Max.Y - Definition.DefaultStock.Min.Y) / 300;
-                        QAB.Part.Position.Scale.Z = Math.Max(QAB.Part.Position.Scale.X, QAB.Part.Position.Scale.Y);
-                        QAB.Part.Position.Translation.X = (Definition.DefaultStock.Min.X + Definition.DefaultStock.Max.X) / 2.0;
-                        QAB.Part.Position.Translation.Y = (Definition.DefaultStock.Min.Y + Definition.DefaultStock.Max.Y) / 2.0;
-                        QAB.Part.Position.Translation.Z = Definition.DefaultStock.Min.Z;
+                        base3.Part.Position.Scale.X = Math.Abs(Definition.DefaultStock.Max.X - Definition.DefaultStock.Min.X) / 300;
+                        base3.Part.Position.Scale.Y = Math.Abs(Definition.DefaultStock.Max.Y - Definition.DefaultStock.Min.Y) / 300;
+                        base3.Part.Position.Scale.Z = Math.Max(base3.Part.Position.Scale.X, base3.Part.Position.Scale.Y);
+                        base3.Part.Position.Translation.X = (Definition.DefaultStock.Min.X + Definition.DefaultStock.Max.X) / 2.0;
+                        base3.Part.Position.Translation.Y = (Definition.DefaultStock.Min.Y + Definition.DefaultStock.Max.Y) / 2.0;
+                        base3.Part.Position.Translation.Z = Definition.DefaultStock.Min.Z;
                         Kin.Ori[0].Z = 160;
                         Kin.Ori[1].Z = 160;
 
-                        QAA.Part.Position.Rotation.Z = 90;
-                        QAA.Type = ncKinElement.ElementType.ROT_2;
-                        QA.Part.Position.Rotation.Z = 90;
-                        QA.Type = ncKinElement.ElementType.ROT_1;
+                        base1.Part.Position.Rotation.Z = 90;
+                        base1.Type = ncKinElement.ElementType.ROT_2;
+                        base2.Part.Position.Rotation.Z = 90;
+                        base2.Type = ncKinElement.ElementType.ROT_1;
 
-                        Kin.Elements.Add(QAA);
-                        Kin.Elements.Add(QA);
-                        Kin.Elements.Add(QAB);
+                        Kin.Elements.Add(base1);
+                        Kin.Elements.Add(base2);
+                        Kin.Elements.Add(base3);
 
                         Definition.HomePosXYZ.Z = Definition.DefaultStock.Max.Z;
                     }
@@ -1648,16 +1648,16 @@ namespace BeldeNia
                         Definition.DefaultStock.Type = ncStock.StockType.None;
                         if (wparams.MachType == WizardMachType.PLASMA_XYZ)
                         {
-                            QD.Type = ncKinElement.ElementType.XYZ;
-                            QD.Part.Style = ncPart.RenderStyle.TRANSPARENT;
-                            Kin.Elements.Add(QD);
+                            axisA.Type = ncKinElement.ElementType.XYZ;
+                            axisA.Part.Style = ncPart.RenderStyle.TRANSPARENT;
+                            Kin.Elements.Add(axisA);
                         }
                         else
                         {
-                            QE.Type = ncKinElement.ElementType.XYZ;
-                            QE.Part.Position.Rotation.Z = -90;
-                            QE.Part.Style = ncPart.RenderStyle.TRANSPARENT;
-                            Kin.Elements.Add(QE);
+                            axisB.Type = ncKinElement.ElementType.XYZ;
+                            axisB.Part.Position.Rotation.Z = -90;
+                            axisB.Part.Style = ncPart.RenderStyle.TRANSPARENT;
+                            Kin.Elements.Add(axisB);
                         }
                     }
                     break;
@@ -1673,34 +1673,34 @@ namespace BeldeNia
                         Definition.DefaultStock.Type = ncStock.StockType.None;
                         if (wparams.MachType == WizardMachType.PLASMA_XYZAB)
                         {
-                            QD.Type = ncKinElement.ElementType.ROT_1;
-                            QCC.Type = ncKinElement.ElementType.ROT_1;
-                            QC.Type = ncKinElement.ElementType.ROT_2;
-                            QCC.Part.Position.Scale.Y = -1;
-                            QC.Part.Position.Scale.Y = -1;
-                            QCC.Part.Position.Rotation.Z = -90;
-                            QC.Part.Position.Rotation.Z = -90;
-                            QCC.Part.Position.Translation.Z = 50;
-                            QC.Part.Position.Translation.Z = 50;
+                            axisA.Type = ncKinElement.ElementType.ROT_1;
+                            columnTop3.Type = ncKinElement.ElementType.ROT_1;
+                            columnTop2.Type = ncKinElement.ElementType.ROT_2;
+                            columnTop3.Part.Position.Scale.Y = -1;
+                            columnTop2.Part.Position.Scale.Y = -1;
+                            columnTop3.Part.Position.Rotation.Z = -90;
+                            columnTop2.Part.Position.Rotation.Z = -90;
+                            columnTop3.Part.Position.Translation.Z = 50;
+                            columnTop2.Part.Position.Translation.Z = 50;
                             Kin.Ori[0].Z = 300;
                             Kin.Ori[1].Z = 300;
 
-                            Kin.Elements.Add(QD);
-                            Kin.Elements.Add(QCC);
-                            Kin.Elements.Add(QC);
+                            Kin.Elements.Add(axisA);
+                            Kin.Elements.Add(columnTop3);
+                            Kin.Elements.Add(columnTop2);
                         }
                         else
                         {
-                            QG.Type = ncKinElement.ElementType.ROT_1;
-                            QG.Part.Position.Scale.Y = -1;
-                            QG.Part.Position.Rotation.Z = 90;
-                            QEE.Type = ncKinElement.ElementType.ROT_2;
-                            QEE.Part.Position.Scale.Y = -1;
-                            QEE.Part.Position.Rotation.Z = 90;
+                            axisC.Type = ncKinElement.ElementType.ROT_1;
+                            axisC.Part.Position.Scale.Y = -1;
+                            axisC.Part.Position.Rotation.Z = 90;
+                            axisBb.Type = ncKinElement.ElementType.ROT_2;
+                            axisBb.Part.Position.Scale.Y = -1;
+                            axisBb.Part.Position.Rotation.Z = 90;
                             Kin.Ori[0].Z = 264;
                             Kin.Ori[1].Z = 264;
-                            Kin.Elements.Add(QG);
-                            Kin.Elements.Add(QEE);
+                            Kin.Elements.Add(axisC);
+                            Kin.Elements.Add(axisBb);
                         }
                     }
                     break;
@@ -1716,29 +1716,29 @@ namespace BeldeNia
                         Definition.DefaultStock.Type = ncStock.StockType.None;
                         if (wparams.MachType == WizardMachType.PLASMA_XYZBA)
                         {
-                            QD.Type = ncKinElement.ElementType.ROT_1;
-                            QCC.Type = ncKinElement.ElementType.ROT_1;
-                            QC.Type = ncKinElement.ElementType.ROT_2;
+                            axisA.Type = ncKinElement.ElementType.ROT_1;
+                            columnTop3.Type = ncKinElement.ElementType.ROT_1;
+                            columnTop2.Type = ncKinElement.ElementType.ROT_2;
 
-                            QCC.Part.Position.Translation.Z = 50;
-                            QC.Part.Position.Translation.Z = 50;
+                            columnTop3.Part.Position.Translation.Z = 50;
+                            columnTop2.Part.Position.Translation.Z = 50;
                             Kin.Ori[0].Z = 300;
                             Kin.Ori[1].Z = 300;
 
-                            Kin.Elements.Add(QD);
-                            Kin.Elements.Add(QCC);
-                            Kin.Elements.Add(QC);
+                            Kin.Elements.Add(axisA);
+                            Kin.Elements.Add(columnTop3);
+                            Kin.Elements.Add(columnTop2);
                         }
                         else
                         {
-                            QG.Type = ncKinElement.ElementType.ROT_1;
-                            QG.Part.Position.Rotation.Z = 180;
-                            QEE.Type = ncKinElement.ElementType.ROT_2;
-                            QEE.Part.Position.Rotation.Z = 180;
+                            axisC.Type = ncKinElement.ElementType.ROT_1;
+                            axisC.Part.Position.Rotation.Z = 180;
+                            axisBb.Type = ncKinElement.ElementType.ROT_2;
+                            axisBb.Part.Position.Rotation.Z = 180;
                             Kin.Ori[0].Z = 264;
                             Kin.Ori[1].Z = 264;
-                            Kin.Elements.Add(QG);
-                            Kin.Elements.Add(QEE);
+                            Kin.Elements.Add(axisC);
+                            Kin.Elements.Add(axisBb);
                         }
                     }
                     break;
@@ -1754,30 +1754,30 @@ namespace BeldeNia
                         Definition.DefaultStock.Type = ncStock.StockType.None;
                         if (wparams.MachType == WizardMachType.PLASMA_XYZAC)
                         {
-                            QCC.Part.Position.Rotation.Z = 90;
-                            QC.Part.Position.Rotation = new(0, 90, 90);
-                            QC.Part.Position.Translation = new(0, 250, 250);
+                            columnTop3.Part.Position.Rotation.Z = 90;
+                            columnTop2.Part.Position.Rotation = new(0, 90, 90);
+                            columnTop2.Part.Position.Translation = new(0, 250, 250);
 
-                            QD.Type = ncKinElement.ElementType.ROT_1;
-                            QCC.Type = ncKinElement.ElementType.ROT_1;
-                            QC.Type = ncKinElement.ElementType.ROT_2;
+                            axisA.Type = ncKinElement.ElementType.ROT_1;
+                            columnTop3.Type = ncKinElement.ElementType.ROT_1;
+                            columnTop2.Type = ncKinElement.ElementType.ROT_2;
                             Kin.Ori[0].Z = 250;
                             Kin.Ori[1].Z = 250;
 
-                            Kin.Elements.Add(QD);
-                            Kin.Elements.Add(QCC);
-                            Kin.Elements.Add(QC);
+                            Kin.Elements.Add(axisA);
+                            Kin.Elements.Add(columnTop3);
+                            Kin.Elements.Add(columnTop2);
                         }
                         else
                         {
-                            QE.Type = ncKinElement.ElementType.ROT_1;
-                            QE.Part.Position.Rotation.Z = -90;
-                            QDD.Type = ncKinElement.ElementType.ROT_2;
-                            QDD.Part.Position.Rotation.Z = -90;
+                            axisB.Type = ncKinElement.ElementType.ROT_1;
+                            axisB.Part.Position.Rotation.Z = -90;
+                            axisAb.Type = ncKinElement.ElementType.ROT_2;
+                            axisAb.Part.Position.Rotation.Z = -90;
                             Kin.Ori[0].Z = 187.5;
                             Kin.Ori[1].Z = 187.5;
-                            Kin.Elements.Add(QE);
-                            Kin.Elements.Add(QDD);
+                            Kin.Elements.Add(axisB);
+                            Kin.Elements.Add(axisAb);
                         }
                     }
                     break;
@@ -1793,29 +1793,29 @@ namespace BeldeNia
                         Definition.DefaultStock.Type = ncStock.StockType.None;
                         if (wparams.MachType == WizardMachType.PLASMA_XYZBC)
                         {
-                            QC.Part.Position.Rotation = new(0, 90, 0);
-                            QC.Part.Position.Translation = new(-250, 0, 250);
+                            columnTop2.Part.Position.Rotation = new(0, 90, 0);
+                            columnTop2.Part.Position.Translation = new(-250, 0, 250);
 
-                            QD.Type = ncKinElement.ElementType.ROT_1;
-                            QCC.Type = ncKinElement.ElementType.ROT_1;
-                            QC.Type = ncKinElement.ElementType.ROT_2;
+                            axisA.Type = ncKinElement.ElementType.ROT_1;
+                            columnTop3.Type = ncKinElement.ElementType.ROT_1;
+                            columnTop2.Type = ncKinElement.ElementType.ROT_2;
                             Kin.Ori[0].Z = 250;
                             Kin.Ori[1].Z = 250;
 
-                            Kin.Elements.Add(QD);
-                            Kin.Elements.Add(QCC);
-                            Kin.Elements.Add(QC);
+                            Kin.Elements.Add(axisA);
+                            Kin.Elements.Add(columnTop3);
+                            Kin.Elements.Add(columnTop2);
                         }
                         else
                         {
-                            QE.Type = ncKinElement.ElementType.ROT_1;
-                            QE.Part.Position.Rotation.Z = 180;
-                            QDD.Type = ncKinElement.ElementType.ROT_2;
-                            QDD.Part.Position.Rotation.Z = 180;
+                            axisB.Type = ncKinElement.ElementType.ROT_1;
+                            axisB.Part.Position.Rotation.Z = 180;
+                            axisAb.Type = ncKinElement.ElementType.ROT_2;
+                            axisAb.Part.Position.Rotation.Z = 180;
                             Kin.Ori[0].Z = 187.5;
                             Kin.Ori[1].Z = 187.5;
-                            Kin.Elements.Add(QE);
-                            Kin.Elements.Add(QDD);
+                            Kin.Elements.Add(axisB);
+                            Kin.Elements.Add(axisAb);
 
                         }
                     }
@@ -1831,9 +1831,9 @@ namespace BeldeNia
 
                     if (wparams.IncludeKinSample)
                     {
-                        QE.Type = ncKinElement.ElementType.YZ;
-                        QE.Part.Position.Rotation.Z = 180;
-                        Kin.Elements.Add(QE);
+                        axisB.Type = ncKinElement.ElementType.YZ;
+                        axisB.Part.Position.Rotation.Z = 180;
+                        Kin.Elements.Add(axisB);
                     }
                     break;
 
@@ -1846,13 +1846,13 @@ namespace BeldeNia
 
                     if (wparams.IncludeKinSample)
                     {
-                        QDD.Type = ncKinElement.ElementType.YZ;
-                        QDD.Part.Position.Rotation.Z = 180;
-                        QE.Type = ncKinElement.ElementType.ROT_2;
-                        QE.Part.Position.Rotation.Z = 180;
+                        axisAb.Type = ncKinElement.ElementType.YZ;
+                        axisAb.Part.Position.Rotation.Z = 180;
+                        axisB.Type = ncKinElement.ElementType.ROT_2;
+                        axisB.Part.Position.Rotation.Z = 180;
                         Kin.Ori[1].Z = 187.5;
-                        Kin.Elements.Add(QE);
-                        Kin.Elements.Add(QDD);
+                        Kin.Elements.Add(axisB);
+                        Kin.Elements.Add(axisAb);
                     }
                     break;
 
@@ -1865,9 +1865,9 @@ namespace BeldeNia
 
                     if (wparams.IncludeKinSample)
                     {
-                        QD.Type = ncKinElement.ElementType.XYZ;
-                        QD.Part.Style = ncPart.RenderStyle.TRANSPARENT;
-                        Kin.Elements.Add(QD);
+                        axisA.Type = ncKinElement.ElementType.XYZ;
+                        axisA.Part.Style = ncPart.RenderStyle.TRANSPARENT;
+                        Kin.Elements.Add(axisA);
                     }
                     break;
 
@@ -1880,15 +1880,15 @@ namespace BeldeNia
 
                     if (wparams.IncludeKinSample)
                     {
-                        QD.Type = ncKinElement.ElementType.ROT_2;
-                        QCC.Type = ncKinElement.ElementType.ROT_2;
-                        QC.Type = ncKinElement.ElementType.XYZ;
-                        QCC.Part.Position.Translation.Z = 50;
-                        QC.Part.Position.Translation.Z = 50;
+                        axisA.Type = ncKinElement.ElementType.ROT_2;
+                        columnTop3.Type = ncKinElement.ElementType.ROT_2;
+                        columnTop2.Type = ncKinElement.ElementType.XYZ;
+                        columnTop3.Part.Position.Translation.Z = 50;
+                        columnTop2.Part.Position.Translation.Z = 50;
                         Kin.Ori[1].Z = 300;
-                        Kin.Elements.Add(QD);
-                        Kin.Elements.Add(QCC);
-                        Kin.Elements.Add(QC);
+                        Kin.Elements.Add(axisA);
+                        Kin.Elements.Add(columnTop3);
+                        Kin.Elements.Add(columnTop2);
                     }
                     break;
 
@@ -1901,14 +1901,14 @@ namespace BeldeNia
                     {
                         Definition.DefaultStock.Type = ncStock.StockType.None;
 
-                        QH.Type = ncKinElement.ElementType.ROT_1;
-                        QH.Part.Position.Rotation.Z = 180;
+                        axisD.Type = ncKinElement.ElementType.ROT_1;
+                        axisD.Part.Position.Rotation.Z = 180;
 
-                        QGG.Type = ncKinElement.ElementType.ROT_2;
-                        QGG.Part.Position.Rotation.Z = 180;
+                        axisCb.Type = ncKinElement.ElementType.ROT_2;
+                        axisCb.Part.Position.Rotation.Z = 180;
 
-                        Kin.Elements.Add(QH);
-                        Kin.Elements.Add(QGG);
+                        Kin.Elements.Add(axisD);
+                        Kin.Elements.Add(axisCb);
                     }
                     break;
 
@@ -1921,14 +1921,14 @@ namespace BeldeNia
                     {
                         Definition.DefaultStock.Type = ncStock.StockType.None;
 
-                        QH.Type = ncKinElement.ElementType.ROT_1;
-                        QH.Part.Position.Rotation.Z = 90;
+                        axisD.Type = ncKinElement.ElementType.ROT_1;
+                        axisD.Part.Position.Rotation.Z = 90;
 
-                        QGG.Type = ncKinElement.ElementType.ROT_2;
-                        QGG.Part.Position.Rotation.Z = 90;
+                        axisCb.Type = ncKinElement.ElementType.ROT_2;
+                        axisCb.Part.Position.Rotation.Z = 90;
 
-                        Kin.Elements.Add(QH);
-                        Kin.Elements.Add(QGG);
+                        Kin.Elements.Add(axisD);
+                        Kin.Elements.Add(axisCb);
                     }
                     break;
             }

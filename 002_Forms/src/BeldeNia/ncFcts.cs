@@ -39,7 +39,7 @@ namespace BeldeNia
                 normal = new Vector(move.Normal);
             }
             normal = Vector.Normalize(normal);
-            double[,] array = new double[3, 3] { { 1.0, 0.0, 0.0 }, { 0.0, 1.0, 0.0 }, { 0.0, 0.0, 1.0 } };
+            double[,] toLocal = new double[3, 3] { { 1.0, 0.0, 0.0 }, { 0.0, 1.0, 0.0 }, { 0.0, 0.0, 1.0 } };
             if (move.WorkPlane == ncMove.WorkingPlane.XY)
             {
                 normal = new Vector(new ncCoord(0.0, 0.0, 0.0), new ncCoord(0.0, 0.0, 1.0));
@@ -62,23 +62,23 @@ namespace BeldeNia
                     zAxis = Vector.Scale(zAxis, -1.0);
                 }
                 Vector yAxis = Vector.Cross(zAxis, xAxis);
-                array[0, 0] = xAxis.X;
-                array[0, 1] = xAxis.Y;
-                array[0, 2] = xAxis.Z;
-                array[1, 0] = yAxis.X;
-                array[1, 1] = yAxis.Y;
-                array[1, 2] = yAxis.Z;
-                array[2, 0] = zAxis.X;
-                array[2, 1] = zAxis.Y;
-                array[2, 2] = zAxis.Z;
+                toLocal[0, 0] = xAxis.X;
+                toLocal[0, 1] = xAxis.Y;
+                toLocal[0, 2] = xAxis.Z;
+                toLocal[1, 0] = yAxis.X;
+                toLocal[1, 1] = yAxis.Y;
+                toLocal[1, 2] = yAxis.Z;
+                toLocal[2, 0] = zAxis.X;
+                toLocal[2, 1] = zAxis.Y;
+                toLocal[2, 2] = zAxis.Z;
             }
             else
             {
                 list.Add(move.Clone());
                 return list;
             }
-            Vector localStart = Vector.Transform(array, start);
-            Vector localEnd = Vector.Transform(array, end);
+            Vector localStart = Vector.Transform(toLocal, start);
+            Vector localEnd = Vector.Transform(toLocal, end);
             double radius = Vector.Length(localStart);
             double startAngle = Math.Atan2(localStart.Y, localStart.X);
             double endAngle = Math.Atan2(localEnd.Y, localEnd.X);
@@ -125,7 +125,7 @@ namespace BeldeNia
                 prevAxis.Azimuth = move.Clone().KinOffset.Azimuth;
                 prevAxis.Tilt = move.Clone().KinOffset.Tilt;
             }
-            double[,] inverse = Matrix.Transpose(array);
+            double[,] inverse = Matrix.Transpose(toLocal);
             for (int i = 1; i <= count; i++)
             {
                 ncMove segment = move.Clone();
@@ -224,19 +224,19 @@ namespace BeldeNia
 
         internal static double[,] RotationMatrix(Vector axis, double angle)
         {
-            double[,] array = new double[3, 3];
+            double[,] matrix = new double[3, 3];
             double cos = Math.Cos(angle);
             double sin = Math.Sin(angle);
-            array[0, 0] = cos + axis.X * axis.X * (1.0 - cos);
-            array[1, 0] = axis.X * axis.Y * (1.0 - cos) - axis.Z * sin;
-            array[2, 0] = axis.X * axis.Z * (1.0 - cos) + axis.Y * sin;
-            array[0, 1] = axis.Y * axis.X * (1.0 - cos) + axis.Z * sin;
-            array[1, 1] = cos + axis.Y * axis.Y * (1.0 - cos);
-            array[2, 1] = axis.Y * axis.Z * (1.0 - cos) - axis.X * sin;
-            array[0, 2] = axis.Z * axis.X * (1.0 - cos) - axis.Y * sin;
-            array[1, 2] = axis.Z * axis.Y * (1.0 - cos) + axis.X * sin;
-            array[2, 2] = cos + axis.Z * axis.Z * (1.0 - cos);
-            return array;
+            matrix[0, 0] = cos + axis.X * axis.X * (1.0 - cos);
+            matrix[1, 0] = axis.X * axis.Y * (1.0 - cos) - axis.Z * sin;
+            matrix[2, 0] = axis.X * axis.Z * (1.0 - cos) + axis.Y * sin;
+            matrix[0, 1] = axis.Y * axis.X * (1.0 - cos) + axis.Z * sin;
+            matrix[1, 1] = cos + axis.Y * axis.Y * (1.0 - cos);
+            matrix[2, 1] = axis.Y * axis.Z * (1.0 - cos) - axis.X * sin;
+            matrix[0, 2] = axis.Z * axis.X * (1.0 - cos) - axis.Y * sin;
+            matrix[1, 2] = axis.Z * axis.Y * (1.0 - cos) + axis.X * sin;
+            matrix[2, 2] = cos + axis.Z * axis.Z * (1.0 - cos);
+            return matrix;
         }
 
         public static List<ncMove> PolygonizeFiveAxis(List<ncMove> segmove, ncKin kin, int arcsec, bool tcpmode = false)
@@ -290,12 +290,12 @@ namespace BeldeNia
             int splits = (int)Math.Ceiling(Math.Abs(maxDelta / segmove.Count()) / step);
             if (splits > 1)
             {
-                List<ncMove> list2 = new List<ncMove>();
+                List<ncMove> splitMoves = new List<ncMove>();
                 for (int k = 0; k < segmove.Count(); k++)
                 {
-                    list2.AddRange(SplitMove(segmove[k], splits));
+                    splitMoves.AddRange(SplitMove(segmove[k], splits));
                 }
-                segmove = new List<ncMove>(list2);
+                segmove = new List<ncMove>(splitMoves);
             }
             for (int i = 0; i < segmove.Count(); i++)
             {
@@ -604,12 +604,12 @@ namespace BeldeNia
                     }
                 }
                 double covered = 0.0;
-                foreach (ncMove item2 in list)
+                foreach (ncMove segment in list)
                 {
-                    double segLength = Math.Sqrt(Math.Pow(item2.P.X - item2.P0.X, 2.0) + Math.Pow(item2.P.Y - item2.P0.Y, 2.0) + Math.Pow(item2.P.Z - item2.P0.Z, 2.0));
+                    double segLength = Math.Sqrt(Math.Pow(segment.P.X - segment.P0.X, 2.0) + Math.Pow(segment.P.Y - segment.P0.Y, 2.0) + Math.Pow(segment.P.Z - segment.P0.Z, 2.0));
                     if (covered + segLength > total * p)
                     {
-                        side = new Vector(item2.P0, item2.P);
+                        side = new Vector(segment.P0, segment.P);
                         if (workPlane == ncMove.WorkingPlane.XY)
                         {
                             if (Vector.Length(new Vector(side.Y, -side.X, 0.0)) > 1E-09)
@@ -629,18 +629,18 @@ namespace BeldeNia
                         {
                             side = new Vector(0.0, 0.0, 0.0);
                         }
-                        xyz.X = item2.P0.X + (p * total - covered) / segLength * (item2.P.X - item2.P0.X);
-                        xyz.Y = item2.P0.Y + (p * total - covered) / segLength * (item2.P.Y - item2.P0.Y);
-                        xyz.Z = item2.P0.Z + (p * total - covered) / segLength * (item2.P.Z - item2.P0.Z);
-                        xyz.X += side.X * (item2.RO0 + (p * total - covered) / segLength * (item2.RO - item2.RO0));
-                        xyz.Y += side.Y * (item2.RO0 + (p * total - covered) / segLength * (item2.RO - item2.RO0));
-                        xyz.Z += side.Z * (item2.RO0 + (p * total - covered) / segLength * (item2.RO - item2.RO0));
+                        xyz.X = segment.P0.X + (p * total - covered) / segLength * (segment.P.X - segment.P0.X);
+                        xyz.Y = segment.P0.Y + (p * total - covered) / segLength * (segment.P.Y - segment.P0.Y);
+                        xyz.Z = segment.P0.Z + (p * total - covered) / segLength * (segment.P.Z - segment.P0.Z);
+                        xyz.X += side.X * (segment.RO0 + (p * total - covered) / segLength * (segment.RO - segment.RO0));
+                        xyz.Y += side.Y * (segment.RO0 + (p * total - covered) / segLength * (segment.RO - segment.RO0));
+                        xyz.Z += side.Z * (segment.RO0 + (p * total - covered) / segLength * (segment.RO - segment.RO0));
                         if (list.First().Mode != ncMove.KinMode.ThreeAxis)
                         {
                             if (list.First().Mode == ncMove.KinMode.Bevel)
                             {
-                                double tiltDelta = item2.AxisFormat.Tilt - item2.KinOffset.Tilt;
-                                double azimuthDelta = item2.AxisFormat.Azimuth - item2.KinOffset.Azimuth;
+                                double tiltDelta = segment.AxisFormat.Tilt - segment.KinOffset.Tilt;
+                                double azimuthDelta = segment.AxisFormat.Azimuth - segment.KinOffset.Azimuth;
                                 if (azimuthDelta > Math.PI)
                                 {
                                     azimuthDelta = -2.0 * Math.PI + azimuthDelta;
@@ -649,17 +649,17 @@ namespace BeldeNia
                                 {
                                     azimuthDelta = 2.0 * Math.PI + azimuthDelta;
                                 }
-                                double tilt = item2.KinOffset.Tilt + (p * total - covered) / segLength * tiltDelta;
-                                double azimuth = item2.KinOffset.Azimuth + (p * total - covered) / segLength * azimuthDelta;
+                                double tilt = segment.KinOffset.Tilt + (p * total - covered) / segLength * tiltDelta;
+                                double azimuth = segment.KinOffset.Azimuth + (p * total - covered) / segLength * azimuthDelta;
                                 abc.X = Math.Cos(azimuth) * Math.Sin(tilt);
                                 abc.Y = Math.Sin(azimuth) * Math.Sin(tilt);
                                 abc.Z = Math.Cos(tilt);
                             }
                             else
                             {
-                                double dA = item2.A.X - item2.A0.X;
-                                double dB = item2.A.Y - item2.A0.Y;
-                                double dC = item2.A.Z - item2.A0.Z;
+                                double dA = segment.A.X - segment.A0.X;
+                                double dB = segment.A.Y - segment.A0.Y;
+                                double dC = segment.A.Z - segment.A0.Z;
                                 if (list.First().Mode == ncMove.KinMode.FiveAxisHeadHead || list.First().Mode == ncMove.KinMode.FourAxisHead)
                                 {
                                     if (dA > Math.PI)
@@ -687,9 +687,9 @@ namespace BeldeNia
                                         dC = 2.0 * Math.PI + dC;
                                     }
                                 }
-                                abc.X = item2.A0.X + (p * total - covered) / segLength * dA;
-                                abc.Y = item2.A0.Y + (p * total - covered) / segLength * dB;
-                                abc.Z = item2.A0.Z + (p * total - covered) / segLength * dC;
+                                abc.X = segment.A0.X + (p * total - covered) / segLength * dA;
+                                abc.Y = segment.A0.Y + (p * total - covered) / segLength * dB;
+                                abc.Z = segment.A0.Z + (p * total - covered) / segLength * dC;
                             }
                         }
                         break;

@@ -153,12 +153,12 @@ namespace BeldeNia
 					{
 						if (xyz != null && abc != null)
 						{
-							double[,] dgr = new double[,] { { 1.0, 0.0, 0.0, 0.0 }, { 0.0, 1.0, 0.0, 0.0 }, { 0.0, 0.0, 1.0, 0.0 }, { 0.0, 0.0, 0.0, 1.0 } };
-							dgr[3, 0] = dgr[3, 0] - comp[0];
-							dgr[3, 1] = dgr[3, 1] - comp[1];
-							dgr[3, 2] = dgr[3, 2] - comp[2];
+							double[,] compShift = new double[,] { { 1.0, 0.0, 0.0, 0.0 }, { 0.0, 1.0, 0.0, 0.0 }, { 0.0, 0.0, 1.0, 0.0 }, { 0.0, 0.0, 0.0, 1.0 } };
+							compShift[3, 0] = compShift[3, 0] - comp[0];
+							compShift[3, 1] = compShift[3, 1] - comp[1];
+							compShift[3, 2] = compShift[3, 2] - comp[2];
 							ks = BuildMatrix(xyz, new ncCoord(0, abc.Y, 0), rot, ori);
-							ks = Multiply(dgr, ks);
+							ks = Multiply(compShift, ks);
 							ku = BuildMatrix(null, new ncCoord(abc.X, 0, 0), rot, ori);
 							kv = BuildMatrix(xyz, new ncCoord(0, abc.Y, 0), rot, ori);
 						}
@@ -184,11 +184,11 @@ namespace BeldeNia
 					else
 					{
 						ks = BuildMatrix(xyz, new ncCoord(0, abc.Y, 0), rot, ori);
-						double[,] dyl = new double[,] { { 1.0, 0.0, 0.0, 0.0 }, { 0.0, 1.0, 0.0, 0.0 }, { 0.0, 0.0, 1.0, 0.0 }, { 0.0, 0.0, 0.0, 1.0 } };
-						dyl[3, 0] = dyl[3, 0] + comp[0];
-						dyl[3, 1] = dyl[3, 1] + comp[1];
-						dyl[3, 2] = dyl[3, 2] + comp[2];
-						kv = Multiply(dyl, ks);
+						double[,] compShift = new double[,] { { 1.0, 0.0, 0.0, 0.0 }, { 0.0, 1.0, 0.0, 0.0 }, { 0.0, 0.0, 1.0, 0.0 }, { 0.0, 0.0, 0.0, 1.0 } };
+						compShift[3, 0] = compShift[3, 0] + comp[0];
+						compShift[3, 1] = compShift[3, 1] + comp[1];
+						compShift[3, 2] = compShift[3, 2] + comp[2];
+						kv = Multiply(compShift, ks);
 						ku = BuildMatrix(new ncCoord(0, 0, 0), new ncCoord(abc.X, 0, 0), rot, ori);
 						//pivot TCP
 						kx = new double[,] { { 1.0, 0.0, 0.0, 0.0 }, { 0.0, 1.0, 0.0, 0.0 }, { 0.0, 0.0, 1.0, 0.0 }, { 0.0, 0.0, 0.0, 1.0 } };
@@ -242,11 +242,11 @@ namespace BeldeNia
 						ks = BuildMatrix(xyz, abc, rot, ori);
 						kt = ks;
 						#region Preserve Original Machine Head RCP
-						double[,] kdr = new double[,] { { 1.0, 0.0, 0.0, 0.0 }, { 0.0, 1.0, 0.0, 0.0 }, { 0.0, 0.0, 1.0, 0.0 }, { 0.0, 0.0, 0.0, 1.0 } };
-						kdr[3, 0] = kdr[3, 0] - comp[0];
-						kdr[3, 1] = kdr[3, 1] - comp[1];
-						kdr[3, 2] = kdr[3, 2] - comp[2];
-						ks = Multiply(kdr, ks);
+						double[,] compShift = new double[,] { { 1.0, 0.0, 0.0, 0.0 }, { 0.0, 1.0, 0.0, 0.0 }, { 0.0, 0.0, 1.0, 0.0 }, { 0.0, 0.0, 0.0, 1.0 } };
+						compShift[3, 0] = compShift[3, 0] - comp[0];
+						compShift[3, 1] = compShift[3, 1] - comp[1];
+						compShift[3, 2] = compShift[3, 2] - comp[2];
+						ks = Multiply(compShift, ks);
 						kv = BuildMatrix(xyz, new ncCoord(0, abc.Y, 0), rot, ori);
 						ku = new double[,] { { 1.0, 0.0, 0.0, 0.0 }, { 0.0, 1.0, 0.0, 0.0 }, { 0.0, 0.0, 1.0, 0.0 }, { 0.0, 0.0, 0.0, 1.0 } };
 						#endregion
@@ -273,11 +273,11 @@ namespace BeldeNia
 					{
 						ks = BuildMatrix(xyz, abc, rot, ori);
 						#region Preserve Original Machine Head RTCP
-						double[,] kef = new double[,] { { 1.0, 0.0, 0.0, 0.0 }, { 0.0, 1.0, 0.0, 0.0 }, { 0.0, 0.0, 1.0, 0.0 }, { 0.0, 0.0, 0.0, 1.0 } };
-						kef[3, 0] = kef[3, 0] + comp[0];
-						kef[3, 1] = kef[3, 1] + comp[1];
-						kef[3, 2] = kef[3, 2] + comp[2];
-						kt = Multiply(kef, ks);
+						double[,] compShift = new double[,] { { 1.0, 0.0, 0.0, 0.0 }, { 0.0, 1.0, 0.0, 0.0 }, { 0.0, 0.0, 1.0, 0.0 }, { 0.0, 0.0, 0.0, 1.0 } };
+						compShift[3, 0] = compShift[3, 0] + comp[0];
+						compShift[3, 1] = compShift[3, 1] + comp[1];
+						compShift[3, 2] = compShift[3, 2] + comp[2];
+						kt = Multiply(compShift, ks);
 						kv = BuildMatrix(xyz, new ncCoord(0, abc.Y, 0), rot, ori);
 						kw = new double[,] { { 1.0, 0.0, 0.0, 0.0 }, { 0.0, 1.0, 0.0, 0.0 }, { 0.0, 0.0, 1.0, 0.0 }, { 0.0, 0.0, 0.0, 1.0 } };
 						kw[3, 0] = kw[3, 0] + ori[0].X;
@@ -569,15 +569,15 @@ namespace BeldeNia
 		public void ReverseKin(ref List<ncMove> movelist, ncCoord[] rot, ncCoord[] ori)
 		{
 			#region Set rotation
-			ncCoord[] rott = new ncCoord[3];
-			ncCoord[] orit = new ncCoord[3];
-			rott[0] = rot[1].Clone();
-			rott[1] = rot[0].Clone();
-			orit[0] = ori[1].Clone();
-			orit[1] = ori[0].Clone();
+			ncCoord[] swappedRot = new ncCoord[3];
+			ncCoord[] swappedOri = new ncCoord[3];
+			swappedRot[0] = rot[1].Clone();
+			swappedRot[1] = rot[0].Clone();
+			swappedOri[0] = ori[1].Clone();
+			swappedOri[1] = ori[0].Clone();
 			#endregion
-			ncCoord por = new ncCoord(0.0, 0.0, 0.0);
-			ncCoord aoutr = new ncCoord(0.0, 0.0, 0.0);
+			ncCoord prevP = new ncCoord(0.0, 0.0, 0.0);
+			ncCoord prevA = new ncCoord(0.0, 0.0, 0.0);
 			bool isfirst = true;
 			#region variables
 			double[] axis1 = { 0, 0, 0 };//Relative plane components of 1st table rotation axis (w.r.t. XYZ)
@@ -588,8 +588,8 @@ namespace BeldeNia
 			{
 				if (isfirst == false)
 				{
-					movelist[i].A0 = aoutr.Clone();
-					movelist[i].P0 = por.Clone();
+					movelist[i].A0 = prevA.Clone();
+					movelist[i].P0 = prevP.Clone();
 				}
 				isfirst = false;
 				//reset angles
@@ -617,24 +617,24 @@ namespace BeldeNia
 					else if (movelist[i].KinDef == ncMove.KinDefinition.TableTCP)
 					{
 						//Pivot TCP at machine reference (switch rotations)
-						rott[0] = new ncCoord(1, 0, 0);
-						rott[1] = new ncCoord(0, 0, 1);
-						orit[0] = new ncCoord(0, 0, 0);
-						orit[1] = new ncCoord(0, 0, 0);
-						double[,] kko = BuildMatrix(null, new ncCoord(movelist[i].A.X, movelist[i].A.Y, 0), rott, orit);
-						n = MultiplyVector(kko, new[] { 0.0, 0.0, 1.0 });
+						swappedRot[0] = new ncCoord(1, 0, 0);
+						swappedRot[1] = new ncCoord(0, 0, 1);
+						swappedOri[0] = new ncCoord(0, 0, 0);
+						swappedOri[1] = new ncCoord(0, 0, 0);
+						double[,] rotMatrix = BuildMatrix(null, new ncCoord(movelist[i].A.X, movelist[i].A.Y, 0), swappedRot, swappedOri);
+						n = MultiplyVector(rotMatrix, new[] { 0.0, 0.0, 1.0 });
 					}
 					else if (movelist[i].Mode != ncMove.KinMode.FiveAxisHeadHead && movelist[i].Mode != ncMove.KinMode.FourAxisHead)
 					{
 						//pivot MCS "point of rotation"
-						double[,] kko = BuildMatrix(null, new ncCoord(movelist[i].A.Y, movelist[i].A.X, 0), rott, orit);
-						n = MultiplyVector(kko, new double[] { 0.0, 0.0, 1.0 });
+						double[,] rotMatrix = BuildMatrix(null, new ncCoord(movelist[i].A.Y, movelist[i].A.X, 0), swappedRot, swappedOri);
+						n = MultiplyVector(rotMatrix, new double[] { 0.0, 0.0, 1.0 });
 					}
 					else
 					{
 						//pivot TCP at tool
-						double[,] kko = BuildMatrix(null, movelist[i].A, rot, ori);
-						n = MultiplyVector(kko, new double[] { 0.0, 0.0, 1.0 });
+						double[,] rotMatrix = BuildMatrix(null, movelist[i].A, rot, ori);
+						n = MultiplyVector(rotMatrix, new double[] { 0.0, 0.0, 1.0 });
 					}
 					if (movelist[i].Mode == ncMove.KinMode.FiveAxisTableHead) SolveAngles(n, ref angle1, ref angle2, false);
 					else SolveAngles(n, ref angle1, ref angle2, true);
@@ -675,29 +675,29 @@ namespace BeldeNia
 					{
 						if (movelist[i].Mode == ncMove.KinMode.FiveAxisTableTable) movelist[i].A = movelist[i].A0.Clone();
 					}
-					double[,] dao = new double[,] { { 1.0, 0.0, 0.0, 0.0 }, { 0.0, 1.0, 0.0, 0.0 }, { 0.0, 0.0, 1.0, 0.0 }, { movelist[i].P.X, movelist[i].P.Y, movelist[i].P.Z, 1.0 } };
-					double[,] dfh = Multiply(dao, BuildMatrix(new ncCoord(0, 0, 0), movelist[i].A, rot, ori));
-					movelist[i].P = new ncCoord(dfh[3, 0], dfh[3, 1], dfh[3, 2]);
+					double[,] pointMatrix = new double[,] { { 1.0, 0.0, 0.0, 0.0 }, { 0.0, 1.0, 0.0, 0.0 }, { 0.0, 0.0, 1.0, 0.0 }, { movelist[i].P.X, movelist[i].P.Y, movelist[i].P.Z, 1.0 } };
+					double[,] rotatedPoint = Multiply(pointMatrix, BuildMatrix(new ncCoord(0, 0, 0), movelist[i].A, rot, ori));
+					movelist[i].P = new ncCoord(rotatedPoint[3, 0], rotatedPoint[3, 1], rotatedPoint[3, 2]);
 					if (movelist[i].Type == ncMove.MoveType.CircularCCW || movelist[i].Type == ncMove.MoveType.CircularCW || movelist[i].Type == ncMove.MoveType.CircularAPT)
 					{
-						dao = new double[,] { { 1.0, 0.0, 0.0, 0.0 }, { 0.0, 1.0, 0.0, 0.0 }, { 0.0, 0.0, 1.0, 0.0 }, { movelist[i].C.X, movelist[i].C.Y, movelist[i].C.Z, 1.0 } };
-						dfh = Multiply(dao, BuildMatrix(new ncCoord(0, 0, 0), movelist[i].A, rot, ori));
-						movelist[i].C = new ncCoord(dfh[3, 0], dfh[3, 1], dfh[3, 2]);
-						if (movelist[i].WorkPlane == ncMove.WorkingPlane.XY) dao = new double[,] { { 1.0, 0.0, 0.0, 0.0 }, { 0.0, 1.0, 0.0, 0.0 }, { 0.0, 0.0, 1.0, 0.0 }, { 0.0, 0.0, 1.0, 1.0 } };
-						else if (movelist[i].WorkPlane == ncMove.WorkingPlane.XZ) dao = new double[,] { { 1.0, 0.0, 0.0, 0.0 }, { 0.0, 1.0, 0.0, 0.0 }, { 0.0, 0.0, 1.0, 0.0 }, { 0.0, 1.0, 0.0, 1.0 } };
-						else if (movelist[i].WorkPlane == ncMove.WorkingPlane.YZ) dao = new double[,] { { 1.0, 0.0, 0.0, 0.0 }, { 0.0, 1.0, 0.0, 0.0 }, { 0.0, 0.0, 1.0, 0.0 }, { 1.0, 0.0, 0.0, 1.0 } };
+						pointMatrix = new double[,] { { 1.0, 0.0, 0.0, 0.0 }, { 0.0, 1.0, 0.0, 0.0 }, { 0.0, 0.0, 1.0, 0.0 }, { movelist[i].C.X, movelist[i].C.Y, movelist[i].C.Z, 1.0 } };
+						rotatedPoint = Multiply(pointMatrix, BuildMatrix(new ncCoord(0, 0, 0), movelist[i].A, rot, ori));
+						movelist[i].C = new ncCoord(rotatedPoint[3, 0], rotatedPoint[3, 1], rotatedPoint[3, 2]);
+						if (movelist[i].WorkPlane == ncMove.WorkingPlane.XY) pointMatrix = new double[,] { { 1.0, 0.0, 0.0, 0.0 }, { 0.0, 1.0, 0.0, 0.0 }, { 0.0, 0.0, 1.0, 0.0 }, { 0.0, 0.0, 1.0, 1.0 } };
+						else if (movelist[i].WorkPlane == ncMove.WorkingPlane.XZ) pointMatrix = new double[,] { { 1.0, 0.0, 0.0, 0.0 }, { 0.0, 1.0, 0.0, 0.0 }, { 0.0, 0.0, 1.0, 0.0 }, { 0.0, 1.0, 0.0, 1.0 } };
+						else if (movelist[i].WorkPlane == ncMove.WorkingPlane.YZ) pointMatrix = new double[,] { { 1.0, 0.0, 0.0, 0.0 }, { 0.0, 1.0, 0.0, 0.0 }, { 0.0, 0.0, 1.0, 0.0 }, { 1.0, 0.0, 0.0, 1.0 } };
 						if (movelist[i].Type == ncMove.MoveType.CircularAPT)
 						{
-							dao = new double[,] { { 1.0, 0.0, 0.0, 0.0 }, { 0.0, 1.0, 0.0, 0.0 }, { 0.0, 0.0, 1.0, 0.0 }, { movelist[i].a.X, movelist[i].a.Y, movelist[i].a.Z, 1.0 } };
+							pointMatrix = new double[,] { { 1.0, 0.0, 0.0, 0.0 }, { 0.0, 1.0, 0.0, 0.0 }, { 0.0, 0.0, 1.0, 0.0 }, { movelist[i].a.X, movelist[i].a.Y, movelist[i].a.Z, 1.0 } };
 						}
 						else
 						{
-							if (movelist[i].WorkPlane == ncMove.WorkingPlane.YZ) dao = new double[,] { { 1.0, 0.0, 0.0, 0.0 }, { 0.0, 1.0, 0.0, 0.0 }, { 0.0, 0.0, 1.0, 0.0 }, { 1.0, 0.0, 0.0, 1.0 } };
-							else if (movelist[i].WorkPlane == ncMove.WorkingPlane.XZ) dao = new double[,] { { 1.0, 0.0, 0.0, 0.0 }, { 0.0, 1.0, 0.0, 0.0 }, { 0.0, 0.0, 1.0, 0.0 }, { 0.0, 1.0, 0.0, 1.0 } };
-							else dao = new double[,] { { 1.0, 0.0, 0.0, 0.0 }, { 0.0, 1.0, 0.0, 0.0 }, { 0.0, 0.0, 1.0, 0.0 }, { 0.0, 0.0, 1.0, 1.0 } };
+							if (movelist[i].WorkPlane == ncMove.WorkingPlane.YZ) pointMatrix = new double[,] { { 1.0, 0.0, 0.0, 0.0 }, { 0.0, 1.0, 0.0, 0.0 }, { 0.0, 0.0, 1.0, 0.0 }, { 1.0, 0.0, 0.0, 1.0 } };
+							else if (movelist[i].WorkPlane == ncMove.WorkingPlane.XZ) pointMatrix = new double[,] { { 1.0, 0.0, 0.0, 0.0 }, { 0.0, 1.0, 0.0, 0.0 }, { 0.0, 0.0, 1.0, 0.0 }, { 0.0, 1.0, 0.0, 1.0 } };
+							else pointMatrix = new double[,] { { 1.0, 0.0, 0.0, 0.0 }, { 0.0, 1.0, 0.0, 0.0 }, { 0.0, 0.0, 1.0, 0.0 }, { 0.0, 0.0, 1.0, 1.0 } };
 						}
-						dfh = Multiply(dao, BuildMatrix(new ncCoord(0, 0, 0), movelist[i].A, rot, ori));
-						movelist[i].a = new ncCoord(dfh[3, 0], dfh[3, 1], dfh[3, 2]);
+						rotatedPoint = Multiply(pointMatrix, BuildMatrix(new ncCoord(0, 0, 0), movelist[i].A, rot, ori));
+						movelist[i].a = new ncCoord(rotatedPoint[3, 0], rotatedPoint[3, 1], rotatedPoint[3, 2]);
 						movelist[i].WorkPlane = ncMove.WorkingPlane.CUSTOM;
 					}
 				}
@@ -708,29 +708,29 @@ namespace BeldeNia
 					{
 						movelist[i].A = movelist[i].A0.Clone();
 					}
-					double[,] dao = new double[,] { { 1.0, 0.0, 0.0, 0.0 }, { 0.0, 1.0, 0.0, 0.0 }, { 0.0, 0.0, 1.0, 0.0 }, { movelist[i].P.X, movelist[i].P.Y, movelist[i].P.Z, 1.0 } };
-					double[,] dfh = Multiply(dao, BuildMatrix(new ncCoord(0, 0, 0), new ncCoord(movelist[i].A.X, 0, 0), rot, ori));
-					movelist[i].P = new ncCoord(dfh[3, 0], dfh[3, 1], dfh[3, 2]);
+					double[,] pointMatrix = new double[,] { { 1.0, 0.0, 0.0, 0.0 }, { 0.0, 1.0, 0.0, 0.0 }, { 0.0, 0.0, 1.0, 0.0 }, { movelist[i].P.X, movelist[i].P.Y, movelist[i].P.Z, 1.0 } };
+					double[,] rotatedPoint = Multiply(pointMatrix, BuildMatrix(new ncCoord(0, 0, 0), new ncCoord(movelist[i].A.X, 0, 0), rot, ori));
+					movelist[i].P = new ncCoord(rotatedPoint[3, 0], rotatedPoint[3, 1], rotatedPoint[3, 2]);
 					if (movelist[i].Type == ncMove.MoveType.CircularCCW || movelist[i].Type == ncMove.MoveType.CircularCW || movelist[i].Type == ncMove.MoveType.CircularAPT)
 					{
-						dao = new double[,] { { 1.0, 0.0, 0.0, 0.0 }, { 0.0, 1.0, 0.0, 0.0 }, { 0.0, 0.0, 1.0, 0.0 }, { movelist[i].C.X, movelist[i].C.Y, movelist[i].C.Z, 1.0 } };
-						dfh = Multiply(dao, BuildMatrix(new ncCoord(0, 0, 0), new ncCoord(movelist[i].A.X, 0, 0), rot, ori));
-						movelist[i].C = new ncCoord(dfh[3, 0], dfh[3, 1], dfh[3, 2]);
-						if (movelist[i].WorkPlane == ncMove.WorkingPlane.XY) dao = new double[,] { { 1.0, 0.0, 0.0, 0.0 }, { 0.0, 1.0, 0.0, 0.0 }, { 0.0, 0.0, 1.0, 0.0 }, { 0.0, 0.0, 1.0, 1.0 } };
-						else if (movelist[i].WorkPlane == ncMove.WorkingPlane.XZ) dao = new double[,] { { 1.0, 0.0, 0.0, 0.0 }, { 0.0, 1.0, 0.0, 0.0 }, { 0.0, 0.0, 1.0, 0.0 }, { 0.0, 1.0, 0.0, 1.0 } };
-						else if (movelist[i].WorkPlane == ncMove.WorkingPlane.YZ) dao = new double[,] { { 1.0, 0.0, 0.0, 0.0 }, { 0.0, 1.0, 0.0, 0.0 }, { 0.0, 0.0, 1.0, 0.0 }, { 1.0, 0.0, 0.0, 1.0 } };
+						pointMatrix = new double[,] { { 1.0, 0.0, 0.0, 0.0 }, { 0.0, 1.0, 0.0, 0.0 }, { 0.0, 0.0, 1.0, 0.0 }, { movelist[i].C.X, movelist[i].C.Y, movelist[i].C.Z, 1.0 } };
+						rotatedPoint = Multiply(pointMatrix, BuildMatrix(new ncCoord(0, 0, 0), new ncCoord(movelist[i].A.X, 0, 0), rot, ori));
+						movelist[i].C = new ncCoord(rotatedPoint[3, 0], rotatedPoint[3, 1], rotatedPoint[3, 2]);
+						if (movelist[i].WorkPlane == ncMove.WorkingPlane.XY) pointMatrix = new double[,] { { 1.0, 0.0, 0.0, 0.0 }, { 0.0, 1.0, 0.0, 0.0 }, { 0.0, 0.0, 1.0, 0.0 }, { 0.0, 0.0, 1.0, 1.0 } };
+						else if (movelist[i].WorkPlane == ncMove.WorkingPlane.XZ) pointMatrix = new double[,] { { 1.0, 0.0, 0.0, 0.0 }, { 0.0, 1.0, 0.0, 0.0 }, { 0.0, 0.0, 1.0, 0.0 }, { 0.0, 1.0, 0.0, 1.0 } };
+						else if (movelist[i].WorkPlane == ncMove.WorkingPlane.YZ) pointMatrix = new double[,] { { 1.0, 0.0, 0.0, 0.0 }, { 0.0, 1.0, 0.0, 0.0 }, { 0.0, 0.0, 1.0, 0.0 }, { 1.0, 0.0, 0.0, 1.0 } };
 						if (movelist[i].Type == ncMove.MoveType.CircularAPT)
 						{
-							dao = new double[,] { { 1.0, 0.0, 0.0, 0.0 }, { 0.0, 1.0, 0.0, 0.0 }, { 0.0, 0.0, 1.0, 0.0 }, { movelist[i].a.X, movelist[i].a.Y, movelist[i].a.Z, 1.0 } };
+							pointMatrix = new double[,] { { 1.0, 0.0, 0.0, 0.0 }, { 0.0, 1.0, 0.0, 0.0 }, { 0.0, 0.0, 1.0, 0.0 }, { movelist[i].a.X, movelist[i].a.Y, movelist[i].a.Z, 1.0 } };
 						}
 						else
 						{
-							if (movelist[i].WorkPlane == ncMove.WorkingPlane.YZ) dao = new double[,] { { 1.0, 0.0, 0.0, 0.0 }, { 0.0, 1.0, 0.0, 0.0 }, { 0.0, 0.0, 1.0, 0.0 }, { 1.0, 0.0, 0.0, 1.0 } };
-							else if (movelist[i].WorkPlane == ncMove.WorkingPlane.XZ) dao = new double[,] { { 1.0, 0.0, 0.0, 0.0 }, { 0.0, 1.0, 0.0, 0.0 }, { 0.0, 0.0, 1.0, 0.0 }, { 0.0, 1.0, 0.0, 1.0 } };
-							else dao = new double[,] { { 1.0, 0.0, 0.0, 0.0 }, { 0.0, 1.0, 0.0, 0.0 }, { 0.0, 0.0, 1.0, 0.0 }, { 0.0, 0.0, 1.0, 1.0 } };
+							if (movelist[i].WorkPlane == ncMove.WorkingPlane.YZ) pointMatrix = new double[,] { { 1.0, 0.0, 0.0, 0.0 }, { 0.0, 1.0, 0.0, 0.0 }, { 0.0, 0.0, 1.0, 0.0 }, { 1.0, 0.0, 0.0, 1.0 } };
+							else if (movelist[i].WorkPlane == ncMove.WorkingPlane.XZ) pointMatrix = new double[,] { { 1.0, 0.0, 0.0, 0.0 }, { 0.0, 1.0, 0.0, 0.0 }, { 0.0, 0.0, 1.0, 0.0 }, { 0.0, 1.0, 0.0, 1.0 } };
+							else pointMatrix = new double[,] { { 1.0, 0.0, 0.0, 0.0 }, { 0.0, 1.0, 0.0, 0.0 }, { 0.0, 0.0, 1.0, 0.0 }, { 0.0, 0.0, 1.0, 1.0 } };
 						}
-						dfh = Multiply(dao, BuildMatrix(new ncCoord(0, 0, 0), new ncCoord(movelist[i].A.X, 0, 0), rot, ori));
-						movelist[i].a = new ncCoord(dfh[3, 0], dfh[3, 1], dfh[3, 2]);
+						rotatedPoint = Multiply(pointMatrix, BuildMatrix(new ncCoord(0, 0, 0), new ncCoord(movelist[i].A.X, 0, 0), rot, ori));
+						movelist[i].a = new ncCoord(rotatedPoint[3, 0], rotatedPoint[3, 1], rotatedPoint[3, 2]);
 						movelist[i].WorkPlane = ncMove.WorkingPlane.CUSTOM;
 					}
 				}
@@ -746,8 +746,8 @@ namespace BeldeNia
 				while (movelist[i].A.X - movelist[i].A0.X < -Math.PI) movelist[i].A.X = (2 * Math.PI) + movelist[i].A.X;
 				while (movelist[i].A.Y - movelist[i].A0.Y > Math.PI) movelist[i].A.Y = -(2 * Math.PI) + movelist[i].A.Y;
 				while (movelist[i].A.Y - movelist[i].A0.Y < -Math.PI) movelist[i].A.Y = (2 * Math.PI) + movelist[i].A.Y;
-				aoutr = movelist[i].A.Clone();
-				por = movelist[i].P.Clone();
+				prevA = movelist[i].A.Clone();
+				prevP = movelist[i].P.Clone();
 			}
 
 			void SolveAngles(double[] dir, ref double q1, ref double q2, bool allowOrthogonal)
@@ -824,14 +824,14 @@ namespace BeldeNia
 				axis = Transpose(axis);
 				axis1 = Transpose(axis1);
 				axis2 = Transpose(axis2);
-				double[,] kkk = Multiply(Multiply(axis, axis1), axis2);
-				double[] f = MultiplyVector(kkk, new double[] { movelist[i].P.X, movelist[i].P.Y, movelist[i].P.Z });
+				double[,] rotation = Multiply(Multiply(axis, axis1), axis2);
+				double[] f = MultiplyVector(rotation, new double[] { movelist[i].P.X, movelist[i].P.Y, movelist[i].P.Z });
 				movelist[i].P = new ncCoord(f[0], f[1], f[2]);
-				f = MultiplyVector(kkk, new double[] { movelist[i].P0.X, movelist[i].P0.Y, movelist[i].P0.Z });
+				f = MultiplyVector(rotation, new double[] { movelist[i].P0.X, movelist[i].P0.Y, movelist[i].P0.Z });
 				movelist[i].P0 = new ncCoord(f[0], f[1], f[2]);
 				//from angle(s)-axis to direction vector
-				double[] newnn = MultiplyVector(kkk, new double[] { 0.0, 0.0, 1.0 });
-				movelist[i].A = new ncCoord(newnn[0], newnn[1], newnn[2]);
+				double[] dirVector = MultiplyVector(rotation, new double[] { 0.0, 0.0, 1.0 });
+				movelist[i].A = new ncCoord(dirVector[0], dirVector[1], dirVector[2]);
 				movelist[i].A0 = movelist[i].A.Clone();
 				movelist[i].KinDef = ncMove.KinDefinition.DirVector;
 			}
@@ -988,19 +988,19 @@ namespace BeldeNia
 			double[,] d = new double[,] { { 1.0, 0.0, 0.0, 0.0 }, { 0.0, 1.0, 0.0, 0.0 }, { 0.0, 0.0, 1.0, 0.0 }, { 0.0, 0.0, 0.0, 1.0 } };
 			if (rot != null && ori != null)
 			{
-				double[] ggf = AxisAngleToQuaternion(new[] { rot[0].X, rot[0].Y, rot[0].Z }, abc.X);//relative to main
+				double[] quat1 = AxisAngleToQuaternion(new[] { rot[0].X, rot[0].Y, rot[0].Z }, abc.X);//relative to main
 				d[3, 0] = d[3, 0] - ori[0].X;//move pivot point to ori
 				d[3, 1] = d[3, 1] - ori[0].Y;//move pivot point to ori
 				d[3, 2] = d[3, 2] - ori[0].Z;//move pivot point to ori
-				d = Multiply(d, Transpose(QuaternionToMatrix4(ggf)));
+				d = Multiply(d, Transpose(QuaternionToMatrix4(quat1)));
 				d[3, 0] = d[3, 0] + ori[0].X;//move rot point back
 				d[3, 1] = d[3, 1] + ori[0].Y;//move rot point back
 				d[3, 2] = d[3, 2] + ori[0].Z;//move rot point back
-				double[] ggf1 = AxisAngleToQuaternion(new[] { rot[1].X, rot[1].Y, rot[1].Z }, abc.Y);//relative to main
+				double[] quat2 = AxisAngleToQuaternion(new[] { rot[1].X, rot[1].Y, rot[1].Z }, abc.Y);//relative to main
 				d[3, 0] = d[3, 0] - ori[1].X;//move pivot point to ori
 				d[3, 1] = d[3, 1] - ori[1].Y;//move pivot point to ori
 				d[3, 2] = d[3, 2] - ori[1].Z;//move pivot point to ori
-				d = Multiply(d, Transpose(QuaternionToMatrix4(ggf1)));
+				d = Multiply(d, Transpose(QuaternionToMatrix4(quat2)));
 				d[3, 0] = d[3, 0] + ori[1].X;//move rot point back
 				d[3, 1] = d[3, 1] + ori[1].Y;//move rot point back
 				d[3, 2] = d[3, 2] + ori[1].Z;//move rot point back
@@ -1092,34 +1092,34 @@ namespace BeldeNia
 
 		private double[,] Multiply(double[,] m1, double[,] m2)
 		{
-			double aa = 0;
-			double[,] rara = new double[m1.GetLength(0), m1.GetLength(0)];
+			double sum = 0;
+			double[,] result = new double[m1.GetLength(0), m1.GetLength(0)];
 			for (int i = 0; i < m1.GetLength(0); i++)
 			{
 				for (int j = 0; j < m1.GetLength(0); j++)
 				{
-					aa = 0;
-					for (int kp = 0; kp < m1.GetLength(0); kp++)
+					sum = 0;
+					for (int k = 0; k < m1.GetLength(0); k++)
 					{
-						aa = aa + m1[i, kp] * m2[kp, j];
+						sum = sum + m1[i, k] * m2[k, j];
 					}
-					rara[i, j] = aa;
+					result[i, j] = sum;
 				}
 			}
-			return rara;
+			return result;
 		}
 
 		private double[,] Transpose(double[,] m)
 		{
-			double[,] rara = new double[m.GetLength(0), m.GetLength(0)];
+			double[,] result = new double[m.GetLength(0), m.GetLength(0)];
 			for (int i = 0; i < m.GetLength(0); i++)
 			{
 				for (int j = 0; j < m.GetLength(0); j++)
 				{
-					rara[i, j] = m[j, i];
+					result[i, j] = m[j, i];
 				}
 			}
-			return rara;
+			return result;
 		}
 
 		private double[] Cross(double[] v1, double[] v2)
