@@ -41,10 +41,10 @@ namespace PlasmaInterconStandalone
             Point L1VMin = new Point();
             Point L2VMin = new Point();
 
-            if ((Geometry.RoundoffEqual(event1Start.X, intersect.X, 1e-9) &&
-                Geometry.RoundoffEqual(event1Start.Y, intersect.Y, 1e-9)) ||
-                (Geometry.RoundoffEqual(intersect.X, event2End.X, 1e-9) &&
-                Geometry.RoundoffEqual(intersect.Y, event2End.Y, 1e-9)))
+            if ((Geometry.RoundoffEqual(event1Start.X, intersect.X, Geometry.Roundoff) &&
+                Geometry.RoundoffEqual(event1Start.Y, intersect.Y, Geometry.Roundoff)) ||
+                (Geometry.RoundoffEqual(intersect.X, event2End.X, Geometry.Roundoff) &&
+                Geometry.RoundoffEqual(intersect.Y, event2End.Y, Geometry.Roundoff)))
             {
                 error = -1;
 
@@ -58,7 +58,7 @@ namespace PlasmaInterconStandalone
 
             // If the lines are colinear return a smooth connecting radius
             if (Geometry.RoundoffZero(directionAngleDelta) ||
-                Geometry.RoundoffEqual(directionAngleDelta, 2 * Math.PI, 1e-9))
+                Geometry.RoundoffEqual(directionAngleDelta, 2 * Math.PI, Geometry.Roundoff))
             {
                 rco = rco2 = rco1 = intersect;
                 dir = "CW";
@@ -127,10 +127,10 @@ namespace PlasmaInterconStandalone
 
             if (found)
             {
-                if ((Geometry.RoundoffEqual(event1Start.X, intersect.X, 1e-9) &&
-                    Geometry.RoundoffEqual(event1Start.Y, intersect.Y, 1e-9)) ||
-                    (Geometry.RoundoffEqual(rco2.X, rco1.X, 1e-9) &&
-                    Geometry.RoundoffEqual(rco2.Y, rco1.Y, 1e-9)))
+                if ((Geometry.RoundoffEqual(event1Start.X, intersect.X, Geometry.Roundoff) &&
+                    Geometry.RoundoffEqual(event1Start.Y, intersect.Y, Geometry.Roundoff)) ||
+                    (Geometry.RoundoffEqual(rco2.X, rco1.X, Geometry.Roundoff) &&
+                    Geometry.RoundoffEqual(rco2.Y, rco1.Y, Geometry.Roundoff)))
                 {
                     error = -1;
 
@@ -143,7 +143,7 @@ namespace PlasmaInterconStandalone
                 directionAngleDelta = Math.Abs(directionAngleLine2 - directionAngleLine1);
 
                 if (Geometry.RoundoffZero(directionAngleDelta) ||
-                    Geometry.RoundoffEqual(directionAngleDelta, 2 * Math.PI, 1e-9))
+                    Geometry.RoundoffEqual(directionAngleDelta, 2 * Math.PI, Geometry.Roundoff))
                 {
                     dir = "CCW";
                 }
@@ -152,8 +152,8 @@ namespace PlasmaInterconStandalone
                     dir = "CW";
                 }
 
-                if (Geometry.RoundoffEqual(rco2.X, rco.X, 1e-9) &&
-                    Geometry.RoundoffEqual(rco2.Y, rco.Y, 1e-9))
+                if (Geometry.RoundoffEqual(rco2.X, rco.X, Geometry.Roundoff) &&
+                    Geometry.RoundoffEqual(rco2.Y, rco.Y, Geometry.Roundoff))
                 {
                     error = -2;
 
@@ -209,10 +209,10 @@ namespace PlasmaInterconStandalone
             Point L1VMax = new Point(0, 0);
             Geometry.CircleEQ pC = new Geometry.CircleEQ();
 
-            if ((Geometry.RoundoffEqual(lineStart.X, lineEnd.X, 1e-9) &&
-                Geometry.RoundoffEqual(lineStart.Y, lineEnd.Y, 1e-9)) ||
-                (Geometry.RoundoffEqual(lineEnd.X, arcCenter.X, 1e-9) &&
-                Geometry.RoundoffEqual(lineEnd.Y, arcCenter.Y, 1e-9)))
+            if ((Geometry.RoundoffEqual(lineStart.X, lineEnd.X, Geometry.Roundoff) &&
+                Geometry.RoundoffEqual(lineStart.Y, lineEnd.Y, Geometry.Roundoff)) ||
+                (Geometry.RoundoffEqual(lineEnd.X, arcCenter.X, Geometry.Roundoff) &&
+                Geometry.RoundoffEqual(lineEnd.Y, arcCenter.Y, Geometry.Roundoff)))
             {
                 error = -1;
 
@@ -234,7 +234,7 @@ namespace PlasmaInterconStandalone
             double directionAngleDelta = Math.Abs(directionAngleArc1 - directionAngleLine1);
 
             if (Geometry.RoundoffZero(directionAngleDelta) ||
-                Geometry.RoundoffEqual(directionAngleDelta, 2 * Math.PI, 1e-9))
+                Geometry.RoundoffEqual(directionAngleDelta, 2 * Math.PI, Geometry.Roundoff))
             {
                 error = -2;
 
@@ -257,8 +257,8 @@ namespace PlasmaInterconStandalone
             double angle1 = Geometry.Angle(1, arcCenter, lineEnd);
             double angle2 = Geometry.Angle(1, arcCenter, arcEnd);
 
-            if (Geometry.RoundoffEqual(lineStart.X, lineEnd.X, 1e-9) &&
-                Geometry.RoundoffEqual(lineStart.Y, lineEnd.Y, 1e-9))
+            if (Geometry.RoundoffEqual(lineStart.X, lineEnd.X, Geometry.Roundoff) &&
+                Geometry.RoundoffEqual(lineStart.Y, lineEnd.Y, Geometry.Roundoff))
             {
                 error = -1;
 
@@ -317,8 +317,8 @@ namespace PlasmaInterconStandalone
                     }
                     else
                     {
-                        pcOnL1 = new Point(100000, 100000);
-                        pcOnA12 = new Point(100000, 100000);
+                        pcOnL1 = new Point(Geometry.ArbitraryLargeNum, Geometry.ArbitraryLargeNum);
+                        pcOnA12 = new Point(Geometry.ArbitraryLargeNum, Geometry.ArbitraryLargeNum);
                     }
 
                     // ON LINE
@@ -336,12 +336,12 @@ namespace PlasmaInterconStandalone
                         }
                         else
                         {
-                            pcOnA1 = new Point(100000, 100000);
-                            pcOnA12 = new Point(100000, 100000);
+                            pcOnA1 = new Point(Geometry.ArbitraryLargeNum, Geometry.ArbitraryLargeNum);
+                            pcOnA12 = new Point(Geometry.ArbitraryLargeNum, Geometry.ArbitraryLargeNum);
                         }
 
                         // CHECK IF ON ARC
-                        if (pcOnA1.X != 100000 && pcOnA1.Y != 100000)
+                        if (pcOnA1.X != Geometry.ArbitraryLargeNum && pcOnA1.Y != Geometry.ArbitraryLargeNum)
                         {
                             double angle3 = Geometry.Angle(1, Arc.cp, pcOnA1);
 
@@ -410,7 +410,7 @@ namespace PlasmaInterconStandalone
                 angle2 = Geometry.Angle(1, CS2.cp, rco2);
                 if (Math.Abs(angle1 - angle2) == 180)
                 {
-                    if (Geometry.RoundoffEqual(rco.X, CS2.cp.X, 1e-9) && Geometry.RoundoffEqual(rco.Y, CS2.cp.Y, 1e-9))
+                    if (Geometry.RoundoffEqual(rco.X, CS2.cp.X, Geometry.Roundoff) && Geometry.RoundoffEqual(rco.Y, CS2.cp.Y, Geometry.Roundoff))
                     {
                         error = -1;
 
@@ -421,7 +421,7 @@ namespace PlasmaInterconStandalone
 
                     directionAngleDelta = Math.Abs(directionAngleLine2 + (Math.PI / 2) - directionAngleLine1);
 
-                    if (Geometry.RoundoffZero(directionAngleDelta) || Geometry.RoundoffEqual(directionAngleDelta, 2 * Math.PI, 1e-9))
+                    if (Geometry.RoundoffZero(directionAngleDelta) || Geometry.RoundoffEqual(directionAngleDelta, 2 * Math.PI, Geometry.Roundoff))
                     {
                         dir = "CCW";
                     }
@@ -454,7 +454,7 @@ namespace PlasmaInterconStandalone
                 }
 
                 // check for non-tangential transition to 1st arc
-                if ((Geometry.RoundoffEqual(rco.X, rco1.X, 1e-9) && Geometry.RoundoffEqual(rco.Y, rco1.Y, 1e-9)))
+                if ((Geometry.RoundoffEqual(rco.X, rco1.X, Geometry.Roundoff) && Geometry.RoundoffEqual(rco.Y, rco1.Y, Geometry.Roundoff)))
                 {
                     error = -1;
 
@@ -476,7 +476,7 @@ namespace PlasmaInterconStandalone
                 directionAngleDelta = Math.Abs(directionAngleLine3 - directionAngleLine1);
 
                 if (Geometry.RoundoffZero(directionAngleDelta) ||
-                    Geometry.RoundoffEqual(directionAngleDelta, 2 * Math.PI, 1e-9))
+                    Geometry.RoundoffEqual(directionAngleDelta, 2 * Math.PI, Geometry.Roundoff))
                 {
                     isValid = true;
                 }
@@ -487,8 +487,8 @@ namespace PlasmaInterconStandalone
                 {
                     isValid = false;
 
-                    if ((Geometry.RoundoffEqual(rco2.X, rco1.X, 1e-9) &&
-                        Geometry.RoundoffEqual(rco2.Y, rco1.Y, 1e-9)))
+                    if ((Geometry.RoundoffEqual(rco2.X, rco1.X, Geometry.Roundoff) &&
+                        Geometry.RoundoffEqual(rco2.Y, rco1.Y, Geometry.Roundoff)))
                     {
                         error = -1;
 
@@ -506,8 +506,8 @@ namespace PlasmaInterconStandalone
                         directionAngleLine3 = directionAngleLine2 - (Math.PI / 2);
                     }
 
-                    if (Geometry.RoundoffEqual(rco2.X, arcCenter.X, 1e-9) &&
-                        Geometry.RoundoffEqual(rco2.Y, arcCenter.Y, 1e-9))
+                    if (Geometry.RoundoffEqual(rco2.X, arcCenter.X, Geometry.Roundoff) &&
+                        Geometry.RoundoffEqual(rco2.Y, arcCenter.Y, Geometry.Roundoff))
                     {
                         error = -1;
 
@@ -528,7 +528,7 @@ namespace PlasmaInterconStandalone
                     directionAngleDelta = Math.Abs(directionAngleLine3 - directionAngleArc2);
 
                     if (Geometry.RoundoffZero(directionAngleDelta) ||
-                        Geometry.RoundoffEqual(directionAngleDelta, 2 * Math.PI, 1e-9))
+                        Geometry.RoundoffEqual(directionAngleDelta, 2 * Math.PI, Geometry.Roundoff))
                     {
                         isValid = true;
                     }
@@ -552,8 +552,8 @@ namespace PlasmaInterconStandalone
                 }
             }
 
-            if ((Geometry.RoundoffEqual(rco.X, rco2.X, 1e-9) &&
-                Geometry.RoundoffEqual(rco.Y, rco2.Y, 1e-9)))
+            if ((Geometry.RoundoffEqual(rco.X, rco2.X, Geometry.Roundoff) &&
+                Geometry.RoundoffEqual(rco.Y, rco2.Y, Geometry.Roundoff)))
             {
                 error = -2;
 
@@ -644,10 +644,10 @@ namespace PlasmaInterconStandalone
             double directionAngleArc3 = 0;
 
 
-            if ((Geometry.RoundoffEqual(arc1End.X, arc1Cent.X, 1e-9) &&
-                Geometry.RoundoffEqual(arc1End.Y, arc1Cent.Y, 1e-9)) ||
-                (Geometry.RoundoffEqual(arc1End.X, arc2Cent.X, 1e-9) &&
-                Geometry.RoundoffEqual(arc1End.Y, arc2Cent.Y, 1e-9)))
+            if ((Geometry.RoundoffEqual(arc1End.X, arc1Cent.X, Geometry.Roundoff) &&
+                Geometry.RoundoffEqual(arc1End.Y, arc1Cent.Y, Geometry.Roundoff)) ||
+                (Geometry.RoundoffEqual(arc1End.X, arc2Cent.X, Geometry.Roundoff) &&
+                Geometry.RoundoffEqual(arc1End.Y, arc2Cent.Y, Geometry.Roundoff)))
             {
                 error = -1;
 
@@ -674,8 +674,8 @@ namespace PlasmaInterconStandalone
                 directionAngleArc2 += Math.PI / 2;
             }
 
-            if (Geometry.RoundoffEqual(directionAngleArc1, directionAngleArc2, 1e-9) ||
-                Geometry.RoundoffEqual(Math.Abs(directionAngleArc1 - directionAngleArc2), 2 * Math.PI, 1e-9))
+            if (Geometry.RoundoffEqual(directionAngleArc1, directionAngleArc2, Geometry.Roundoff) ||
+                Geometry.RoundoffEqual(Math.Abs(directionAngleArc1 - directionAngleArc2), 2 * Math.PI, Geometry.Roundoff))
             {
                 rco12 = rco = rco1 = arc1End;
                 dir = "CW";
@@ -821,10 +821,10 @@ namespace PlasmaInterconStandalone
                 angle2 = Geometry.Angle(1, CS.cp, rco12);
                 if (Math.Abs(angle1 - angle2) == 180)
                 {
-                    if ((Geometry.RoundoffEqual(rco.X, CS.cp.X, 1e-9) &&
-                        Geometry.RoundoffEqual(rco.Y, CS.cp.Y, 1e-9)) ||
-                        (Geometry.RoundoffEqual(rco.X, arc1Cent.X, 1e-9) &&
-                        Geometry.RoundoffEqual(rco.Y, arc1Cent.Y, 1e-9)))
+                    if ((Geometry.RoundoffEqual(rco.X, CS.cp.X, Geometry.Roundoff) &&
+                        Geometry.RoundoffEqual(rco.Y, CS.cp.Y, Geometry.Roundoff)) ||
+                        (Geometry.RoundoffEqual(rco.X, arc1Cent.X, Geometry.Roundoff) &&
+                        Geometry.RoundoffEqual(rco.Y, arc1Cent.Y, Geometry.Roundoff)))
                     {
                         error = -1;
 
@@ -846,7 +846,7 @@ namespace PlasmaInterconStandalone
                     double directionAngleDelta = Math.Abs(directionAngleArc1 + (Math.PI / 2) - directionAngleArc3);
 
                     if (Geometry.RoundoffZero(directionAngleDelta) ||
-                        Geometry.RoundoffEqual(directionAngleDelta, 2 * Math.PI, 1e-9))
+                        Geometry.RoundoffEqual(directionAngleDelta, 2 * Math.PI, Geometry.Roundoff))
                     {
                         dir = "CCW";
                     }
@@ -879,8 +879,8 @@ namespace PlasmaInterconStandalone
                 }
 
                 // check for non-tangential transition to 1st arc
-                if ((Geometry.RoundoffEqual(rco.X, rco1.X, 1e-9) && Geometry.RoundoffEqual(rco.Y, rco1.Y, 1e-9)) ||
-                    (Geometry.RoundoffEqual(rco.X, arc1Cent.X, 1e-9) && Geometry.RoundoffEqual(rco.Y, arc1Cent.Y, 1e-9)))
+                if ((Geometry.RoundoffEqual(rco.X, rco1.X, Geometry.Roundoff) && Geometry.RoundoffEqual(rco.Y, rco1.Y, Geometry.Roundoff)) ||
+                    (Geometry.RoundoffEqual(rco.X, arc1Cent.X, Geometry.Roundoff) && Geometry.RoundoffEqual(rco.Y, arc1Cent.Y, Geometry.Roundoff)))
                 {
                     error = -1;
 
@@ -911,7 +911,7 @@ namespace PlasmaInterconStandalone
 
                 double angleDelta = Math.Abs(directionAngleArc2 - directionAngleArc3);
 
-                if (Geometry.RoundoffZero(angleDelta) || Geometry.RoundoffEqual(angleDelta, 2 * Math.PI, 1e-9))
+                if (Geometry.RoundoffZero(angleDelta) || Geometry.RoundoffEqual(angleDelta, 2 * Math.PI, Geometry.Roundoff))
                 {
                     order = 1;
                 }
@@ -921,8 +921,8 @@ namespace PlasmaInterconStandalone
 
                     order = 0;
                     // check for nom-tangential transition to 2nd arc
-                    if ((Geometry.RoundoffEqual(rco12.X, rco1.X, 1e-9) && Geometry.RoundoffEqual(rco12.Y, rco1.Y, 1e-9)) ||
-                        (Geometry.RoundoffEqual(rco12.X, arc2Cent.X, 1e-9) && Geometry.RoundoffEqual(rco12.Y, arc2Cent.Y, 1e-9)))
+                    if ((Geometry.RoundoffEqual(rco12.X, rco1.X, Geometry.Roundoff) && Geometry.RoundoffEqual(rco12.Y, rco1.Y, Geometry.Roundoff)) ||
+                        (Geometry.RoundoffEqual(rco12.X, arc2Cent.X, Geometry.Roundoff) && Geometry.RoundoffEqual(rco12.Y, arc2Cent.Y, Geometry.Roundoff)))
                     {
                         error = -1;
 
@@ -953,7 +953,7 @@ namespace PlasmaInterconStandalone
 
                     angleDelta = Math.Abs(directionAngleArc2 - directionAngleArc3);
 
-                    if (Geometry.RoundoffZero(angleDelta) || Geometry.RoundoffEqual(angleDelta, 2 * Math.PI, 1e-9))
+                    if (Geometry.RoundoffZero(angleDelta) || Geometry.RoundoffEqual(angleDelta, 2 * Math.PI, Geometry.Roundoff))
                     {
                         order = 1;
                     }
@@ -977,7 +977,7 @@ namespace PlasmaInterconStandalone
                 }
             }
 
-            if ((Geometry.RoundoffEqual(rco.X, rco12.X, 1e-9) && Geometry.RoundoffEqual(rco.Y, rco12.Y, 1e-9)))
+            if ((Geometry.RoundoffEqual(rco.X, rco12.X, Geometry.Roundoff) && Geometry.RoundoffEqual(rco.Y, rco12.Y, Geometry.Roundoff)))
             {
                 error = -2;
 
@@ -1292,7 +1292,7 @@ namespace PlasmaInterconStandalone
 
             point1 = line.p1.X == line.p2.X ? new Point(line.p1.X, sol[0]) : new Point(sol[0], (slope * sol[0]) + yIntercept);
 
-            if (Geometry.TG_PointOnLine(line, point1, 1e-9))
+            if (Geometry.TG_PointOnLine(line, point1, Geometry.Roundoff))
             {
                 points.Add(point1);
             }
@@ -1300,7 +1300,7 @@ namespace PlasmaInterconStandalone
             if (sol.Count == 2)
             {
                 point2 = line.p1.X == line.p2.X ? new Point(line.p1.X, sol[1]) : new Point(sol[1], (slope * sol[1]) + yIntercept);
-                if (Geometry.TG_PointOnLine(line, point2, 1e-9))
+                if (Geometry.TG_PointOnLine(line, point2, Geometry.Roundoff))
                 {
                     points.Add(point2);
                 }

@@ -63,7 +63,7 @@ namespace PlasmaInterconStandalone
          }
          else
          {
-            if (Geometry.RoundoffEqual(angle, 180.0, 0.000000001) || Geometry.RoundoffEqual(angle, -180.0, 0.000000001))
+            if (Geometry.RoundoffEqual(angle, 180.0, Geometry.Roundoff) || Geometry.RoundoffEqual(angle, -180.0, Geometry.Roundoff))
             {
                direction = ThreePointEdgeCase(arcSP.X, arcSP.Y, arcMP.X, arcMP.Y, arcEP.X, arcEP.Y);
             }

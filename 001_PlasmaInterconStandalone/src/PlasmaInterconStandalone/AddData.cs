@@ -179,9 +179,9 @@ namespace PlasmaInterconStandalone
             if (currData.ConnRad != 0 && HelperFunctions.GetUIDFromEventNumber(data, currData.ConnRadTo) != -1) // If you are creating a connecting radius
             {
                 if (Geometry.PointsEqual(new Point(data[HelperFunctions.GetIndexFromEventNumber(data, currData.ConnRadTo)].ShadowStartX, data[HelperFunctions.GetIndexFromEventNumber(data, currData.ConnRadTo)].ShadowStartY),
-                    new Point(currData.ShadowEndX, currData.ShadowEndY), 1e-9) ||
+                    new Point(currData.ShadowEndX, currData.ShadowEndY), Geometry.Roundoff) ||
                     Geometry.PointsEqual(new Point(data[HelperFunctions.GetIndexFromEventNumber(data, currData.ConnRadTo)].ShadowEndX, data[HelperFunctions.GetIndexFromEventNumber(data, currData.ConnRadTo)].ShadowEndY),
-                    new Point(currData.ShadowStartX, currData.ShadowStartY), 1e-9)) // if the point it's connecting to does connect
+                    new Point(currData.ShadowStartX, currData.ShadowStartY), Geometry.Roundoff)) // if the point it's connecting to does connect
                 {
                     int indexOfConnectingFromEvent = HelperFunctions.GetIndexFromEventNumber(data, currData.ConnRadTo);
 
@@ -354,9 +354,9 @@ namespace PlasmaInterconStandalone
             if (currData.ConnRad != 0 && HelperFunctions.GetUIDFromEventNumber(data, currData.ConnRadTo) != -1) // If you are creating a connecting radius
             {
                 if (Geometry.PointsEqual(new Point(data[HelperFunctions.GetIndexFromEventNumber(data, currData.ConnRadTo)].ShadowStartX, data[HelperFunctions.GetIndexFromEventNumber(data, currData.ConnRadTo)].ShadowStartY),
-                    new Point(currData.ShadowEndX, currData.ShadowEndY), 1e-9) ||
+                    new Point(currData.ShadowEndX, currData.ShadowEndY), Geometry.Roundoff) ||
                     Geometry.PointsEqual(new Point(data[HelperFunctions.GetIndexFromEventNumber(data, currData.ConnRadTo)].ShadowEndX, data[HelperFunctions.GetIndexFromEventNumber(data, currData.ConnRadTo)].ShadowEndY),
-                    new Point(currData.ShadowStartX, currData.ShadowStartY), 1e-9)) // if the point it's connecting to does connect
+                    new Point(currData.ShadowStartX, currData.ShadowStartY), Geometry.Roundoff)) // if the point it's connecting to does connect
                 {
                     int indexOfConnectingFromEvent = HelperFunctions.GetIndexFromEventNumber(data, currData.ConnRadTo);
 

@@ -950,7 +950,7 @@ namespace PlasmaInterconStandalone
             checkLine.p1 = new Point(checkEvent.ShadowStartX, checkEvent.ShadowStartY);
             checkLine.p2 = new Point(checkEvent.ShadowEndX, checkEvent.ShadowEndY);
 
-            if (Geometry.PointsEqual(firstLine.p1, firstLine.p2, 1e-09) || Geometry.PointsEqual(checkLine.p1, checkLine.p2, 1e-09))
+            if (Geometry.PointsEqual(firstLine.p1, firstLine.p2, Geometry.Roundoff) || Geometry.PointsEqual(checkLine.p1, checkLine.p2, Geometry.Roundoff))
             {
                 return false;
             }
@@ -964,10 +964,10 @@ namespace PlasmaInterconStandalone
             {
                 if (intCountLine == 1)
                 {
-                    if (Geometry.TG_PointOnLine(firstLine, checkLine.p1, 1e-09)
-                        || Geometry.TG_PointOnLine(firstLine, checkLine.p2, 1e-09)
-                        || Geometry.TG_PointOnLine(checkLine, firstLine.p1, 1e-09)
-                        || Geometry.TG_PointOnLine(checkLine, firstLine.p2, 1e-09))
+                    if (Geometry.TG_PointOnLine(firstLine, checkLine.p1, Geometry.Roundoff)
+                        || Geometry.TG_PointOnLine(firstLine, checkLine.p2, Geometry.Roundoff)
+                        || Geometry.TG_PointOnLine(checkLine, firstLine.p1, Geometry.Roundoff)
+                        || Geometry.TG_PointOnLine(checkLine, firstLine.p2, Geometry.Roundoff))
                     {
                         double mX = Math.Min(firstLine.p1.X, firstLine.p2.X);
                         double cX = Math.Min(checkLine.p1.X, checkLine.p2.X);
@@ -1030,7 +1030,7 @@ namespace PlasmaInterconStandalone
             //Direction of ARC
             Constants.Direction arcDir = aTrim.CutDir;
 
-            if (Geometry.PointsEqual(lineShape.p1, lineShape.p2, 1e-09))
+            if (Geometry.PointsEqual(lineShape.p1, lineShape.p2, Geometry.Roundoff))
             {
                 if (Geometry.TG_PointOnArc(arcShape, lineShape.p1, arcDir))
                 {
@@ -1069,7 +1069,7 @@ namespace PlasmaInterconStandalone
             {
                 intCountFinal++;
             }
-            if (Geometry.PointsEqual(startPoint, endPoint, 1e-09))
+            if (Geometry.PointsEqual(startPoint, endPoint, Geometry.Roundoff))
             {
                 if (intCountFinal > 0)
                 {
@@ -1196,7 +1196,7 @@ namespace PlasmaInterconStandalone
                 validStart = true;
             }
 
-            if (Geometry.PointsEqual(startPoint, endPoint, 1e-09) && intCountCircles > 0)
+            if (Geometry.PointsEqual(startPoint, endPoint, Geometry.Roundoff) && intCountCircles > 0)
             {
                 firstEvent.NextIntersection = startPoint;
                 checkEvent.PrevIntersection = startPoint;
@@ -1249,7 +1249,7 @@ namespace PlasmaInterconStandalone
                     Point start = new Point(CurrentData[i].ShadowStartX, CurrentData[i].ShadowStartY);
                     Point end = new Point(CurrentData[i].ShadowEndX, CurrentData[i].ShadowEndY);
 
-                    if (Geometry.PointsEqual(start, end, 1e-09))
+                    if (Geometry.PointsEqual(start, end, Geometry.Roundoff))
                     {
                         CurrentData.RemoveAt(i);
                         BrokenData.RemoveAt(i);
@@ -1294,7 +1294,7 @@ namespace PlasmaInterconStandalone
             }
 
             //Vertical
-            if (Geometry.RoundoffEqual(CurrentData[index].ShadowStartX, CurrentData[index].ShadowEndX, 1e-09))
+            if (Geometry.RoundoffEqual(CurrentData[index].ShadowStartX, CurrentData[index].ShadowEndX, Geometry.Roundoff))
             {
                 if (CurrentData[index].ShadowStartY == CurrentData[index].ShadowEndY)
                 {
@@ -1316,7 +1316,7 @@ namespace PlasmaInterconStandalone
                 }
             }
             //Horizontal
-            else if (Geometry.RoundoffEqual(CurrentData[index].ShadowStartY, CurrentData[index].ShadowEndY, 1e-09))
+            else if (Geometry.RoundoffEqual(CurrentData[index].ShadowStartY, CurrentData[index].ShadowEndY, Geometry.Roundoff))
             {
                 if ((Geometry.RoundoffLessThan(CurrentData[index].ShadowStartX, CurrentData[index].ShadowEndX) && CurrentData[index].KerfOff.Equals("Right"))
                     || (Geometry.RoundoffGreaterThan(CurrentData[index].ShadowStartX, CurrentData[index].ShadowEndX) && CurrentData[index].KerfOff.Equals("Left")))
@@ -1691,7 +1691,7 @@ namespace PlasmaInterconStandalone
         //If line event has a previous intersection to trim, remove the length up to but not including the intersection and adjust angle and length properties.
         private void TrimLineToPreviousIntersection(int index)
         {
-            if (CurrentData[index].PrevIntersection.X != 100000)
+            if (CurrentData[index].PrevIntersection.X != Geometry.ArbitraryLargeNum)
             {
                 CurrentData[index].ShadowStartX = CurrentData[index].PrevIntersection.X;
                 CurrentData[index].ShadowStartY = CurrentData[index].PrevIntersection.Y;
@@ -1707,7 +1707,7 @@ namespace PlasmaInterconStandalone
         //If line event has a next intersection to trim, remove the length after the intersection and adjust angle and length properties.
         private void TrimLineToNextIntersection(int index)
         {
-            if (CurrentData[index].NextIntersection.X != 100000)
+            if (CurrentData[index].NextIntersection.X != Geometry.ArbitraryLargeNum)
             {
                 CurrentData[index].ShadowEndX = CurrentData[index].NextIntersection.X;
                 CurrentData[index].ShadowEndY = CurrentData[index].NextIntersection.Y;
@@ -1723,7 +1723,7 @@ namespace PlasmaInterconStandalone
         //If arc event has a previous intersection to trim, remove the length up to but not including the intersection and adjust angle and mid values.
         private void TrimArcToPreviousIntersection(int index)
         {
-            if (CurrentData[index].PrevIntersection.X != 100000)
+            if (CurrentData[index].PrevIntersection.X != Geometry.ArbitraryLargeNum)
             {
                 CurrentData[index].ShadowStartX = CurrentData[index].PrevIntersection.X;
                 CurrentData[index].ShadowStartY = CurrentData[index].PrevIntersection.Y;
@@ -1743,7 +1743,7 @@ namespace PlasmaInterconStandalone
         //If arc event has a next intersection to trim, remove the length after the intersection and adjust angle and mid values.
         private void TrimArcToNextIntersection(int index)
         {
-            if (CurrentData[index].NextIntersection.X != 100000)
+            if (CurrentData[index].NextIntersection.X != Geometry.ArbitraryLargeNum)
             {
                 CurrentData[index].ShadowEndX = CurrentData[index].NextIntersection.X;
                 CurrentData[index].ShadowEndY = CurrentData[index].NextIntersection.Y;
@@ -1827,7 +1827,7 @@ namespace PlasmaInterconStandalone
                             {
                                 CurrentData[i].PrevIntersection = CurrentData[k].PrevIntersection;
                                 CurrentData[k].NextIntersection = CurrentData[i].NextIntersection;
-                                CurrentData[k].PrevIntersection = CurrentData[i].NextIntersection = new Point(100000, 100000);
+                                CurrentData[k].PrevIntersection = CurrentData[i].NextIntersection = new Point(Geometry.ArbitraryLargeNum, Geometry.ArbitraryLargeNum);
                             }
                             TrimIntersectionAtIndex(i);
                             TrimIntersectionAtIndex(k);
@@ -1868,13 +1868,13 @@ namespace PlasmaInterconStandalone
                             lock (workingData)
                             {
                                 workingData[i].IntersectIndices.Add(workingData[k].CutterCompInt);
-                                workingData[i].NextIntersection = new Point(100000, 100000);
-                                workingData[i].PrevIntersection = new Point(100000, 100000);
-                                workingData[k].NextIntersection = new Point(100000, 100000);
-                                workingData[k].PrevIntersection = new Point(100000, 100000);
+                                workingData[i].NextIntersection = new Point(Geometry.ArbitraryLargeNum, Geometry.ArbitraryLargeNum);
+                                workingData[i].PrevIntersection = new Point(Geometry.ArbitraryLargeNum, Geometry.ArbitraryLargeNum);
+                                workingData[k].NextIntersection = new Point(Geometry.ArbitraryLargeNum, Geometry.ArbitraryLargeNum);
+                                workingData[k].PrevIntersection = new Point(Geometry.ArbitraryLargeNum, Geometry.ArbitraryLargeNum);
                             }
-                            if (Geometry.RoundoffEqual(workingData[i].ShadowStartX, workingData[k].ShadowEndX, 1e-09)
-                                && Geometry.RoundoffEqual(workingData[i].ShadowStartY, workingData[k].ShadowEndY, 1e-09))
+                            if (Geometry.RoundoffEqual(workingData[i].ShadowStartX, workingData[k].ShadowEndX, Geometry.Roundoff)
+                                && Geometry.RoundoffEqual(workingData[i].ShadowStartY, workingData[k].ShadowEndY, Geometry.Roundoff))
                             {
                                 lock (workingData)
                                 {
@@ -2008,7 +2008,7 @@ namespace PlasmaInterconStandalone
                         Point newPoint = Point.Add(aheadLine.p1, trans);
                         aheadEndX = newPoint.X;
                         aheadEndY = newPoint.Y;
-                        if (Geometry.PointsEqual(aheadLine.p1, newPoint, 1e-09))
+                        if (Geometry.PointsEqual(aheadLine.p1, newPoint, Geometry.Roundoff))
                         {
                             continue;
                         }

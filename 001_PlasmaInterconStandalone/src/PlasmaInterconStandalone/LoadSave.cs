@@ -89,8 +89,8 @@ namespace PlasmaInterconStandalone
             writer.Write((Double)currData.ShadowEndY);
             writer.Write((Double)currData.ShadowStartX);
             writer.Write((Double)currData.ShadowStartY);
-            writer.Write((int)currData.GroupNumber);
-            writer.Write((int)currData.UID);
+            writer.Write(currData.GroupNumber);
+            writer.Write(currData.UID);
             writer.Write((Boolean)currData.SkipEvent);
             if (!String.IsNullOrEmpty(currData.PostComment))
             {
@@ -108,7 +108,7 @@ namespace PlasmaInterconStandalone
                 writer.Write((Double)p.Y);
             }
             writer.Write((Double)currData.OverCutDistance);
-            writer.Write((int)currData.OverCutEventUID);
+            writer.Write(currData.OverCutEventUID);
             if (currData.OverCutDistance > 0) Build_General(currData.OverCutEvent, writer);
 
             // Build specific primitive data
@@ -163,15 +163,15 @@ namespace PlasmaInterconStandalone
         public static void Build_Lead_In_Out_Fields(Data currData, BinaryWriter writer)
         {
             writer.Write((uint)currData.LeadInType);
-            writer.Write((double)currData.LeadInStart.X);
-            writer.Write((double)currData.LeadInStart.Y);
-            writer.Write((double)currData.LeadInDistance);
-            writer.Write((double)currData.LeadInAngle);
+            writer.Write(currData.LeadInStart.X);
+            writer.Write(currData.LeadInStart.Y);
+            writer.Write(currData.LeadInDistance);
+            writer.Write(currData.LeadInAngle);
             writer.Write((uint)currData.LeadInDir);
             if (currData.LeadInType == Constants.LeadType.Arc)
             {
-                writer.Write((double)currData.LeadInCent.X);
-                writer.Write((double)currData.LeadInCent.Y);
+                writer.Write(currData.LeadInCent.X);
+                writer.Write(currData.LeadInCent.Y);
                 writer.Write((byte)currData.LeadInArcBezierPoints.Count);
                 foreach (Point p in currData.LeadInArcBezierPoints)
                 {
@@ -197,10 +197,10 @@ namespace PlasmaInterconStandalone
                 writer.Write((byte)3);
             }
 
-            writer.Write((double)currData.LeadOutEnd.X);
-            writer.Write((double)currData.LeadOutEnd.Y);
-            writer.Write((double)currData.LeadOutDistance);
-            writer.Write((double)currData.LeadOutAngle);
+            writer.Write(currData.LeadOutEnd.X);
+            writer.Write(currData.LeadOutEnd.Y);
+            writer.Write(currData.LeadOutDistance);
+            writer.Write(currData.LeadOutAngle);
             if (currData.LeadOutDir == Constants.Direction.CCW)
             {
                 writer.Write((SByte)(-1));
@@ -211,8 +211,8 @@ namespace PlasmaInterconStandalone
             }
             if (currData.LeadOutType == Constants.LeadType.Arc)
             {
-                writer.Write((double)currData.LeadOutCent.X);
-                writer.Write((double)currData.LeadOutCent.Y);
+                writer.Write(currData.LeadOutCent.X);
+                writer.Write(currData.LeadOutCent.Y);
                 writer.Write((byte)currData.LeadOutArcBezierPoints.Count);
                 foreach (Point p in currData.LeadOutArcBezierPoints)
                 {
@@ -233,7 +233,7 @@ namespace PlasmaInterconStandalone
             {
                 writer.Write((SByte)(1));
             }
-            writer.Write((int)currData.FeedrateOverridePercentage);
+            writer.Write(currData.FeedrateOverridePercentage);
         }
         public static void Build_Rapid_Data(Data currData, BinaryWriter writer)
         {
@@ -394,7 +394,7 @@ namespace PlasmaInterconStandalone
                 writer.Write((Double)p.Y);
             }
             // Bezier control points (LR->UR->UL->LL, rotated)
-            for (int i = 0; i < (int)currData.RecCornersBezierPoints.Length; i++)
+            for (int i = 0; i < currData.RecCornersBezierPoints.Length; i++)
             {
                 writer.Write((byte)currData.RecCornersBezierPoints[i].Count);
                 foreach (Point p in currData.RecCornersBezierPoints[i])
@@ -553,7 +553,7 @@ namespace PlasmaInterconStandalone
             {
                 writer.Write((SByte)(1));
             }
-            writer.Write((int)currData.StackLevel);
+            writer.Write(currData.StackLevel);
         }
 
         public static List<Data> LoadICP(FileStream file, out string fileName, out int instructionCount)
@@ -1059,13 +1059,13 @@ namespace PlasmaInterconStandalone
         }
         private static void Populate_Repeat_Data(Data currData, BinaryReader reader, Version fileVersion)
         {
-            currData.GroupStartEvent = (int)reader.ReadInt32();
-            currData.StartEvent = (int)reader.ReadInt32();
-            currData.EndEvent = (int)reader.ReadInt32();
-            currData.NumCopies = (int)reader.ReadInt32();
+            currData.GroupStartEvent = reader.ReadInt32();
+            currData.StartEvent = reader.ReadInt32();
+            currData.EndEvent = reader.ReadInt32();
+            currData.NumCopies = reader.ReadInt32();
             for (int i = 0; i < Data.SkipListArraySize; i++)
             {
-                currData.SkipList[i] = (int)reader.ReadInt32();
+                currData.SkipList[i] = reader.ReadInt32();
             }
             currData.IncrementX = reader.ReadDouble();
             currData.IncrementY = reader.ReadDouble();
@@ -1104,13 +1104,13 @@ namespace PlasmaInterconStandalone
         }
         private static void Populate_Rotate_Data(Data currData, BinaryReader reader, Version fileVersion)
         {
-            currData.GroupStartEvent = (int)reader.ReadInt32();
-            currData.StartEvent = (int)reader.ReadInt32();
-            currData.EndEvent = (int)reader.ReadInt32();
-            currData.NumCopies = (int)reader.ReadInt32();
+            currData.GroupStartEvent = reader.ReadInt32();
+            currData.StartEvent = reader.ReadInt32();
+            currData.EndEvent = reader.ReadInt32();
+            currData.NumCopies = reader.ReadInt32();
             for (int i = 0; i < Data.SkipListArraySize; i++)
             {
-                currData.SkipList[i] = (int)reader.ReadInt32();
+                currData.SkipList[i] = reader.ReadInt32();
             }
             currData.RotateCenter = new Point()
             {
@@ -1160,9 +1160,9 @@ namespace PlasmaInterconStandalone
         }
         private static void Populate_Mirror_Data(Data currData, BinaryReader reader, Version fileVersion)
         {
-            currData.GroupStartEvent = (int)reader.ReadInt32();
-            currData.StartEvent = (int)reader.ReadInt32();
-            currData.EndEvent = (int)reader.ReadInt32();
+            currData.GroupStartEvent = reader.ReadInt32();
+            currData.StartEvent = reader.ReadInt32();
+            currData.EndEvent = reader.ReadInt32();
             currData.MirrorLine = (Data.MirrorLines)reader.ReadUInt32();
             currData.XOffset = reader.ReadDouble();
             currData.YOffset = reader.ReadDouble();
@@ -1256,7 +1256,7 @@ namespace PlasmaInterconStandalone
             {
                 currData.EventBezierPoints.Add(new Point(reader.ReadDouble(), reader.ReadDouble()));
             }
-            currData.Degree = (int)reader.ReadInt32();
+            currData.Degree = reader.ReadInt32();
         }
 
         private static void Populate_Unmodifiable_Data(Data currData, BinaryReader reader, Version fileVersion)
@@ -1305,7 +1305,7 @@ namespace PlasmaInterconStandalone
             }
             if (fileVersion > new Version(0, 0, 0, 17))
             {
-                currData.StackLevel = (int)reader.ReadInt32();
+                currData.StackLevel = reader.ReadInt32();
             }
         }
 

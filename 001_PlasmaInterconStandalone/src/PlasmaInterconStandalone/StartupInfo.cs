@@ -507,7 +507,7 @@ namespace PlasmaInterconStandalone {
             innerXml.Append("<DXFSheetIncluded>" + DXFSheetIncluded + "</DXFSheetIncluded>");
             innerXml.Append("<DXFApplyOnImport>" + DXFApplyOnImport + "</DXFApplyOnImport>");
 
-            doc.LoadXml("<Table><Setup>" + (innerXml == null ? (string)null : innerXml.ToString()) + "</Setup></Table>"); // our document is fully made of custom strings -- easier to spill into XML
+            doc.LoadXml("<Table><Setup>" + (innerXml == null ? null : innerXml.ToString()) + "</Setup></Table>"); // our document is fully made of custom strings -- easier to spill into XML
 
             using (XmlTextWriter writer = new XmlTextWriter(Environment.CurrentDirectory + fileName, null)) {
                 writer.Formatting = System.Xml.Formatting.Indented;

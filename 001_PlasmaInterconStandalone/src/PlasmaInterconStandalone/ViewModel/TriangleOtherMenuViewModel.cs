@@ -2113,7 +2113,7 @@ namespace PlasmaInterconStandalone.ViewModel
 			}
 			double firstAngle = Geometry.Radians(ArcCos(cosFirst));
 			double secondAngle = Geometry.Radians(ArcCos(cosSecond));
-			double thirdAngle = 3.1415926535897931 - (secondAngle + firstAngle);
+			double thirdAngle = Math.PI - (secondAngle + firstAngle);
 			thirdAngle = Geometry.Degrees(thirdAngle);
 			secondAngle = Geometry.Degrees(secondAngle);
 			firstAngle = Geometry.Degrees(firstAngle);
