@@ -185,7 +185,7 @@ namespace PlasmaInterconStandalone
 
         private List<Data> ParseRect(XElement node)
         {
-            bool test1 = false, test2 = false;
+            bool ellipticCorners = false, isCircle = false;
             //get all the attributes that are important to us
             string xText = (string)node.Attribute("x");
 
@@ -219,11 +219,11 @@ namespace PlasmaInterconStandalone
                 }
                 else if(rx == ry && rx >= width)
                 {
-                    test2 = true;
+                    isCircle = true;
                 }
                 else
                 {
-                    test1 = true;
+                    ellipticCorners = true;
                 }
             }
             svgRectVM.CutDir = Constants.Direction.CW.ToString();
@@ -257,11 +257,11 @@ namespace PlasmaInterconStandalone
             data.EndX = data.ShadowEndX = data.ShadowStartX;
             data.StartY = data.ShadowStartY = ConvertWithinRoundoff(svgRectVM.RecFrameStartY);
             data.EndY = data.ShadowEndY = data.ShadowStartY;
-            if (test1)
+            if (ellipticCorners)
             {
                 return Transform.ApplyTransform(GetTransform(node), ConnectRadius.FindEllipticCornerRadiusOfRect(data, Convert.ToDouble(rxText), Convert.ToDouble(ryText)));
             }
-            else if (test2)
+            else if (isCircle)
             {
                 data.Type = Data.Shape.Circ;
                 data.FrameType = Constants.FrameTypes.Center;

@@ -306,10 +306,10 @@ namespace PlasmaInterconStandalone
             var result = CPandAngleValues(new System.Windows.Point(currData.ShadowEndX, currData.ShadowEndY), currData.ConnRadCenter, currData.ConnRadAng, currData.ConnRadDir);
 
             // If CP and Angle value succesfully get returned
-            double endAng = 0; System.Windows.Point arcEndP1 = new System.Windows.Point();
+            double radius = 0; System.Windows.Point arcEndP1 = new System.Windows.Point();
             if (result.Item1 == 0)
             {
-                endAng = result.Item2;
+                radius = result.Item2;
                 arcEndP1 = result.Item3;
             }
             else return;
@@ -318,12 +318,12 @@ namespace PlasmaInterconStandalone
             double endArcAng = Geometry.Angle(1, currData.ConnRadCenter, arcEndP1);
             if (currData.ConnRadDir.Equals("CW"))
             {
-                Arc lead_CRad = new Arc(new Vector2(currData.ConnRadCenter.X, currData.ConnRadCenter.Y), endAng, endArcAng, startArcAng);
+                Arc lead_CRad = new Arc(new Vector2(currData.ConnRadCenter.X, currData.ConnRadCenter.Y), radius, endArcAng, startArcAng);
                 doc.Entities.Add(lead_CRad);
             }
             else
             {
-                Arc lead_CRad = new Arc(new Vector2(currData.ConnRadCenter.X, currData.ConnRadCenter.Y), endAng, startArcAng, endArcAng);
+                Arc lead_CRad = new Arc(new Vector2(currData.ConnRadCenter.X, currData.ConnRadCenter.Y), radius, startArcAng, endArcAng);
                 doc.Entities.Add(lead_CRad);
             }
         }

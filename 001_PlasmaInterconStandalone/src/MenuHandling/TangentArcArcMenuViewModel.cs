@@ -613,14 +613,14 @@ namespace PlasmaInterconStandalone.ViewModel
 
         public void TryCalculations()
         {
-            bool flag1 = false;
-            bool flag2 = false;
+            bool knownCircle1 = false;
+            bool knownCircle2 = false;
             Geometry.Circle2D circ1 = new Geometry.Circle2D();
             Geometry.Circle2D circ2 = new Geometry.Circle2D();
 
             if (this._circle1XScreen != "UNKNOWN" && this._circle1YScreen != "UNKNOWN" && this._circle1RadiusScreen != "UNKNOWN")
             {
-                flag1 = true;
+                knownCircle1 = true;
                 circ1.cp .X= Convert.ToDouble(this._circle1XScreen);
                 circ1.cp.Y = Convert.ToDouble(_circle1YScreen);
                 circ1.radius = Convert.ToDouble(_circle1RadiusScreen);
@@ -628,12 +628,12 @@ namespace PlasmaInterconStandalone.ViewModel
             }
             if (this._circle2XScreen != "UNKNOWN" && this._circle2YScreen != "UNKNOWN" && this._circle2RadiusScreen != "UNKNOWN")
             {
-                flag2 = true;
+                knownCircle2 = true;
                 circ2.cp.X= Convert.ToDouble(this._circle2XScreen);
                 circ2.cp.Y = Convert.ToDouble(_circle2YScreen);
                 circ2.radius = Convert.ToDouble(_circle2RadiusScreen);
             }
-            if (flag1 & flag2)
+            if (knownCircle1 & knownCircle2)
             {
                 this.CheckTangents(circ1, circ2);
             }

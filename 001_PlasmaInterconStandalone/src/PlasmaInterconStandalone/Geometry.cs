@@ -295,7 +295,7 @@ namespace PlasmaInterconStandalone
             {
                 ang = Math.Atan2(end.Y - cent.Y, end.X - cent.X);
 
-                if ((int)mode == (int)ArcMeasType.adegrees)
+                if (mode == (int)ArcMeasType.adegrees)
                 {
                     ang = Degrees(ang);
                     maxAngle = 360;
@@ -1449,9 +1449,9 @@ namespace PlasmaInterconStandalone
             double yNorm = circle.cp.Y - p.Y;
 
             // Squared distance from point to circle's center
-            double wsq = Math.Pow(xNorm, 2);
-            double xsq = Math.Pow(yNorm, 2);
-            double magsq = wsq + xsq;
+            double xsq = Math.Pow(xNorm, 2);
+            double ysq = Math.Pow(yNorm, 2);
+            double magsq = xsq + ysq;
 
             double d = magsq - Math.Pow(circle.radius, 2);
 

@@ -749,9 +749,9 @@ namespace PlasmaInterconStandalone {
                 case Constants.LeadType.Arc:
                     inStart = LeadInArcToLine(currData.LeadInDistance, currData.LeadInDir, start, end);
                     if (currData.LeadInDistance > 0) {
-                        var (leadInError, leadInArcAngle, lemp, _) = ArcCalc.EPandRValues(currData.LeadInDistance, inStart, start, currData.LeadInDir, "YES");
+                        var (leadInError, leadInArcAngle, leadCent, _) = ArcCalc.EPandRValues(currData.LeadInDistance, inStart, start, currData.LeadInDir, "YES");
                         leadInAngle = leadInArcAngle;
-                        inCent = lemp;
+                        inCent = leadCent;
                         leadInArcBezierPoints = ArcCalc.CalculateBezierPoints(inCent, inStart, start, currData.LeadInDistance, leadInAngle, currData.LeadInDir == Constants.Direction.CW);
                     }
                     break;
@@ -767,9 +767,9 @@ namespace PlasmaInterconStandalone {
                 case Constants.LeadType.Arc:
                     outEnd = LeadOutArcFromLine(start, end, currData.LeadOutDistance, currData.LeadOutDir);
                     if (currData.LeadOutDistance > 0) {
-                        var (leadOutError, leadOutArcAngle, lemp, _) = ArcCalc.EPandRValues(currData.LeadOutDistance, end, outEnd, currData.LeadOutDir, "YES");
+                        var (leadOutError, leadOutArcAngle, leadCent, _) = ArcCalc.EPandRValues(currData.LeadOutDistance, end, outEnd, currData.LeadOutDir, "YES");
                         leadOutAngle = leadOutArcAngle;
-                        outCent = lemp;
+                        outCent = leadCent;
                         leadOutArcBezierPoints = ArcCalc.CalculateBezierPoints(outCent, end, outEnd, currData.LeadOutDistance, leadOutAngle, currData.LeadOutDir == Constants.Direction.CW);
                     }
                     break;
@@ -808,9 +808,9 @@ namespace PlasmaInterconStandalone {
                 case Constants.LeadType.Arc:
                     inStart = LeadInArcToArc(start, cent, currData.CutDir, currData.LeadInDistance, currData.LeadInDir);
                     if (currData.LeadInDistance > 0) {
-                        var (leadInError, leadInArcAngle, lemp, _) = ArcCalc.EPandRValues(currData.LeadInDistance, inStart, start, currData.LeadInDir, "YES");
+                        var (leadInError, leadInArcAngle, leadCent, _) = ArcCalc.EPandRValues(currData.LeadInDistance, inStart, start, currData.LeadInDir, "YES");
                         leadInAngle = leadInArcAngle;
-                        inCent = lemp;
+                        inCent = leadCent;
                         leadInArcBezierPoints = ArcCalc.CalculateBezierPoints(inCent, inStart, start, currData.LeadInDistance, leadInAngle, currData.LeadInDir == Constants.Direction.CW);
                     }
                     break;
@@ -826,9 +826,9 @@ namespace PlasmaInterconStandalone {
                 case Constants.LeadType.Arc:
                     outEnd = LeadOutArcFromArc(end, cent, currData.CutDir, currData.LeadOutDistance, currData.LeadOutDir);
                     if (currData.LeadOutDistance > 0) {
-                        var (leadOutError, leadOutArcAngle, lemp, _) = ArcCalc.EPandRValues(currData.LeadOutDistance, end, outEnd, currData.LeadOutDir, "YES");
+                        var (leadOutError, leadOutArcAngle, leadCent, _) = ArcCalc.EPandRValues(currData.LeadOutDistance, end, outEnd, currData.LeadOutDir, "YES");
                         leadOutAngle = leadOutArcAngle;
-                        outCent = lemp;
+                        outCent = leadCent;
                         leadOutArcBezierPoints = ArcCalc.CalculateBezierPoints(outCent, end, outEnd, currData.LeadOutDistance, leadOutAngle, currData.LeadOutDir == Constants.Direction.CW);
                     }
                     break;
@@ -866,13 +866,13 @@ namespace PlasmaInterconStandalone {
                         (currData.FrameType == Constants.FrameTypes.Center && currData.CutDir == currData.LeadInDir))) {
                         inStart = new Point(Convert.ToDouble(currData.CircFrameCentX), Convert.ToDouble(currData.CircFrameCentY));
                         Point leadStart = new Point(Convert.ToDouble(currData.ShadowStartX), Convert.ToDouble(currData.ShadowStartY));
-                        var (leadInError, leadInArcAngle, lemp, _) = ArcCalc.EPandRValues(currData.LeadInDistance, inStart, leadStart, currData.LeadInDir, "YES");
+                        var (leadInError, leadInArcAngle, leadCent, _) = ArcCalc.EPandRValues(currData.LeadInDistance, inStart, leadStart, currData.LeadInDir, "YES");
                         if (currData.LeadInDistance > 0) {
                             switch (leadInError) {
                                 case 0:     // regular arc
                                     leadInAngle = leadInArcAngle;
-                                    leadInArcBezierPoints = ArcCalc.CalculateBezierPoints(lemp, inStart, leadStart, currData.LeadInDistance, leadInAngle, currData.LeadInDir == Constants.Direction.CW);
-                                    inCent = lemp;
+                                    leadInArcBezierPoints = ArcCalc.CalculateBezierPoints(leadCent, inStart, leadStart, currData.LeadInDistance, leadInAngle, currData.LeadInDir == Constants.Direction.CW);
+                                    inCent = leadCent;
                                     break;
                                 case 1:
                                     new RYOMessageBox("Radius too small.", 0).ShowDialog();
@@ -921,13 +921,13 @@ namespace PlasmaInterconStandalone {
                         (currData.FrameType == Constants.FrameTypes.Center && currData.CutDir == currData.LeadOutDir))) {
                         outEnd = new Point(Convert.ToDouble(currData.CircFrameCentX), Convert.ToDouble(currData.CircFrameCentY));
                         Point leadStart = new Point(Convert.ToDouble(currData.ShadowStartX), Convert.ToDouble(currData.ShadowStartY));
-                        var (leadOutError, leadOutArcAngle, lemp, _) = ArcCalc.EPandRValues(currData.LeadOutDistance, leadStart, outEnd, currData.LeadOutDir, "YES");
+                        var (leadOutError, leadOutArcAngle, leadCent, _) = ArcCalc.EPandRValues(currData.LeadOutDistance, leadStart, outEnd, currData.LeadOutDir, "YES");
                         if (currData.LeadOutDistance > 0) {
                             switch (leadOutError) {
                                 case 0:     // regular arc
                                     leadOutAngle = leadOutArcAngle;
-                                    leadOutArcBezierPoints = ArcCalc.CalculateBezierPoints(lemp, leadStart, outEnd, currData.LeadOutDistance, leadOutAngle, currData.LeadOutDir == Constants.Direction.CW);
-                                    outCent = lemp;
+                                    leadOutArcBezierPoints = ArcCalc.CalculateBezierPoints(leadCent, leadStart, outEnd, currData.LeadOutDistance, leadOutAngle, currData.LeadOutDir == Constants.Direction.CW);
+                                    outCent = leadCent;
                                     break;
                                 case 1:
                                     new RYOMessageBox("Radius too small.", 0).ShowDialog();
@@ -1049,9 +1049,9 @@ namespace PlasmaInterconStandalone {
                 case Constants.LeadType.Arc:
                     inStart = LeadInArcToBezier(start, currData.EventBezierPoints, currData.LeadInDistance, currData.LeadInDir);
                     if (currData.LeadInDistance > 0) {
-                        var (leadInError, leadInArcAngle, lemp, _) = ArcCalc.EPandRValues(currData.LeadInDistance, inStart, start, currData.LeadInDir, "YES");
+                        var (leadInError, leadInArcAngle, leadCent, _) = ArcCalc.EPandRValues(currData.LeadInDistance, inStart, start, currData.LeadInDir, "YES");
                         leadInAngle = leadInArcAngle;
-                        inCent = lemp;
+                        inCent = leadCent;
                         leadInArcBezierPoints = ArcCalc.CalculateBezierPoints(inCent, inStart, start, currData.LeadInDistance, leadInAngle, currData.LeadInDir == Constants.Direction.CW);
                     }
                     break;
@@ -1067,9 +1067,9 @@ namespace PlasmaInterconStandalone {
                 case Constants.LeadType.Arc:
                     outEnd = LeadOutArcFromBezier(start, currData.EventBezierPoints, currData.LeadOutDistance, currData.LeadOutDir);
                     if (currData.LeadOutDistance > 0) {
-                        var (leadOutError, leadOutArcAngle, lemp, _) = ArcCalc.EPandRValues(currData.LeadOutDistance, end, outEnd, currData.LeadOutDir, "YES");
+                        var (leadOutError, leadOutArcAngle, leadCent, _) = ArcCalc.EPandRValues(currData.LeadOutDistance, end, outEnd, currData.LeadOutDir, "YES");
                         leadOutAngle = leadOutArcAngle;
-                        outCent = lemp;
+                        outCent = leadCent;
                         leadOutArcBezierPoints = ArcCalc.CalculateBezierPoints(outCent, end, outEnd, currData.LeadOutDistance, leadOutAngle, currData.LeadOutDir == Constants.Direction.CW);
                     }
                     break;
@@ -1123,9 +1123,9 @@ namespace PlasmaInterconStandalone {
                 case Constants.LeadType.Arc:
                     connLeadOutEnd = LeadOutArcFromArc(end, cent, Constants.StringToDirection(currData.ConnRadDir), currData.LeadOutDistance, currData.LeadOutDir);
                     if (currData.LeadOutDistance > 0) {
-                        var (leadOutError, leadOutArcAngle, lemp, _) = ArcCalc.EPandRValues(currData.LeadOutDistance, end, connLeadOutEnd, currData.LeadOutDir, "YES");
+                        var (leadOutError, leadOutArcAngle, leadCent, _) = ArcCalc.EPandRValues(currData.LeadOutDistance, end, connLeadOutEnd, currData.LeadOutDir, "YES");
                         currData.LeadOutAngle = leadOutArcAngle;
-                        connLeadOutCent = lemp;
+                        connLeadOutCent = leadCent;
                         currData.LeadOutArcBezierPoints = ArcCalc.CalculateBezierPoints(connLeadOutCent, end, connLeadOutEnd, currData.LeadOutDistance, currData.LeadOutAngle, currData.LeadOutDir == Constants.Direction.CW);
                     }
                     break;

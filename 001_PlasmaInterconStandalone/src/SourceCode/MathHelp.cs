@@ -156,8 +156,8 @@ namespace PlasmaInterconStandalone
 
         private static void LoadTriangleRightGraphics(Assembly assembly)
         {
-            Stream xx = assembly.GetManifestResourceStream("PlasmaInterconStandalone.img.MHRightTriangle.svg");
-            MainWindow.mainWindow.GraphImage.Source = (ImageSource)SvgReader.Load(xx);
+            Stream svgStream = assembly.GetManifestResourceStream("PlasmaInterconStandalone.img.MHRightTriangle.svg");
+            MainWindow.mainWindow.GraphImage.Source = (ImageSource)SvgReader.Load(svgStream);
             Label lblA = new Label { Content = "A", Margin = new Thickness(179, 735, 0, 0), FontSize = MainWindow.mainWindow.Context.FontSizeLarge, FontWeight = MainWindow.mainWindow.Context.fontWeight, FontFamily = MainWindow.mainWindow.Context.fontFam, VerticalAlignment = VerticalAlignment.Top, HorizontalAlignment = HorizontalAlignment.Left };
             Label lblB = new Label { Content = "B", Margin = new Thickness(772, 735, 0, 0), FontSize = MainWindow.mainWindow.Context.FontSizeLarge, FontWeight = MainWindow.mainWindow.Context.fontWeight, FontFamily = MainWindow.mainWindow.Context.fontFam, VerticalAlignment = VerticalAlignment.Top, HorizontalAlignment = HorizontalAlignment.Left };
             Label lblC = new Label { Content = "C", Margin = new Thickness(179, 40, 0, 0), FontSize = MainWindow.mainWindow.Context.FontSizeLarge, FontWeight = MainWindow.mainWindow.Context.fontWeight, FontFamily = MainWindow.mainWindow.Context.fontFam, VerticalAlignment = VerticalAlignment.Top, HorizontalAlignment = HorizontalAlignment.Left };
@@ -168,8 +168,8 @@ namespace PlasmaInterconStandalone
 
         private static void LoadTriangleOtherGraphics(Assembly assembly)
         {
-            Stream xx = assembly.GetManifestResourceStream("PlasmaInterconStandalone.img.MHOtherTriangle.svg");
-            MainWindow.mainWindow.GraphImage.Source = (ImageSource)SvgReader.Load(xx);
+            Stream svgStream = assembly.GetManifestResourceStream("PlasmaInterconStandalone.img.MHOtherTriangle.svg");
+            MainWindow.mainWindow.GraphImage.Source = (ImageSource)SvgReader.Load(svgStream);
             Label lblA = new Label { Content = "A", Margin = new Thickness(179, 735, 0, 0), FontSize = MainWindow.mainWindow.Context.FontSizeLarge, FontWeight = MainWindow.mainWindow.Context.fontWeight, FontFamily = MainWindow.mainWindow.Context.fontFam, VerticalAlignment = VerticalAlignment.Top, HorizontalAlignment = HorizontalAlignment.Left };
             Label lblB = new Label { Content = "B", Margin = new Thickness(552, 55, 0, 0), FontSize = MainWindow.mainWindow.Context.FontSizeLarge, FontWeight = MainWindow.mainWindow.Context.fontWeight, FontFamily = MainWindow.mainWindow.Context.fontFam, VerticalAlignment = VerticalAlignment.Top, HorizontalAlignment = HorizontalAlignment.Left };
             Label lblC = new Label { Content = "C", Margin = new Thickness(772, 735, 0, 0), FontSize = MainWindow.mainWindow.Context.FontSizeLarge, FontWeight = MainWindow.mainWindow.Context.fontWeight, FontFamily = MainWindow.mainWindow.Context.fontFam, VerticalAlignment = VerticalAlignment.Top, HorizontalAlignment = HorizontalAlignment.Left };
@@ -180,8 +180,8 @@ namespace PlasmaInterconStandalone
 
         private static void LoadTangentLineArcGraphics(Assembly assembly)
         {
-            Stream xx = assembly.GetManifestResourceStream("PlasmaInterconStandalone.img.MHTanLineArc.svg");
-            MainWindow.mainWindow.GraphImage.Source = (ImageSource)SvgReader.Load(xx);
+            Stream svgStream = assembly.GetManifestResourceStream("PlasmaInterconStandalone.img.MHTanLineArc.svg");
+            MainWindow.mainWindow.GraphImage.Source = (ImageSource)SvgReader.Load(svgStream);
             Label lblC1 = new Label { Content = "C1", Margin = new Thickness(442, 620, 0, 0), FontSize = MainWindow.mainWindow.Context.FontSizeLarge, FontWeight = MainWindow.mainWindow.Context.fontWeight, FontFamily = MainWindow.mainWindow.Context.fontFam, VerticalAlignment = VerticalAlignment.Top, HorizontalAlignment = HorizontalAlignment.Left };
             Label lblR = new Label { Content = "r", Margin = new Thickness(467, 520, 0, 0), FontSize = MainWindow.mainWindow.Context.FontSizeLarge, FontWeight = MainWindow.mainWindow.Context.fontWeight, FontFamily = MainWindow.mainWindow.Context.fontFam, VerticalAlignment = VerticalAlignment.Top, HorizontalAlignment = HorizontalAlignment.Left };
             Label lblT1 = new Label { Content = "T1", Margin = new Thickness(637, 530, 0, 0), FontSize = MainWindow.mainWindow.Context.FontSizeLarge, FontWeight = MainWindow.mainWindow.Context.fontWeight, FontFamily = MainWindow.mainWindow.Context.fontFam, VerticalAlignment = VerticalAlignment.Top, HorizontalAlignment = HorizontalAlignment.Left };
@@ -194,8 +194,8 @@ namespace PlasmaInterconStandalone
 
         private static void LoadTangentArcArcGraphics(Assembly assembly)
         {
-            Stream xx = assembly.GetManifestResourceStream("PlasmaInterconStandalone.img.MHTanArcArc.svg");
-            MainWindow.mainWindow.GraphImage.Source = (ImageSource)SvgReader.Load(xx);
+            Stream svgStream = assembly.GetManifestResourceStream("PlasmaInterconStandalone.img.MHTanArcArc.svg");
+            MainWindow.mainWindow.GraphImage.Source = (ImageSource)SvgReader.Load(svgStream);
             Label lblC1 = new Label { Content = "C1", Margin = new Thickness(295, 440, 0, 0), FontSize = MainWindow.mainWindow.Context.FontSizeLarge, FontWeight = MainWindow.mainWindow.Context.fontWeight, FontFamily = MainWindow.mainWindow.Context.fontFam, VerticalAlignment = VerticalAlignment.Top, HorizontalAlignment = HorizontalAlignment.Left };
             Label lblC2 = new Label { Content = "C2", Margin = new Thickness(682, 325, 0, 0), FontSize = MainWindow.mainWindow.Context.FontSizeLarge, FontWeight = MainWindow.mainWindow.Context.fontWeight, FontFamily = MainWindow.mainWindow.Context.fontFam, VerticalAlignment = VerticalAlignment.Top, HorizontalAlignment = HorizontalAlignment.Left };
             Label lblR1 = new Label { Content = "r", Margin = new Thickness(317, 300, 0, 0), FontSize = MainWindow.mainWindow.Context.FontSizeLarge, FontWeight = MainWindow.mainWindow.Context.fontWeight, FontFamily = MainWindow.mainWindow.Context.fontFam, VerticalAlignment = VerticalAlignment.Top, HorizontalAlignment = HorizontalAlignment.Left };
@@ -211,8 +211,8 @@ namespace PlasmaInterconStandalone
 
         private static void LoadTangentLineArcArcGraphics(Assembly assembly)
         {
-            Stream xx = assembly.GetManifestResourceStream("PlasmaInterconStandalone.img.MHTanLineArcArc.svg");
-            MainWindow.mainWindow.GraphImage.Source = (ImageSource)SvgReader.Load(xx);
+            Stream svgStream = assembly.GetManifestResourceStream("PlasmaInterconStandalone.img.MHTanLineArcArc.svg");
+            MainWindow.mainWindow.GraphImage.Source = (ImageSource)SvgReader.Load(svgStream);
             Label lblC1 = new Label { Content = "C1", Margin = new Thickness(295, 290, 0, 0), FontSize = MainWindow.mainWindow.Context.FontSizeLarge, FontWeight = MainWindow.mainWindow.Context.fontWeight, FontFamily = MainWindow.mainWindow.Context.fontFam, VerticalAlignment = VerticalAlignment.Top, HorizontalAlignment = HorizontalAlignment.Left };
             Label lblC2 = new Label { Content = "C2", Margin = new Thickness(697, 685, 0, 0), FontSize = MainWindow.mainWindow.Context.FontSizeLarge, FontWeight = MainWindow.mainWindow.Context.fontWeight, FontFamily = MainWindow.mainWindow.Context.fontFam, VerticalAlignment = VerticalAlignment.Top, HorizontalAlignment = HorizontalAlignment.Left };
             Label lblR1 = new Label { Content = "r", Margin = new Thickness(317, 150, 0, 0), FontSize = MainWindow.mainWindow.Context.FontSizeLarge, FontWeight = MainWindow.mainWindow.Context.fontWeight, FontFamily = MainWindow.mainWindow.Context.fontFam, VerticalAlignment = VerticalAlignment.Top, HorizontalAlignment = HorizontalAlignment.Left };
@@ -230,8 +230,8 @@ namespace PlasmaInterconStandalone
 
         private static void LoadTangentArcArcArcGraphics(Assembly assembly)
         {
-            Stream xx = assembly.GetManifestResourceStream("PlasmaInterconStandalone.img.MHTanArcArcArc.svg");
-            MainWindow.mainWindow.GraphImage.Source = (ImageSource)SvgReader.Load(xx);
+            Stream svgStream = assembly.GetManifestResourceStream("PlasmaInterconStandalone.img.MHTanArcArcArc.svg");
+            MainWindow.mainWindow.GraphImage.Source = (ImageSource)SvgReader.Load(svgStream);
             Label lblC1 = new Label { Content = "C1", Margin = new Thickness(212, 475, 0, 0), FontSize = MainWindow.mainWindow.Context.FontSizeLarge, FontWeight = MainWindow.mainWindow.Context.fontWeight, FontFamily = MainWindow.mainWindow.Context.fontFam, VerticalAlignment = VerticalAlignment.Top, HorizontalAlignment = HorizontalAlignment.Left };
             Label lblC2 = new Label { Content = "C2", Margin = new Thickness(727, 445, 0, 0), FontSize = MainWindow.mainWindow.Context.FontSizeLarge, FontWeight = MainWindow.mainWindow.Context.fontWeight, FontFamily = MainWindow.mainWindow.Context.fontFam, VerticalAlignment = VerticalAlignment.Top, HorizontalAlignment = HorizontalAlignment.Left };
             Label lblR1 = new Label { Content = "r", Margin = new Thickness(234, 380, 0, 0), FontSize = MainWindow.mainWindow.Context.FontSizeLarge, FontWeight = MainWindow.mainWindow.Context.fontWeight, FontFamily = MainWindow.mainWindow.Context.fontFam, VerticalAlignment = VerticalAlignment.Top, HorizontalAlignment = HorizontalAlignment.Left };
@@ -249,8 +249,8 @@ namespace PlasmaInterconStandalone
 
         private static void LoadIntersectionLineLineGraphics(Assembly assembly)
         {
-            Stream xx = assembly.GetManifestResourceStream("PlasmaInterconStandalone.img.MHIntLineLine.svg");
-            MainWindow.mainWindow.GraphImage.Source = (ImageSource)SvgReader.Load(xx);
+            Stream svgStream = assembly.GetManifestResourceStream("PlasmaInterconStandalone.img.MHIntLineLine.svg");
+            MainWindow.mainWindow.GraphImage.Source = (ImageSource)SvgReader.Load(svgStream);
 
             Label LanL1P1 = new Label { Content = "L1P1", Margin = new Thickness(77, 125, 0, 0), FontSize = MainWindow.mainWindow.Context.FontSizeLarge, FontWeight = MainWindow.mainWindow.Context.fontWeight, FontFamily = MainWindow.mainWindow.Context.fontFam, VerticalAlignment = VerticalAlignment.Top, HorizontalAlignment = HorizontalAlignment.Left };
             Label LanL1P2 = new Label { Content = "L1P2", Margin = new Thickness(777, 720, 0, 0), FontSize = MainWindow.mainWindow.Context.FontSizeLarge, FontWeight = MainWindow.mainWindow.Context.fontWeight, FontFamily = MainWindow.mainWindow.Context.fontFam, VerticalAlignment = VerticalAlignment.Top, HorizontalAlignment = HorizontalAlignment.Left };
@@ -267,8 +267,8 @@ namespace PlasmaInterconStandalone
 
         private static void LoadIntersectionLineArcGraphics(Assembly assembly)
         {
-            Stream xx = assembly.GetManifestResourceStream("PlasmaInterconStandalone.img.MHIntLineArc.svg");
-            MainWindow.mainWindow.GraphImage.Source = (ImageSource)SvgReader.Load(xx);
+            Stream svgStream = assembly.GetManifestResourceStream("PlasmaInterconStandalone.img.MHIntLineArc.svg");
+            MainWindow.mainWindow.GraphImage.Source = (ImageSource)SvgReader.Load(svgStream);
 
             Label LanP1 = new Label { Content = "P1", Margin = new Thickness(52, 485, 0, 0), FontSize = MainWindow.mainWindow.Context.FontSizeLarge, FontWeight = MainWindow.mainWindow.Context.fontWeight, FontFamily = MainWindow.mainWindow.Context.fontFam, VerticalAlignment = VerticalAlignment.Top, HorizontalAlignment = HorizontalAlignment.Left };
             Label LanP2 = new Label { Content = "P2", Margin = new Thickness(817, 145, 0, 0), FontSize = MainWindow.mainWindow.Context.FontSizeLarge, FontWeight = MainWindow.mainWindow.Context.fontWeight, FontFamily = MainWindow.mainWindow.Context.fontFam, VerticalAlignment = VerticalAlignment.Top, HorizontalAlignment = HorizontalAlignment.Left };
@@ -286,8 +286,8 @@ namespace PlasmaInterconStandalone
 
         private static void LoadIntersectionArcArcGraphics(Assembly assembly)
         {
-            Stream xx = assembly.GetManifestResourceStream("PlasmaInterconStandalone.img.MHIntArcArc.svg");
-            MainWindow.mainWindow.GraphImage.Source = (ImageSource)SvgReader.Load(xx);
+            Stream svgStream = assembly.GetManifestResourceStream("PlasmaInterconStandalone.img.MHIntArcArc.svg");
+            MainWindow.mainWindow.GraphImage.Source = (ImageSource)SvgReader.Load(svgStream);
 
             Label lblC1 = new Label { Content = "C1", Margin = new Thickness(312, 490, 0, 0), FontSize = MainWindow.mainWindow.Context.FontSizeLarge, FontWeight = MainWindow.mainWindow.Context.fontWeight, FontFamily = MainWindow.mainWindow.Context.fontFam, VerticalAlignment = VerticalAlignment.Top, HorizontalAlignment = HorizontalAlignment.Left };
             Label lblR1 = new Label { Content = "r", Margin = new Thickness(337, 340, 0, 0), FontSize = MainWindow.mainWindow.Context.FontSizeLarge, FontWeight = MainWindow.mainWindow.Context.fontWeight, FontFamily = MainWindow.mainWindow.Context.fontFam, VerticalAlignment = VerticalAlignment.Top, HorizontalAlignment = HorizontalAlignment.Left };

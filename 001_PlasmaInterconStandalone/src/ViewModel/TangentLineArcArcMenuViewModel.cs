@@ -111,8 +111,8 @@ namespace PlasmaInterconStandalone.ViewModel
             {
                 if (_circle1XScreen.Equals("UNKNOWN"))
                     return _circle1XScreen;
-                string[] xScreen = _circle1XScreen.Split('.', ',');
-                return xScreen[0] + "." + xScreen[1].Substring(0, DecimalAccuracy);
+                string[] parts = _circle1XScreen.Split('.', ',');
+                return parts[0] + "." + parts[1].Substring(0, DecimalAccuracy);
             }
             set
             {
@@ -180,8 +180,8 @@ namespace PlasmaInterconStandalone.ViewModel
             {
                 if (_circle1YScreen.Equals("UNKNOWN"))
                     return _circle1YScreen;
-                string[] xScreen = _circle1YScreen.Split('.');
-                return xScreen[0] + "." + xScreen[1].Substring(0, DecimalAccuracy);
+                string[] parts = _circle1YScreen.Split('.');
+                return parts[0] + "." + parts[1].Substring(0, DecimalAccuracy);
             }
             set
             {
@@ -249,8 +249,8 @@ namespace PlasmaInterconStandalone.ViewModel
             {
                 if (_circle1RadiusScreen.Equals("UNKNOWN"))
                     return _circle1RadiusScreen;
-                string[] xScreen = _circle1RadiusScreen.Split('.');
-                return xScreen[0] + "." + xScreen[1].Substring(0, DecimalAccuracy);
+                string[] parts = _circle1RadiusScreen.Split('.');
+                return parts[0] + "." + parts[1].Substring(0, DecimalAccuracy);
             }
             set
             {
@@ -318,8 +318,8 @@ namespace PlasmaInterconStandalone.ViewModel
             {
                 if (_circle2XScreen.Equals("UNKNOWN"))
                     return _circle2XScreen;
-                string[] xScreen = _circle2XScreen.Split('.');
-                return xScreen[0] + "." + xScreen[1].Substring(0, DecimalAccuracy);
+                string[] parts = _circle2XScreen.Split('.');
+                return parts[0] + "." + parts[1].Substring(0, DecimalAccuracy);
             }
             set
             {
@@ -387,8 +387,8 @@ namespace PlasmaInterconStandalone.ViewModel
             {
                 if (_circle2YScreen.Equals("UNKNOWN"))
                     return _circle2YScreen;
-                string[] xScreen = _circle2YScreen.Split('.');
-                return xScreen[0] + "." + xScreen[1].Substring(0, DecimalAccuracy);
+                string[] parts = _circle2YScreen.Split('.');
+                return parts[0] + "." + parts[1].Substring(0, DecimalAccuracy);
             }
             set
             {
@@ -456,8 +456,8 @@ namespace PlasmaInterconStandalone.ViewModel
             {
                 if (_circle2RadiusScreen.Equals("UNKNOWN"))
                     return _circle2RadiusScreen;
-                string[] xScreen = _circle2RadiusScreen.Split('.');
-                return xScreen[0] + "." + xScreen[1].Substring(0, DecimalAccuracy);
+                string[] parts = _circle2RadiusScreen.Split('.');
+                return parts[0] + "." + parts[1].Substring(0, DecimalAccuracy);
             }
             set
             {
@@ -525,8 +525,8 @@ namespace PlasmaInterconStandalone.ViewModel
             {
                 if (_tan1XScreen.Equals("UNKNOWN"))
                     return _tan1XScreen;
-                string[] xScreen = _tan1XScreen.Split('.');
-                return xScreen[0] + "." + xScreen[1].Substring(0, DecimalAccuracy);
+                string[] parts = _tan1XScreen.Split('.');
+                return parts[0] + "." + parts[1].Substring(0, DecimalAccuracy);
             }
             set { _tan1XScreen = value; OnPropertyChanged(nameof(Tan1XScreen)); }
         }
@@ -536,8 +536,8 @@ namespace PlasmaInterconStandalone.ViewModel
             {
                 if (_tan1YScreen.Equals("UNKNOWN"))
                     return _tan1YScreen;
-                string[] xScreen = _tan1YScreen.Split('.');
-                return xScreen[0] + "." + xScreen[1].Substring(0, DecimalAccuracy);
+                string[] parts = _tan1YScreen.Split('.');
+                return parts[0] + "." + parts[1].Substring(0, DecimalAccuracy);
             }
             set { _tan1YScreen = value; OnPropertyChanged(nameof(Tan1YScreen)); }
         }
@@ -547,8 +547,8 @@ namespace PlasmaInterconStandalone.ViewModel
             {
                 if (_tan2XScreen.Equals("UNKNOWN"))
                     return _tan2XScreen;
-                string[] xScreen = _tan2XScreen.Split('.');
-                return xScreen[0] + "." + xScreen[1].Substring(0, DecimalAccuracy);
+                string[] parts = _tan2XScreen.Split('.');
+                return parts[0] + "." + parts[1].Substring(0, DecimalAccuracy);
             }
             set { _tan2XScreen = value; OnPropertyChanged(nameof(Tan2XScreen)); }
 
@@ -559,8 +559,8 @@ namespace PlasmaInterconStandalone.ViewModel
             {
                 if (_tan2YScreen.Equals("UNKNOWN"))
                     return _tan2YScreen;
-                string[] xScreen = _tan2YScreen.Split('.');
-                return xScreen[0] + "." + xScreen[1].Substring(0, DecimalAccuracy);
+                string[] parts = _tan2YScreen.Split('.');
+                return parts[0] + "." + parts[1].Substring(0, DecimalAccuracy);
             }
             set { _tan2YScreen = value; OnPropertyChanged(nameof(Tan2YScreen)); }
         }

@@ -60,8 +60,8 @@ namespace PlasmaInterconStandalone.ViewModel
             {
                 if (_aXValueScreen.Equals("UNKNOWN"))
                     return _aXValueScreen;
-                string[] xa = _aXValueScreen.Split(CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator[0]);
-                return xa[0] + CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator + xa[1].Substring(0,DecimalAccuracy);
+                string[] parts = _aXValueScreen.Split(CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator[0]);
+                return parts[0] + CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator + parts[1].Substring(0,DecimalAccuracy);
             }
             set
             {
@@ -136,8 +136,8 @@ namespace PlasmaInterconStandalone.ViewModel
             {
                 if (_aYValueScreen.Equals("UNKNOWN"))
                     return _aYValueScreen;
-                string[] xa = _aYValueScreen.Split('.');
-                return xa[0] + "." + xa[1].Substring(0, DecimalAccuracy);
+                string[] parts = _aYValueScreen.Split('.');
+                return parts[0] + "." + parts[1].Substring(0, DecimalAccuracy);
             }
             set
             {
@@ -205,8 +205,8 @@ namespace PlasmaInterconStandalone.ViewModel
         {
             get
             {
-                string[] a = _aAngleScreen.Split('.');
-                return a[0] + "." + a[1].Substring(0, DecimalAccuracy);
+                string[] parts = _aAngleScreen.Split('.');
+                return parts[0] + "." + parts[1].Substring(0, DecimalAccuracy);
             }
             set
             {
@@ -237,8 +237,8 @@ namespace PlasmaInterconStandalone.ViewModel
             {
                 if (_bXValueScreen.Equals("UNKNOWN"))
                     return _bXValueScreen;
-                string[] xa = _bXValueScreen.Split('.');
-                return xa[0] + "." + xa[1].Substring(0, DecimalAccuracy);
+                string[] parts = _bXValueScreen.Split('.');
+                return parts[0] + "." + parts[1].Substring(0, DecimalAccuracy);
             }
             set
             {
@@ -316,8 +316,8 @@ namespace PlasmaInterconStandalone.ViewModel
             {
                 if (_bYValueScreen.Equals("UNKNOWN"))
                     return _bYValueScreen;
-                string[] xa = _bYValueScreen.Split('.');
-                return xa[0] + "." + xa[1].Substring(0, DecimalAccuracy);
+                string[] parts = _bYValueScreen.Split('.');
+                return parts[0] + "." + parts[1].Substring(0, DecimalAccuracy);
             }
             set
             {
@@ -394,8 +394,8 @@ namespace PlasmaInterconStandalone.ViewModel
             {
                 if (_bAngleScreen.Equals("UNKNOWN"))
                     return _bAngleScreen;
-                string[] xa = _bAngleScreen.Split('.');
-                return xa[0] + "." + xa[1].Substring(0, DecimalAccuracy);
+                string[] parts = _bAngleScreen.Split('.');
+                return parts[0] + "." + parts[1].Substring(0, DecimalAccuracy);
             }
             set
             {
@@ -482,8 +482,8 @@ namespace PlasmaInterconStandalone.ViewModel
             {
                 if (_cXValueScreen.Equals("UNKNOWN"))
                     return _cXValueScreen;
-                string[] xa = _cXValueScreen.Split('.');
-                return xa[0] + "." + xa[1].Substring(0, DecimalAccuracy);
+                string[] parts = _cXValueScreen.Split('.');
+                return parts[0] + "." + parts[1].Substring(0, DecimalAccuracy);
             }
             set
             {
@@ -560,8 +560,8 @@ namespace PlasmaInterconStandalone.ViewModel
             {
                 if (_cYValueScreen.Equals("UNKNOWN"))
                     return _cYValueScreen;
-                string[] xa = _cYValueScreen.Split('.');
-                return xa[0] + "." + xa[1].Substring(0, DecimalAccuracy);
+                string[] parts = _cYValueScreen.Split('.');
+                return parts[0] + "." + parts[1].Substring(0, DecimalAccuracy);
             }
             set
             {
@@ -640,8 +640,8 @@ namespace PlasmaInterconStandalone.ViewModel
             {
                 if (_cAngleScreen.Equals("UNKNOWN"))
                     return _cAngleScreen;
-                string[] xa = _cAngleScreen.Split('.');
-                return xa[0] + "." + xa[1].Substring(0, DecimalAccuracy);
+                string[] parts = _cAngleScreen.Split('.');
+                return parts[0] + "." + parts[1].Substring(0, DecimalAccuracy);
             }
             set
             {
@@ -730,8 +730,8 @@ namespace PlasmaInterconStandalone.ViewModel
             {
                 if (_lengthABScreen.Equals("UNKNOWN"))
                     return _lengthABScreen;
-                string[] xa = _lengthABScreen.Split('.');
-                return xa[0] + "." + xa[1].Substring(0, DecimalAccuracy);
+                string[] parts = _lengthABScreen.Split('.');
+                return parts[0] + "." + parts[1].Substring(0, DecimalAccuracy);
             }
             set
             {
@@ -809,8 +809,8 @@ namespace PlasmaInterconStandalone.ViewModel
             {
                 if (_lengthBCScreen.Equals("UNKNOWN"))
                     return _lengthBCScreen;
-                string[] xa = _lengthBCScreen.Split('.');
-                return xa[0] + "." + xa[1].Substring(0, DecimalAccuracy);
+                string[] parts = _lengthBCScreen.Split('.');
+                return parts[0] + "." + parts[1].Substring(0, DecimalAccuracy);
             }
             set
             {
@@ -887,8 +887,8 @@ namespace PlasmaInterconStandalone.ViewModel
             {
                 if (_lengthCAScreen.Equals("UNKNOWN"))
                     return _lengthCAScreen;
-                string[] xa = _lengthCAScreen.Split('.');
-                return xa[0] + "." + xa[1].Substring(0, DecimalAccuracy);
+                string[] parts = _lengthCAScreen.Split('.');
+                return parts[0] + "." + parts[1].Substring(0, DecimalAccuracy);
             }
             set
             {

@@ -364,8 +364,8 @@ namespace PlasmaInterconStandalone.ViewModel
                 char[] array = value.ToString().ToCharArray();
                 if (array[0] == '=')
                 {
-                    double[] outputTaggedMsgs = TextMathEval.Evaluate(value.ToString().Substring(1, array.Length - 1));
-                    if (outputTaggedMsgs[0] == 1)
+                    double[] evaluated = TextMathEval.Evaluate(value.ToString().Substring(1, array.Length - 1));
+                    if (evaluated[0] == 1)
                     {
                         // Throw invalid data message box
                         MessageBox.RYOMessageBox len = new MessageBox.RYOMessageBox("Invalid data entered"); // Length Limit Warning
@@ -373,7 +373,7 @@ namespace PlasmaInterconStandalone.ViewModel
                         MainWindow.isNumberIssue = true;
                         return;
                     }
-                    _leadInLengthOrRadiusScreen = outputTaggedMsgs[1].ToString();
+                    _leadInLengthOrRadiusScreen = evaluated[1].ToString();
                     if (!MainWindow.checking && !UndoRedo.undoing && !sentByOther)
                     {
                         MainWindow.editor.SaveLeadInOutState("LeadInLengthOrRadiusScreen", _leadInLengthOrRadius, UID);
@@ -445,8 +445,8 @@ namespace PlasmaInterconStandalone.ViewModel
                 char[] array = value.ToString().ToCharArray();
                 if (array[0] == '=')
                 {
-                    double[] outputTaggedMsgs = TextMathEval.Evaluate(value.ToString().Substring(1, array.Length - 1));
-                    if (outputTaggedMsgs[0] == 1)
+                    double[] evaluated = TextMathEval.Evaluate(value.ToString().Substring(1, array.Length - 1));
+                    if (evaluated[0] == 1)
                     {
                         // Throw invalid data message box
                         MessageBox.RYOMessageBox len = new MessageBox.RYOMessageBox("Invalid data entered"); // Length Limit Warning
@@ -454,7 +454,7 @@ namespace PlasmaInterconStandalone.ViewModel
                         MainWindow.isNumberIssue = true;
                         return;
                     }
-                    _leadOutLengthOrRadiusScreen = outputTaggedMsgs[1].ToString();
+                    _leadOutLengthOrRadiusScreen = evaluated[1].ToString();
                     if (!MainWindow.checking && !UndoRedo.undoing && !sentByOther)
                     {
                         MainWindow.editor.SaveLeadInOutState("LeadOutLengthOrRadiusScreen", _leadOutLengthOrRadius, UID);
@@ -526,8 +526,8 @@ namespace PlasmaInterconStandalone.ViewModel
                 char[] array = value.ToString().ToCharArray();
                 if (array[0] == '=')
                 {
-                    double[] outputTaggedMsgs = TextMathEval.Evaluate(value.ToString().Substring(1, array.Length - 1));
-                    if (outputTaggedMsgs[0] == 1)
+                    double[] evaluated = TextMathEval.Evaluate(value.ToString().Substring(1, array.Length - 1));
+                    if (evaluated[0] == 1)
                     {
                         // Throw invalid data message box
                         MessageBox.RYOMessageBox len = new MessageBox.RYOMessageBox("Invalid data entered"); // Length Limit Warning
@@ -535,7 +535,7 @@ namespace PlasmaInterconStandalone.ViewModel
                         MainWindow.isNumberIssue = true;
                         return;
                     }
-                    _overCutDistanceScreen = outputTaggedMsgs[1].ToString();
+                    _overCutDistanceScreen = evaluated[1].ToString();
                     if (!MainWindow.checking && !UndoRedo.undoing && !sentByOther)
                     {
                         MainWindow.editor.SaveLeadInOutState("OverCutDistanceScreen", _overCutDistance, UID);
@@ -636,8 +636,8 @@ namespace PlasmaInterconStandalone.ViewModel
 
                 if (array[0] == '=')
                 {
-                    double[] outputTaggedMsgs = TextMathEval.Evaluate(value.ToString().Substring(1, array.Length - 1));
-                    if (outputTaggedMsgs[0] == 1)
+                    double[] evaluated = TextMathEval.Evaluate(value.ToString().Substring(1, array.Length - 1));
+                    if (evaluated[0] == 1)
                     {
                         // Throw invalid data message box
                         MessageBox.RYOMessageBox len = new MessageBox.RYOMessageBox("Invalid data entered"); // Length Limit Warning
@@ -645,7 +645,7 @@ namespace PlasmaInterconStandalone.ViewModel
                         MainWindow.isNumberIssue = true;
                         return;
                     }
-                    _rotDegreesScreen = outputTaggedMsgs[1].ToString();
+                    _rotDegreesScreen = evaluated[1].ToString();
                     if (!MainWindow.checking && !UndoRedo.undoing && !sentByOther && !topLevelChanged)
                     {
                         MainWindow.editor.SaveLeadInOutState("RotDegreesScreen", _rotDegrees, UID);
@@ -729,8 +729,8 @@ namespace PlasmaInterconStandalone.ViewModel
                 char[] array = value.ToString().ToCharArray();
                 if (array[0] == '=')
                 {
-                    double[] outputTaggedMsgs = TextMathEval.Evaluate(value.ToString().Substring(1, array.Length - 1));
-                    if (outputTaggedMsgs[0] == 1)
+                    double[] evaluated = TextMathEval.Evaluate(value.ToString().Substring(1, array.Length - 1));
+                    if (evaluated[0] == 1)
                     {
                         // Throw invalid data message box
                         MessageBox.RYOMessageBox len = new MessageBox.RYOMessageBox("Invalid data entered"); // Length Limit Warning
@@ -738,7 +738,7 @@ namespace PlasmaInterconStandalone.ViewModel
                         MainWindow.isNumberIssue = true;
                         return;
                     }
-                    _rotMinutesScreen = outputTaggedMsgs[1].ToString();
+                    _rotMinutesScreen = evaluated[1].ToString();
                     if (!MainWindow.checking && !UndoRedo.undoing && !sentByOther && !topLevelChanged)
                     {
                         MainWindow.editor.SaveLeadInOutState("RotMinutesScreen", _rotMinutes, UID);
@@ -822,8 +822,8 @@ namespace PlasmaInterconStandalone.ViewModel
                 char[] array = value.ToString().ToCharArray();
                 if (array[0] == '=')
                 {
-                    double[] outputTaggedMsgs = TextMathEval.Evaluate(value.ToString().Substring(1, array.Length - 1));
-                    if (outputTaggedMsgs[0] == 1)
+                    double[] evaluated = TextMathEval.Evaluate(value.ToString().Substring(1, array.Length - 1));
+                    if (evaluated[0] == 1)
                     {
                         // Throw invalid data message box
                         MessageBox.RYOMessageBox len = new MessageBox.RYOMessageBox("Invalid data entered"); // Length Limit Warning
@@ -831,7 +831,7 @@ namespace PlasmaInterconStandalone.ViewModel
                         MainWindow.isNumberIssue = true;
                         return;
                     }
-                    _rotSecondsScreen = outputTaggedMsgs[1].ToString();
+                    _rotSecondsScreen = evaluated[1].ToString();
                     if (!MainWindow.checking && !UndoRedo.undoing && !sentByOther && !topLevelChanged)
                     {
                         MainWindow.editor.SaveLeadInOutState("RotSecondsScreen", _rotSeconds, UID);
@@ -915,8 +915,8 @@ namespace PlasmaInterconStandalone.ViewModel
                 char[] array = value.ToString().ToCharArray();
                 if (array[0] == '=')
                 {
-                    double[] outputTaggedMsgs = TextMathEval.Evaluate(value.ToString().Substring(1, array.Length - 1));
-                    if (outputTaggedMsgs[0] == 1)
+                    double[] evaluated = TextMathEval.Evaluate(value.ToString().Substring(1, array.Length - 1));
+                    if (evaluated[0] == 1)
                     {
                         // Throw invalid data message box
                         MessageBox.RYOMessageBox len = new MessageBox.RYOMessageBox("Invalid data entered"); // Length Limit Warning
@@ -924,7 +924,7 @@ namespace PlasmaInterconStandalone.ViewModel
                         MainWindow.isNumberIssue = true;
                         return;
                     }
-                    _rotDecDegreesScreen = outputTaggedMsgs[1].ToString();
+                    _rotDecDegreesScreen = evaluated[1].ToString();
                     if (!MainWindow.checking && !UndoRedo.undoing && !sentByOther && !topLevelChanged)
                     {
                         MainWindow.editor.SaveLeadInOutState("RotDecDegreesScreen", _rotDecDegrees, UID);
@@ -1026,8 +1026,8 @@ namespace PlasmaInterconStandalone.ViewModel
                 char[] array = value.ToString().ToCharArray();
                 if (array[0] == '=')
                 {
-                    double[] outputTaggedMsgs = TextMathEval.Evaluate(value.ToString().Substring(1, array.Length - 1));
-                    if (outputTaggedMsgs[0] == 1)
+                    double[] evaluated = TextMathEval.Evaluate(value.ToString().Substring(1, array.Length - 1));
+                    if (evaluated[0] == 1)
                     {
                         // Throw invalid data message box
                         MessageBox.RYOMessageBox len = new MessageBox.RYOMessageBox("Invalid data entered"); // Length Limit Warning
@@ -1035,7 +1035,7 @@ namespace PlasmaInterconStandalone.ViewModel
                         MainWindow.isNumberIssue = true;
                         return;
                     }
-                    if (Convert.ToInt32(outputTaggedMsgs[1]) <= 0)
+                    if (Convert.ToInt32(evaluated[1]) <= 0)
                     {
                         // Notify the user that 0 is an invalid entry
                         MessageBox.RYOMessageBox invalidEventNumber = new MessageBox.RYOMessageBox("Feedrate Override Percentage cannot be 0");
@@ -1043,7 +1043,7 @@ namespace PlasmaInterconStandalone.ViewModel
                         MainWindow.isNumberIssue = true;
                         return;
                     }
-                    int percentage = Convert.ToInt32(outputTaggedMsgs[1]);
+                    int percentage = Convert.ToInt32(evaluated[1]);
                     if (percentage > 100)
                     {
                         _feedrateOverridePercentScreen = "100";
@@ -1139,8 +1139,8 @@ namespace PlasmaInterconStandalone.ViewModel
                 char[] array = value.ToString().ToCharArray();
                 if (array[0] == '=')
                 {
-                    double[] outputTaggedMsgs = TextMathEval.Evaluate(value.ToString().Substring(1, array.Length - 1));
-                    if (outputTaggedMsgs[0] == 1)
+                    double[] evaluated = TextMathEval.Evaluate(value.ToString().Substring(1, array.Length - 1));
+                    if (evaluated[0] == 1)
                     {
                         // Throw invalid data message box
                         MessageBox.RYOMessageBox len = new MessageBox.RYOMessageBox("Invalid data entered"); // Length Limit Warning
@@ -1148,7 +1148,7 @@ namespace PlasmaInterconStandalone.ViewModel
                         MainWindow.isNumberIssue = true;
                         return;
                     }
-                    if (Convert.ToInt32(outputTaggedMsgs[1]) <= 0)
+                    if (Convert.ToInt32(evaluated[1]) <= 0)
                     {
                         // Notify the user that 0 is an invalid entry
                         MessageBox.RYOMessageBox invalidEventNumber = new MessageBox.RYOMessageBox("Event Number cannot be 0");
@@ -1156,7 +1156,7 @@ namespace PlasmaInterconStandalone.ViewModel
                         MainWindow.isNumberIssue = true;
                         return;
                     }
-                    int eventNumber = Convert.ToInt32(outputTaggedMsgs[1]);
+                    int eventNumber = Convert.ToInt32(evaluated[1]);
                     _connectToEventScreen = eventNumber.ToString();
                     if (!MainWindow.checking && !UndoRedo.undoing && !sentByOther)
                     {
@@ -2298,8 +2298,8 @@ namespace PlasmaInterconStandalone.ViewModel
                 char[] array = value.ToString().ToCharArray();
                 if (array[0] == '=')
                 {
-                    double[] outputTaggedMsgs = TextMathEval.Evaluate(value.ToString().Substring(1, array.Length - 1));
-                    if (outputTaggedMsgs[0] == 1)
+                    double[] evaluated = TextMathEval.Evaluate(value.ToString().Substring(1, array.Length - 1));
+                    if (evaluated[0] == 1)
                     {
                         // Throw invalid data message box
                         MessageBox.RYOMessageBox len = new MessageBox.RYOMessageBox("Invalid data entered"); // Length Limit Warning
@@ -2307,7 +2307,7 @@ namespace PlasmaInterconStandalone.ViewModel
                         MainWindow.isNumberIssue = true;
                         return;
                     }
-                    DXFLeadInLength = outputTaggedMsgs[1];
+                    DXFLeadInLength = evaluated[1];
                 }
                 else
                 {
@@ -2361,8 +2361,8 @@ namespace PlasmaInterconStandalone.ViewModel
                 char[] array = value.ToString().ToCharArray();
                 if (array[0] == '=')
                 {
-                    double[] outputTaggedMsgs = TextMathEval.Evaluate(value.ToString().Substring(1, array.Length - 1));
-                    if (outputTaggedMsgs[0] == 1)
+                    double[] evaluated = TextMathEval.Evaluate(value.ToString().Substring(1, array.Length - 1));
+                    if (evaluated[0] == 1)
                     {
                         // Throw invalid data message box
                         MessageBox.RYOMessageBox len = new MessageBox.RYOMessageBox("Invalid data entered"); // Length Limit Warning
@@ -2370,7 +2370,7 @@ namespace PlasmaInterconStandalone.ViewModel
                         MainWindow.isNumberIssue = true;
                         return;
                     }
-                    DXFLeadOutLength = outputTaggedMsgs[1];
+                    DXFLeadOutLength = evaluated[1];
                 }
                 else
                 {

@@ -145,10 +145,10 @@ namespace PlasmaInterconStandalone.ViewModel
                   {
                      MainWindow.editor.SaveRapidState("RapidEndXScreen", _rapidEndX, UID);
                   }
-                  double rox = Convert.ToDouble(_rapidEndXScreen);
-                  double roy = Convert.ToDouble(_rapidEndYScreen);
-                  double angle = Geometry.Angle(1, new Point(currX, currY), new Point(rox, roy));
-                  double length = Geometry.LineLength(currX, currY, rox, roy);
+                  double endX = Convert.ToDouble(_rapidEndXScreen);
+                  double endY = Convert.ToDouble(_rapidEndYScreen);
+                  double angle = Geometry.Angle(1, new Point(currX, currY), new Point(endX, endY));
+                  double length = Geometry.LineLength(currX, currY, endX, endY);
 
                   RapidAngScreen = angle.ToString();
                   RapidLengthScreen = length.ToString();
@@ -185,10 +185,10 @@ namespace PlasmaInterconStandalone.ViewModel
                   MainWindow.editor.SaveRapidState("RapidEndXScreen", _rapidEndX, UID);
                }
 
-               double rox = Convert.ToDouble(_rapidEndXScreen);
-               double roy = Convert.ToDouble(_rapidEndYScreen);
-               double angle = Geometry.Angle(1, new Point(currX, currY), new Point(rox, roy));
-               double length = Geometry.LineLength(currX, currY, rox, roy);
+               double endX = Convert.ToDouble(_rapidEndXScreen);
+               double endY = Convert.ToDouble(_rapidEndYScreen);
+               double angle = Geometry.Angle(1, new Point(currX, currY), new Point(endX, endY));
+               double length = Geometry.LineLength(currX, currY, endX, endY);
 
                RapidAngScreen = angle.ToString();
                RapidLengthScreen = length.ToString();
@@ -255,10 +255,10 @@ namespace PlasmaInterconStandalone.ViewModel
                   {
                      MainWindow.editor.SaveRapidState("RapidEndYScreen", _rapidEndY, UID);
                   }
-                  double rox = Convert.ToDouble(_rapidEndXScreen);
-                  double roy = Convert.ToDouble(_rapidEndYScreen);
-                  double angle = Geometry.Angle(1, new Point(currX, currY), new Point(rox, roy));
-                  double length = Geometry.LineLength(currX, currY, rox, roy);
+                  double endX = Convert.ToDouble(_rapidEndXScreen);
+                  double endY = Convert.ToDouble(_rapidEndYScreen);
+                  double angle = Geometry.Angle(1, new Point(currX, currY), new Point(endX, endY));
+                  double length = Geometry.LineLength(currX, currY, endX, endY);
 
                   RapidAngScreen = angle.ToString();
                   RapidLengthScreen = length.ToString();
@@ -294,10 +294,10 @@ namespace PlasmaInterconStandalone.ViewModel
                {
                   MainWindow.editor.SaveRapidState("RapidEndYScreen", _rapidEndY, UID);
                }
-               double rox = Convert.ToDouble(_rapidEndXScreen);
-               double roy = Convert.ToDouble(_rapidEndYScreen);
-               double angle = Geometry.Angle(1, new Point(currX, currY), new Point(rox, roy));
-               double length = Geometry.LineLength(currX, currY, rox, roy);
+               double endX = Convert.ToDouble(_rapidEndXScreen);
+               double endY = Convert.ToDouble(_rapidEndYScreen);
+               double angle = Geometry.Angle(1, new Point(currX, currY), new Point(endX, endY));
+               double length = Geometry.LineLength(currX, currY, endX, endY);
 
                RapidAngScreen = angle.ToString();
                RapidLengthScreen = length.ToString();
@@ -366,11 +366,11 @@ namespace PlasmaInterconStandalone.ViewModel
                   }
                   double angle = Geometry.Radians(Convert.ToDouble(_rapidAngScreen));
                   double length = Convert.ToDouble(_rapidLengthScreen);
-                  double rox = currX + (length * Math.Cos(angle));
-                  double roy = currY + (length * Math.Sin(angle));
+                  double endX = currX + (length * Math.Cos(angle));
+                  double endY = currY + (length * Math.Sin(angle));
 
-                  RapidEndXScreen = rox.ToString();
-                  RapidEndYScreen = roy.ToString();
+                  RapidEndXScreen = endX.ToString();
+                  RapidEndYScreen = endY.ToString();
 
                   changed = false;
                }
@@ -405,11 +405,11 @@ namespace PlasmaInterconStandalone.ViewModel
                }
                double angle = Geometry.Radians(Convert.ToDouble(_rapidAngScreen));
                double length = Convert.ToDouble(_rapidLengthScreen);
-               double rox = currX + (length * Math.Cos(angle));
-               double roy = currY + (length * Math.Sin(angle));
+               double endX = currX + (length * Math.Cos(angle));
+               double endY = currY + (length * Math.Sin(angle));
 
-               RapidEndXScreen = rox.ToString();
-               RapidEndYScreen = roy.ToString();
+               RapidEndXScreen = endX.ToString();
+               RapidEndYScreen = endY.ToString();
 
                changed = false;
             }
@@ -474,11 +474,11 @@ namespace PlasmaInterconStandalone.ViewModel
                   }
                   double angle = Geometry.Radians(Convert.ToDouble(_rapidAngScreen));
                   double length = Convert.ToDouble(_rapidLengthScreen);
-                  double rox = currX + (length * Math.Cos(angle));
-                  double roy = currY + (length * Math.Sin(angle));
+                  double endX = currX + (length * Math.Cos(angle));
+                  double endY = currY + (length * Math.Sin(angle));
 
-                  RapidEndXScreen = rox.ToString();
-                  RapidEndYScreen = roy.ToString();
+                  RapidEndXScreen = endX.ToString();
+                  RapidEndYScreen = endY.ToString();
 
                   changed = false;
                }
@@ -513,11 +513,11 @@ namespace PlasmaInterconStandalone.ViewModel
                }
                double angle = Geometry.Radians(Convert.ToDouble(_rapidAngScreen));
                double length = Convert.ToDouble(_rapidLengthScreen);
-               double rox = currX + (length * Math.Cos(angle));
-               double roy = currY + (length * Math.Sin(angle));
+               double endX = currX + (length * Math.Cos(angle));
+               double endY = currY + (length * Math.Sin(angle));
 
-               RapidEndXScreen = rox.ToString();
-               RapidEndYScreen = roy.ToString();
+               RapidEndXScreen = endX.ToString();
+               RapidEndYScreen = endY.ToString();
 
                changed = false;
             }

@@ -165,10 +165,10 @@ namespace PlasmaInterconStandalone.ViewModel
             set
             {
                 value = HelperFunctions.CheckValueEmpty(value, "0.0000");
-                char[] num = value.ToCharArray();
-                if (num[0] == '=')
+                char[] chars = value.ToCharArray();
+                if (chars[0] == '=')
                 {
-                    double[] result = TextMathEval.Evaluate(value.Substring(1, num.Length - 1));
+                    double[] result = TextMathEval.Evaluate(value.Substring(1, chars.Length - 1));
                     if (result[0] == 1)
                     {
                         RYOMessageBox invalid = new RYOMessageBox("Invalid data entered");
@@ -256,10 +256,10 @@ namespace PlasmaInterconStandalone.ViewModel
             set
             {
                 value = HelperFunctions.CheckValueEmpty(value, "0.0000");
-                char[] num = value.ToCharArray();
-                if (num[0] == '=')
+                char[] chars = value.ToCharArray();
+                if (chars[0] == '=')
                 {
-                    double[] result = TextMathEval.Evaluate(value.Substring(1, num.Length - 1));
+                    double[] result = TextMathEval.Evaluate(value.Substring(1, chars.Length - 1));
                     if (result[0] == 1)
                     {
                         RYOMessageBox invalid = new RYOMessageBox("Invalid data entered");
@@ -373,10 +373,10 @@ namespace PlasmaInterconStandalone.ViewModel
             set
             {
                 value = HelperFunctions.CheckValueEmpty(value, "0.0000");
-                char[] num = value.ToCharArray();
-                if (num[0] == '=')
+                char[] chars = value.ToCharArray();
+                if (chars[0] == '=')
                 {
-                    double[] result = TextMathEval.Evaluate(value.Substring(1, num.Length - 1));
+                    double[] result = TextMathEval.Evaluate(value.Substring(1, chars.Length - 1));
                     if (result[0] == 1)
                     {
                         RYOMessageBox invalid = new RYOMessageBox("Invalid data entered");
@@ -464,10 +464,10 @@ namespace PlasmaInterconStandalone.ViewModel
             set
             {
                 value = HelperFunctions.CheckValueEmpty(value, "0.0000");
-                char[] num = value.ToCharArray();
-                if (num[0] == '=')
+                char[] chars = value.ToCharArray();
+                if (chars[0] == '=')
                 {
-                    double[] result = TextMathEval.Evaluate(value.Substring(1, num.Length - 1));
+                    double[] result = TextMathEval.Evaluate(value.Substring(1, chars.Length - 1));
                     if (result[0] == 1)
                     {
                         RYOMessageBox invalid = new RYOMessageBox("Invalid data entered");
@@ -556,10 +556,10 @@ namespace PlasmaInterconStandalone.ViewModel
             set
             {
                 value = HelperFunctions.CheckValueEmpty(value, "0.0000");
-                char[] num = value.ToCharArray();
-                if (num[0] == '=')
+                char[] chars = value.ToCharArray();
+                if (chars[0] == '=')
                 {
-                    double[] result = TextMathEval.Evaluate(value.Substring(1, num.Length - 1));
+                    double[] result = TextMathEval.Evaluate(value.Substring(1, chars.Length - 1));
                     if (result[0] == 1)
                     {
                         RYOMessageBox invalid = new RYOMessageBox("Invalid data entered");

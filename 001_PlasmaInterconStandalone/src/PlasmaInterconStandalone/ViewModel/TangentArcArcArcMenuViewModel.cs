@@ -807,32 +807,32 @@ namespace PlasmaInterconStandalone.ViewModel
 		}
 		public void TryCalculations()
 		{
-			bool flag = false;
-			bool flag2 = false;
-			bool flag3 = false;
+			bool knownCircle1 = false;
+			bool knownCircle2 = false;
+			bool knownRadius = false;
 			Geometry.Circle2D c = default(Geometry.Circle2D);
 			Geometry.Circle2D c2 = default(Geometry.Circle2D);
 			double rad = 0.0;
 			if (_circle1XScreen != "UNKNOWN" && _circle1YScreen != "UNKNOWN" && _circle1RadiusScreen != "UNKNOWN")
 			{
-				flag = true;
+				knownCircle1 = true;
 				c.cp.X = Convert.ToDouble(_circle1XScreen);
 				c.cp.Y = Convert.ToDouble(_circle1YScreen);
 				c.radius = Convert.ToDouble(_circle1RadiusScreen);
 			}
 			if (_circle2XScreen != "UNKNOWN" && _circle2YScreen != "UNKNOWN" && _circle2RadiusScreen != "UNKNOWN")
 			{
-				flag2 = true;
+				knownCircle2 = true;
 				c2.cp.X = Convert.ToDouble(_circle2XScreen);
 				c2.cp.Y = Convert.ToDouble(_circle2YScreen);
 				c2.radius = Convert.ToDouble(_circle2RadiusScreen);
 			}
 			if (_circle3RadiusScreen != "UNKNOWN")
 			{
-				flag3 = true;
+				knownRadius = true;
 				rad = Convert.ToDouble(_circle3RadiusScreen);
 			}
-			if (flag && flag2 && flag3)
+			if (knownCircle1 && knownCircle2 && knownRadius)
 			{
 				CheckTangentArcs(c, c2, rad);
 			}
@@ -840,46 +840,46 @@ namespace PlasmaInterconStandalone.ViewModel
 		public void CheckTangentArcs(Geometry.Circle2D c1, Geometry.Circle2D c2, double rad)
 		{
 			bool[] solutionExists = new bool[8];
-			Geometry.Circle2D[] array = new Geometry.Circle2D[8];
-			Point[] array2 = new Point[16];
+			Geometry.Circle2D[] tanCircles = new Geometry.Circle2D[8];
+			Point[] tanPoints = new Point[16];
 			var (solutions, solutionExists2, tcs, tp) = Geometry.TG_SolveTAAA(c1, c2, rad);
 			if (solutions > 0)
 			{
 				solutionExists = solutionExists2;
-				array = tcs;
-				array2 = tp;
+				tanCircles = tcs;
+				tanPoints = tp;
 			}
-			TrimSolutionArrays(solutions, solutionExists, array, array2);
+			TrimSolutionArrays(solutions, solutionExists, tanCircles, tanPoints);
 		}
 		private void TrimSolutionArrays(int solutions, bool[] solutionExists, Geometry.Circle2D[] tcs, Point[] tp)
 		{
-			int num = 0;
+			int circleCount = 0;
 			for (int i = 0; i < solutionExists.Length; i++)
 			{
 				if (solutionExists[i])
 				{
-					trimmedTanCircs[num] = tcs[i];
-					num++;
+					trimmedTanCircs[circleCount] = tcs[i];
+					circleCount++;
 				}
 			}
-			int num2 = 0;
-			int num3 = 0;
+			int points1Count = 0;
+			int points2Count = 0;
 			for (int j = 0; j < tp.Length; j++)
 			{
-				double num4 = (double)j / 2.0;
-				if (!solutionExists[(int)Math.Floor(num4)])
+				double solutionIndex = j / 2.0;
+				if (!solutionExists[(int)Math.Floor(solutionIndex)])
 				{
 					continue;
 				}
 				if (j % 2 == 0)
 				{
-					trimmedTanPoints1[num2] = tp[j];
-					num2++;
+					trimmedTanPoints1[points1Count] = tp[j];
+					points1Count++;
 				}
 				else if (j % 2 == 1)
 				{
-					trimmedTanPoints2[num3] = tp[j];
-					num3++;
+					trimmedTanPoints2[points2Count] = tp[j];
+					points2Count++;
 				}
 			}
 			NumSolutionsScreen = solutions.ToString();
@@ -900,26 +900,26 @@ namespace PlasmaInterconStandalone.ViewModel
 		{
 			if (Convert.ToInt32(_numSolutionsScreen) != 0)
 			{
-				int num = Convert.ToInt32(_displaySolutionScreen) - 1;
-				num++;
-				if (num >= Convert.ToInt32(_numSolutionsScreen))
+				int index = Convert.ToInt32(_displaySolutionScreen) - 1;
+				index++;
+				if (index >= Convert.ToInt32(_numSolutionsScreen))
 				{
-					num = 0;
+					index = 0;
 				}
-				DisplayTanArc(num);
+				DisplayTanArc(index);
 			}
 		}
 		public void PreviousSolution()
 		{
 			if (Convert.ToInt32(_numSolutionsScreen) != 0)
 			{
-				int num = Convert.ToInt32(_displaySolutionScreen) - 1;
-				num--;
-				if (num < 0)
+				int index = Convert.ToInt32(_displaySolutionScreen) - 1;
+				index--;
+				if (index < 0)
 				{
-					num = Convert.ToInt32(_numSolutionsScreen) - 1;
+					index = Convert.ToInt32(_numSolutionsScreen) - 1;
 				}
-				DisplayTanArc(num);
+				DisplayTanArc(index);
 			}
 		}
 		public void DisplayTanArc(int index)
