@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.Windows;
 using PlasmaInterconStandalone.ViewModel;
 
@@ -161,8 +160,8 @@ namespace PlasmaInterconStandalone.ViewModel
             get
             {
                 if (_circle1XScreen.Equals("UNKNOWN")) { return _circle1XScreen; }
-                string[] temp = _circle1XScreen.Split(new[] { NumberFormatInfo.CurrentInfo.NumberDecimalSeparator }, StringSplitOptions.None);
-                return (temp[0] + NumberFormatInfo.CurrentInfo.NumberDecimalSeparator + temp[1].Substring(0, DecimalAccuracy));
+                string[] temp = _circle1XScreen.Split('.');
+                return (temp[0] + "." + temp[1].Substring(0, DecimalAccuracy));
             }
             set
             {
@@ -226,8 +225,8 @@ namespace PlasmaInterconStandalone.ViewModel
             get
             {
                 if (_circle1YScreen.Equals("UNKNOWN")) { return _circle1YScreen; }
-                string[] temp = _circle1YScreen.Split(new[] { NumberFormatInfo.CurrentInfo.NumberDecimalSeparator }, StringSplitOptions.None);
-                return (temp[0] + NumberFormatInfo.CurrentInfo.NumberDecimalSeparator + temp[1].Substring(0, DecimalAccuracy));
+                string[] temp = _circle1YScreen.Split('.');
+                return (temp[0] + "." + temp[1].Substring(0, DecimalAccuracy));
             }
             set
             {
@@ -290,8 +289,8 @@ namespace PlasmaInterconStandalone.ViewModel
             get
             {
                 if (_circle1RadiusScreen.Equals("UNKNOWN")) { return _circle1RadiusScreen; }
-                string[] temp = _circle1RadiusScreen.Split(new[] { NumberFormatInfo.CurrentInfo.NumberDecimalSeparator }, StringSplitOptions.None);
-                return (temp[0] + NumberFormatInfo.CurrentInfo.NumberDecimalSeparator + temp[1].Substring(0, DecimalAccuracy));
+                string[] temp = _circle1RadiusScreen.Split('.');
+                return (temp[0] + "." + temp[1].Substring(0, DecimalAccuracy));
             }
             set
             {
@@ -355,8 +354,8 @@ namespace PlasmaInterconStandalone.ViewModel
             get
             {
                 if (_circle2XScreen.Equals("UNKNOWN")) { return _circle2XScreen; }
-                string[] temp = _circle2XScreen.Split(new[] { NumberFormatInfo.CurrentInfo.NumberDecimalSeparator }, StringSplitOptions.None);
-                return (temp[0] + NumberFormatInfo.CurrentInfo.NumberDecimalSeparator + temp[1].Substring(0, DecimalAccuracy));
+                string[] temp = _circle2XScreen.Split('.');
+                return (temp[0] + "." + temp[1].Substring(0, DecimalAccuracy));
             }
             set
             {
@@ -420,8 +419,8 @@ namespace PlasmaInterconStandalone.ViewModel
             get
             {
                 if (_circle2YScreen.Equals("UNKNOWN")) { return _circle2YScreen; }
-                string[] temp = _circle2YScreen.Split(new[] { NumberFormatInfo.CurrentInfo.NumberDecimalSeparator }, StringSplitOptions.None);
-                return (temp[0] + NumberFormatInfo.CurrentInfo.NumberDecimalSeparator + temp[1].Substring(0, DecimalAccuracy));
+                string[] temp = _circle2YScreen.Split('.');
+                return (temp[0] + "." + temp[1].Substring(0, DecimalAccuracy));
             }
             set
             {
@@ -484,8 +483,8 @@ namespace PlasmaInterconStandalone.ViewModel
             get
             {
                 if (_circle2RadiusScreen.Equals("UNKNOWN")) { return _circle2RadiusScreen; }
-                string[] temp = _circle2RadiusScreen.Split(new[] { NumberFormatInfo.CurrentInfo.NumberDecimalSeparator }, StringSplitOptions.None);
-                return (temp[0] + NumberFormatInfo.CurrentInfo.NumberDecimalSeparator + temp[1].Substring(0, DecimalAccuracy));
+                string[] temp = _circle2RadiusScreen.Split('.');
+                return (temp[0] + "." + temp[1].Substring(0, DecimalAccuracy));
             }
             set
             {
@@ -549,8 +548,8 @@ namespace PlasmaInterconStandalone.ViewModel
             get
             {
                 if (_tanXScreen.Equals("UNKNOWN")) { return _tanXScreen; }
-                string[] temp = _tanXScreen.Split(new[] { NumberFormatInfo.CurrentInfo.NumberDecimalSeparator }, StringSplitOptions.None);
-                return (temp[0] + NumberFormatInfo.CurrentInfo.NumberDecimalSeparator + temp[1].Substring(0, DecimalAccuracy));
+                string[] temp = _tanXScreen.Split('.');
+                return (temp[0] + "." + temp[1].Substring(0, DecimalAccuracy));
             }
             set
             {
@@ -563,8 +562,8 @@ namespace PlasmaInterconStandalone.ViewModel
             get
             {
                 if (_tanYScreen.Equals("UNKNOWN")) { return _tanYScreen; }
-                string[] temp = _tanYScreen.Split(new[] { NumberFormatInfo.CurrentInfo.NumberDecimalSeparator }, StringSplitOptions.None);
-                return (temp[0] + NumberFormatInfo.CurrentInfo.NumberDecimalSeparator + temp[1].Substring(0, DecimalAccuracy));
+                string[] temp = _tanYScreen.Split('.');
+                return (temp[0] + "." + temp[1].Substring(0, DecimalAccuracy));
             }
             set
             {

@@ -13,7 +13,7 @@ namespace PlasmaInterconStandalone
 
         protected override void OnStartup(StartupEventArgs e)
         {
-            // the screens, the posted G-code and the imports read and write numbers with a dot, whatever the culture
+            // numbers are read and written with a dot whatever the culture: the screens split on it, the posted G-code and the imports expect it
             CultureInfo culture = (CultureInfo)CultureInfo.CurrentCulture.Clone();
             culture.NumberFormat = (NumberFormatInfo)CultureInfo.InvariantCulture.NumberFormat.Clone();
             CultureInfo.DefaultThreadCurrentCulture = culture;

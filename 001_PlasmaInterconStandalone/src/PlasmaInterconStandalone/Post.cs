@@ -1,7 +1,6 @@
 using PlasmaInterconStandalone.MessageBox;
 using PlasmaInterconStandalone.ViewModel;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 
 namespace PlasmaInterconStandalone {
@@ -127,7 +126,7 @@ namespace PlasmaInterconStandalone {
                 if (lastFeedrateOverridePercentage != data[index].FeedrateOverridePercentage)
                 {
                     lastFeedrateOverridePercentage = data[index].FeedrateOverridePercentage;
-                    toAdd += (data[index].FeedrateOverridePercentage == 100) ? " F[<FEEDRATE>]" : " F[<FEEDRATE>*" + ((double)data[index].FeedrateOverridePercentage / 100.0).ToString(CultureInfo.InvariantCulture) +"]";
+                    toAdd += (data[index].FeedrateOverridePercentage == 100) ? " F[<FEEDRATE>]" : " F[<FEEDRATE>*" + ((double)data[index].FeedrateOverridePercentage / 100.0).ToString() +"]";
                 }
                 toWrite.Add(toAdd);
 

@@ -144,9 +144,8 @@ namespace PlasmaInterconStandalone.ViewModel
                 if (_line1X1Screen.Equals("UNKNOWN"))
                     return _line1X1Screen;
 
-                string sep = System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator;
-                string[] savedScreen = _line1X1Screen.Split(new[] { sep }, StringSplitOptions.None);
-                return savedScreen[0] + sep + savedScreen[1].Substring(0, DecimalAccuracy);
+                string[] savedScreen = _line1X1Screen.Split('.');
+                return savedScreen[0] + "." + savedScreen[1].Substring(0, DecimalAccuracy);
             }
             set
             {

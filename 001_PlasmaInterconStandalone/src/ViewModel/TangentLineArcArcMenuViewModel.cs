@@ -111,7 +111,7 @@ namespace PlasmaInterconStandalone.ViewModel
             {
                 if (_circle1XScreen.Equals("UNKNOWN"))
                     return _circle1XScreen;
-                string[] parts = _circle1XScreen.Split('.', ',');
+                string[] parts = _circle1XScreen.Split('.');
                 return parts[0] + "." + parts[1].Substring(0, DecimalAccuracy);
             }
             set

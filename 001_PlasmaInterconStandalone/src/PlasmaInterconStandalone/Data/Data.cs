@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Globalization;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows;
@@ -447,7 +446,7 @@ namespace PlasmaInterconStandalone
                 }
                 else
                 {
-                    return string.Format(CultureInfo.InvariantCulture, "{0:0.0000}", EndX).Split('.')[1].Substring(0, DecAcc);
+                    return string.Format("{0:0.0000}", EndX).Split('.')[1].Substring(0, DecAcc);
                 }
             }
             set { }
@@ -462,7 +461,7 @@ namespace PlasmaInterconStandalone
                 }
                 else
                 {
-                    return string.Format(CultureInfo.InvariantCulture, "{0:0.0000}", EndY).Split('.')[1].Substring(0, DecAcc);
+                    return string.Format("{0:0.0000}", EndY).Split('.')[1].Substring(0, DecAcc);
                 }
             }
             set { }

@@ -99,7 +99,7 @@ namespace PlasmaInterconStandalone.ViewModel
         {
             get
             {
-                string[] arrDec = _circFrameCentPosXScreen.Split('.', ',');
+                string[] arrDec = _circFrameCentPosXScreen.Split('.');
                 return arrDec[0] + "." + arrDec[1].Substring(0, this.DecimalAccuracy);
             }
 

@@ -1,6 +1,5 @@
 using System;
 using System.Windows;
-using System.Globalization;
 using System.Windows.Media;
 using NestingLibPort;
 using PlasmaInterconStandalone.MessageBox;
@@ -60,8 +59,8 @@ namespace PlasmaInterconStandalone.ViewModel
             {
                 if (_aXValueScreen.Equals("UNKNOWN"))
                     return _aXValueScreen;
-                string[] parts = _aXValueScreen.Split(CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator[0]);
-                return parts[0] + CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator + parts[1].Substring(0,DecimalAccuracy);
+                string[] parts = _aXValueScreen.Split('.');
+                return parts[0] + "." + parts[1].Substring(0,DecimalAccuracy);
             }
             set
             {

@@ -180,9 +180,8 @@ namespace PlasmaInterconStandalone.ViewModel
                 }
                 else
                 {
-                    var sep = System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator;
-                    var s = this._circle1XScreen.Split(new[] { sep }, StringSplitOptions.None);
-                    return s[0] + sep + s[1].Substring(0, this.DecimalAccuracy);
+                    var s = this._circle1XScreen.Split('.');
+                    return s[0] + "." + s[1].Substring(0, this.DecimalAccuracy);
                 }
             }
             set

@@ -234,9 +234,8 @@ namespace PlasmaInterconStandalone.ViewModel
             {
                 if (_circleXScreen.Equals("UNKNOWN")) return _circleXScreen;
 
-                string sep = System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
-                string[] screenVals = _circleXScreen.Split(new string[] { sep }, StringSplitOptions.None);
-                return screenVals[0] + sep + screenVals[1].Substring(0, DecimalAccuracy);
+                string[] screenVals = _circleXScreen.Split('.');
+                return screenVals[0] + "." + screenVals[1].Substring(0, DecimalAccuracy);
             }
             set
             {

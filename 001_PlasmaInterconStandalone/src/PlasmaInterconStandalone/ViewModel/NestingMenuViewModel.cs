@@ -7,7 +7,6 @@ using PlasmaInterconStandalone.MessageBox;
 using System.Drawing.Printing;
 using System.Windows.Input;
 using System.Windows.Controls;
-using System.Globalization;
 
 namespace PlasmaInterconStandalone.ViewModel
 {
@@ -91,8 +90,8 @@ namespace PlasmaInterconStandalone.ViewModel
         {
             get
             {
-                string[] temp1 = _sheetLengthScreen.Split('.', ',');
-                return temp1[0] + CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator + temp1[1].Substring(0, DecimalAccuracy);
+                string[] temp1 = _sheetLengthScreen.Split('.');
+                return temp1[0] + "." + temp1[1].Substring(0, DecimalAccuracy);
             }
             set
             {

@@ -117,7 +117,7 @@ namespace PlasmaInterconStandalone.ViewModel
       {
          get
          {
-            return _rapidEndXScreen.Substring(0, _rapidEndXScreen.IndexOfAny(new[] { '.', ',' }) + 1 + DecimalAccuracy);
+            return _rapidEndXScreen.Split('.')[0] + "." + _rapidEndXScreen.Split('.')[1].Substring(0, DecimalAccuracy);
          }
          set
          {
@@ -225,7 +225,7 @@ namespace PlasmaInterconStandalone.ViewModel
       {
          get
          {
-            return _rapidEndYScreen.Substring(0, _rapidEndYScreen.IndexOfAny(new[] { '.', ',' }) + 1 + DecimalAccuracy);
+            return _rapidEndYScreen.Split('.')[0] + "." + _rapidEndYScreen.Split('.')[1].Substring(0, DecimalAccuracy);
          }
          set
          {
@@ -335,7 +335,7 @@ namespace PlasmaInterconStandalone.ViewModel
       {
          get
          {
-            return _rapidAngScreen.Substring(0, _rapidAngScreen.IndexOfAny(new[] { '.', ',' }) + 1 + DecimalAccuracy);
+            return _rapidAngScreen.Split('.')[0] + "." + _rapidAngScreen.Split('.')[1].Substring(0, DecimalAccuracy);
          }
          set
          {
@@ -443,7 +443,7 @@ namespace PlasmaInterconStandalone.ViewModel
       {
          get
          {
-            return _rapidLengthScreen.Substring(0, _rapidLengthScreen.IndexOfAny(new[] { '.', ',' }) + 1 + DecimalAccuracy);
+            return _rapidLengthScreen.Split('.')[0] + "." + _rapidLengthScreen.Split('.')[1].Substring(0, DecimalAccuracy);
          }
          set
          {

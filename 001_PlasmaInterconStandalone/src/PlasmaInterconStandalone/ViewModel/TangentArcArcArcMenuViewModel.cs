@@ -178,9 +178,8 @@ namespace PlasmaInterconStandalone.ViewModel
 				{
 					return _circle1XScreen;
 				}
-				string separator = System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator;
-				string[] array = _circle1XScreen.Split(new string[] { separator }, StringSplitOptions.None);
-				return array[0] + separator + array[1].Substring(0, DecimalAccuracy);
+				string[] array = _circle1XScreen.Split('.');
+				return array[0] + "." + array[1].Substring(0, DecimalAccuracy);
 			}
 			set
 			{

@@ -122,9 +122,8 @@ namespace PlasmaInterconStandalone.ViewModel
                     return _circleXScreen;
                 else
                 {
-                    string sep = System.Globalization.CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator;
-                    string[] array = _circleXScreen.Split(new[] { sep }, StringSplitOptions.None);
-                    return array[0] + sep + array[1].Substring(0, DecimalAccuracy);
+                    string[] array = _circleXScreen.Split('.');
+                    return array[0] + "." + array[1].Substring(0, DecimalAccuracy);
                 }
             }
             set
