@@ -1356,6 +1356,13 @@ namespace PlasmaInterconStandalone
                 double temp = ry;
                 ry = rx;
                 rx = temp;
+                //turn the sides the other way, so that they come back to their places with the corners
+                for (int i = 0; i < lines.Length; i++)
+                {
+                    lines[i].p1 = new Point(lines[i].p1.Y, -lines[i].p1.X);
+                    lines[i].p2 = new Point(lines[i].p2.Y, -lines[i].p2.X);
+                }
+                lines = new Geometry.Line2D[] { lines[3], lines[2], lines[0], lines[1] };
             }
 
             //Now find the points where an ellipse atches the rectangle in a circular fashion
