@@ -32,5 +32,20 @@ namespace PlasmaInterconStandalone.Tests
             Assert.Equal(0.5, SVG.ReadNumber("0.5.5", out string rest));
             Assert.Equal(".5", rest);
         }
+
+        // SVG gives a rotation in degrees, about the origin or about a point of its own: a quarter turn
+        // about (10,0) keeps that point and takes (20,0) to (10,10), the same way as about the origin
+        [Fact]
+        public void SvgRotationTurnsByDegreesAboutItsPoint()
+        {
+            double[] aboutOrigin = Transform.ConvertToMatrix(new Transform { TransformType = Transform.TransformTypes.Rotate, Angle = 90 }).Matrix;
+            double[] aboutPoint = Transform.ConvertToMatrix(new Transform { TransformType = Transform.TransformTypes.Rotate, Angle = 90, Point = new Point(10, 0) }).Matrix;
+            double[] expected = { 0, 1, -1, 0, 10, -10 };
+            for (int i = 0; i < 6; i++)
+            {
+                Assert.Equal(i < 4 ? expected[i] : 0, aboutOrigin[i], 6);
+                Assert.Equal(expected[i], aboutPoint[i], 6);
+            }
+        }
     }
 }

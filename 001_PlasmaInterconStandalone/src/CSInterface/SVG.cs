@@ -1010,6 +1010,7 @@ namespace PlasmaInterconStandalone
         private Transform GetTransform(XElement node)
         {
             //get any transform information we need for this node, and any transforms it's parents may have
+            Transform combined = new Transform { TransformType = Transform.TransformTypes.None };
 
             //go through each of the nodes in our tree
             foreach (XElement temp in node.AncestorsAndSelf())
@@ -1022,74 +1023,85 @@ namespace PlasmaInterconStandalone
                     {
                         //get the value of this transform, and initilize our transform object
                         string text = (string)attr;
-                        Transform transform = new Transform();
-                        // find which type of transform this is
-                        switch (text.Substring(0, 5))
+                        //a list applies its last transform first, and a node's parents apply theirs after the node's own
+                        Transform listed = new Transform { TransformType = Transform.TransformTypes.None };
+                        while (text.Length >= 5)
                         {
-                            case "matri":
-                                transform.TransformType = Transform.TransformTypes.Matrix;
-                                text = text.Substring(7);
-                                transform.Matrix = new double[] { ReadNumber(text, out text), ReadNumber(text, out text), ReadNumber(text, out text), ReadNumber(text, out text), ReadNumber(text, out text), ReadNumber(text, out text) };
-                                return transform;
-                            case "trans":
-                                transform.TransformType = Transform.TransformTypes.Translate;
-                                text = text.Substring(10);
-                                transform.Point = new Point(ReadNumber(text, out text), 0);
-                                SkipWhiteSpace(text, true, out text);
-                                if (!String.IsNullOrEmpty(text))
-                                {
-                                    if (!text[0].Equals(')'))
+                            Transform transform = new Transform();
+                            // find which type of transform this is
+                            switch (text.Substring(0, 5))
+                            {
+                                case "matri":
+                                    transform.TransformType = Transform.TransformTypes.Matrix;
+                                    text = text.Substring(7);
+                                    transform.Matrix = new double[] { ReadNumber(text, out text), ReadNumber(text, out text), ReadNumber(text, out text), ReadNumber(text, out text), ReadNumber(text, out text), ReadNumber(text, out text) };
+                                    break;
+                                case "trans":
+                                    transform.TransformType = Transform.TransformTypes.Translate;
+                                    text = text.Substring(10);
+                                    transform.Point = new Point(ReadNumber(text, out text), 0);
+                                    SkipWhiteSpace(text, true, out text);
+                                    if (!String.IsNullOrEmpty(text))
                                     {
-                                        transform.Point = new Point(transform.Point.X, ReadNumber(text, out text));
+                                        if (!text[0].Equals(')'))
+                                        {
+                                            transform.Point = new Point(transform.Point.X, ReadNumber(text, out text));
+                                        }
                                     }
-                                }
-                                return transform;
-                            case "scale":
-                                transform.TransformType = Transform.TransformTypes.Scale;
-                                text = text.Substring(6);
-                                double x = ReadNumber(text, out text);
-                                SkipWhiteSpace(text, true, out text);
-                                if (!String.IsNullOrEmpty(text) && !text[0].Equals(')'))
-                                {
-                                    transform.Point = new Point(x, ReadNumber(text, out text));
-                                }
-                                else
-                                {
-                                    transform.Point = new Point(x, x);
-                                }
-                                return transform;
-                            case "rotat":
-                                transform.TransformType = Transform.TransformTypes.Rotate;
-                                text = text.Substring(7);
-                                transform.Angle = ReadNumber(text, out text);
-                                SkipWhiteSpace(text, true, out text);
-                                if (!String.IsNullOrEmpty(text) && !text[0].Equals(')'))
-                                {
-                                    transform.Point = new Point(ReadNumber(text, out text), ReadNumber(text, out text));
-                                }
-                                else
-                                {
-                                    transform.Point = new Point(0, 0);
-                                    transform.Angle = 360 - transform.Angle;
-                                }
-                                return transform;
-                            case "skewX":
-                                transform.TransformType = Transform.TransformTypes.SkewX;
-                                text = text.Substring(6);
-                                transform.Angle = ReadNumber(text, out text);
-                                return transform;
-                            case "skewY":
-                                transform.TransformType = Transform.TransformTypes.SkewY;
-                                text = text.Substring(6);
-                                transform.Angle = ReadNumber(text, out text);
-                                return transform;
-                            default:
+                                    break;
+                                case "scale":
+                                    transform.TransformType = Transform.TransformTypes.Scale;
+                                    text = text.Substring(6);
+                                    double x = ReadNumber(text, out text);
+                                    SkipWhiteSpace(text, true, out text);
+                                    if (!String.IsNullOrEmpty(text) && !text[0].Equals(')'))
+                                    {
+                                        transform.Point = new Point(x, ReadNumber(text, out text));
+                                    }
+                                    else
+                                    {
+                                        transform.Point = new Point(x, x);
+                                    }
+                                    break;
+                                case "rotat":
+                                    transform.TransformType = Transform.TransformTypes.Rotate;
+                                    text = text.Substring(7);
+                                    transform.Angle = ReadNumber(text, out text);
+                                    SkipWhiteSpace(text, true, out text);
+                                    if (!String.IsNullOrEmpty(text) && !text[0].Equals(')'))
+                                    {
+                                        transform.Point = new Point(ReadNumber(text, out text), ReadNumber(text, out text));
+                                    }
+                                    else
+                                    {
+                                        transform.Point = new Point(0, 0);
+                                    }
+                                    break;
+                                case "skewX":
+                                    transform.TransformType = Transform.TransformTypes.SkewX;
+                                    text = text.Substring(6);
+                                    transform.Angle = ReadNumber(text, out text);
+                                    break;
+                                case "skewY":
+                                    transform.TransformType = Transform.TransformTypes.SkewY;
+                                    text = text.Substring(6);
+                                    transform.Angle = ReadNumber(text, out text);
+                                    break;
+                                default:
+                                    break;
+                            }
+                            if (transform.TransformType == Transform.TransformTypes.None)
+                            {
                                 break;
+                            }
+                            listed = Transform.Combine(listed, transform);
+                            text = text.TrimStart(')', ',', ' ', '\t', '\r', '\n');
                         }
+                        combined = Transform.Combine(listed, combined);
                     }
                 }
             }
-            return new Transform { TransformType = Transform.TransformTypes.None };
+            return combined;
         }
         public void SelectSVGFile()
         {

@@ -284,6 +284,26 @@ namespace PlasmaInterconStandalone
 
         }
 
+        //the transform that applies inner first and then outer
+        public static Transform Combine(Transform outer, Transform inner)
+        {
+            if (outer.TransformType == TransformTypes.None)
+            {
+                return inner;
+            }
+            if (inner.TransformType == TransformTypes.None)
+            {
+                return outer;
+            }
+            double[] a = ConvertToMatrix(outer).Matrix, b = ConvertToMatrix(inner).Matrix;
+            return new Transform
+            {
+                TransformType = TransformTypes.Matrix,
+                Matrix = new double[6] { a[0] * b[0] + a[2] * b[1], a[1] * b[0] + a[3] * b[1], a[0] * b[2] + a[2] * b[3], a[1] * b[2] + a[3] * b[3],
+                                         a[0] * b[4] + a[2] * b[5] + a[4], a[1] * b[4] + a[3] * b[5] + a[5] }
+            };
+        }
+
         public static Transform ConvertToMatrix(Transform transform)
         {
             Transform outTransform = new Transform();
@@ -297,15 +317,16 @@ namespace PlasmaInterconStandalone
                     outTransform.Matrix = new double[6] { transform.Point.X, 0, 0, transform.Point.Y, 0, 0};//Point = x,y scale in scaling
                     break;
                 case TransformTypes.Rotate:
-                    if (transform.Point != new Point(0, 0)) { return transform; }//doing rotation around a certain point not yet supported, return untransformed
-                    outTransform.Matrix = new double[6] {Math.Cos(transform.Angle), Math.Sin(transform.Angle), 
-                                                        -Math.Sin(transform.Angle), Math.Cos(transform.Angle), 0, 0 };//angle of rotation 
+                    double cos = Math.Cos(Geometry.Radians(transform.Angle)), sin = Math.Sin(Geometry.Radians(transform.Angle));
+                    outTransform.Matrix = new double[6] {cos, sin, -sin, cos,
+                                                        transform.Point.X - cos * transform.Point.X + sin * transform.Point.Y,
+                                                        transform.Point.Y - sin * transform.Point.X - cos * transform.Point.Y };//angle of rotation in degrees, about Point
                     break;
                 case TransformTypes.SkewX:
-                    outTransform.Matrix = new double[6] {1, 0, Math.Tan(transform.Angle), 1, 0, 0 };//angle also in radians
+                    outTransform.Matrix = new double[6] {1, 0, Math.Tan(Geometry.Radians(transform.Angle)), 1, 0, 0 };//angle also in degrees
                     break;
                 case TransformTypes.SkewY:
-                    outTransform.Matrix = new double[6] { 1, Math.Tan(transform.Angle), 0, 1, 0, 0 };//angle also in radians
+                    outTransform.Matrix = new double[6] { 1, Math.Tan(Geometry.Radians(transform.Angle)), 0, 1, 0, 0 };//angle also in degrees
                     break;
                 default:                                                                                //TransformTypes.None, shouldn't be sent to this method anyways
                     return transform;
