@@ -827,7 +827,12 @@ namespace PlasmaInterconStandalone.ViewModel
         {
             if (e.PropertyName == "CircLoaded")
             {
-                if (this.FrameType == Constants.FrameTypes.Marking)
+                if (MainWindow.mainWindow.Context.RightSelectedViewModel != this)
+                {
+                    //the menu loaded is another one: this one is no longer shown and lets go of the messenger
+                    this.simpleMessenger.MessageValueChanged -= this.OnSimpleMessengerValueChanged;
+                }
+                else if (this.FrameType == Constants.FrameTypes.Marking)
                 {
                     this.simpleMessenger.RaiseMessageValueChanged("CircMarking");
                 }

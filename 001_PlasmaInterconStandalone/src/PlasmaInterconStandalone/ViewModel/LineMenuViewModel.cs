@@ -681,7 +681,12 @@ namespace PlasmaInterconStandalone.ViewModel
             //This makes sure that the RotaryAxisInfo UserControl is set to the correct visibility.
             if (e.PropertyName.Equals("LineLoaded"))
             {
-                if (RotaryAxisVis == System.Windows.Visibility.Visible)
+                if (MainWindow.mainWindow.Context.RightSelectedViewModel != this)
+                {
+                    //the menu loaded is another one: this one is no longer shown and lets go of the messenger
+                    simpleMessenger.MessageValueChanged -= OnSimpleMessengerValueChanged;
+                }
+                else if (RotaryAxisVis == System.Windows.Visibility.Visible)
                 {
                     simpleMessenger.RaiseMessageValueChanged("LineRotaryAxis");
                 }

@@ -599,7 +599,12 @@ namespace PlasmaInterconStandalone.ViewModel
       {
          if (e.PropertyName == "RapidLoaded")
          {
-            if (RotaryAxisVis == Visibility.Visible)
+            if (MainWindow.mainWindow.Context.RightSelectedViewModel != this)
+            {
+               //the menu loaded is another one: this one is no longer shown and lets go of the messenger
+               simpleMessenger.MessageValueChanged -= OnSimpleMessengerValueChanged;
+            }
+            else if (RotaryAxisVis == Visibility.Visible)
             {
                simpleMessenger.RaiseMessageValueChanged("RapidRotaryAxis");
             }

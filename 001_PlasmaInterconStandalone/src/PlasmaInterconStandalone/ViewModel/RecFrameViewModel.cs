@@ -1465,7 +1465,12 @@ namespace PlasmaInterconStandalone.ViewModel
         {
             if (e.PropertyName == "RectLoaded")
             {
-                if (FrameType == Constants.FrameTypes.Marking)
+                if (MainWindow.mainWindow.Context.RightSelectedViewModel != this)
+                {
+                    //the menu loaded is another one: this one is no longer shown and lets go of the messenger
+                    simpleMessenger.MessageValueChanged -= OnSimpleMessengerValueChanged;
+                }
+                else if (FrameType == Constants.FrameTypes.Marking)
                 {
                     simpleMessenger.RaiseMessageValueChanged("RectMarking");
                 }
