@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
-using PlasmaInterconStandalone.ViewModel;
 
 namespace PlasmaInterconStandalone
 {
@@ -64,21 +63,6 @@ namespace PlasmaInterconStandalone
                     {
                         transformedData.Add(ApplyMatrixToBezier(matTransform, currData));
                     }
-                    return transformedData;
-                case TransformTypes.Rotate://apply Rotation
-                    Data rotateData = new Data();
-                    rotateData.RotateCenter = matTransform.Point;
-                    rotateData.StartAng = matTransform.Angle;
-                    if (currData.Type == Data.Shape.Rect)
-                    {
-                        return RotateMenuViewModel.RotateEventsWithoutRapid(BreakRect(currData), rotateData, 0);
-                    }
-                    else if (currData.Type == Data.Shape.Arc || currData.Type == Data.Shape.Line)
-                    {
-                        transformedData.Add(currData);//the existing rotation code handles lines and arcs
-                        return RotateMenuViewModel.RotateEventsWithoutRapid(transformedData, rotateData, 0);
-                    }
-                    transformedData.Add(currData);
                     return transformedData;
                 default:
                     transformedData.Add(currData);
